@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class WorldMapBase : MonoBehaviour {
+	[HideInInspector]	public	CLIMATE_TYPE		Climate;
+}
