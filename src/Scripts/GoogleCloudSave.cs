@@ -105,3 +105,12 @@ public class GoogleCloudSave : OnStateLoadedListener {
         return server;
     }
 }
+
+public enum CLOUD_DATA_STATE : int {
+	NONE,
+	SAVE_SUCCESS,
+	SAVE_FAILURE,
+	LOAD_SUCCESS,
+	LOAD_SUCCESS_BUT_NULL,
+	LOAD_FAILURE
+}

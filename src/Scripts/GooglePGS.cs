@@ -128,3 +128,10 @@ public class GooglePGS : MonoBehaviour {
     }
 
 }
+
+public enum SIGN_IN_STATE : int {
+	SIGN_OUT,
+	SIGN_IN_PROCESSING,
+	SIGN_IN_SUCCESS,
+	SIGN_IN_FAILURE
+}

@@ -38,7 +38,7 @@ public class Review : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
 
         GMAdStir AdStirTop = transform.root.FindChild("UICameraPos/AdStir").GetComponent<GMAdStir>();
-        if (main.Scene == SCENE.TOPPAGE)
+        if (main.Scene == SCENE_ID.TITLE)
         {
             AdStirTop.HideIcon();
         }
@@ -88,7 +88,7 @@ public class Review : MonoBehaviour {
         }
 
         scrFade.StartFade(fadeCol, 0.2f, fadeType);
-        if (main.Scene == SCENE.TOPPAGE)
+        if (main.Scene == SCENE_ID.TITLE)
         {
             AdStirTop.ShowIcon();
         }

@@ -260,3 +260,21 @@ public class Item : MonoBehaviour
 		}
 	}
 }
+
+public enum ITEM_TYPE : int {
+	SKILL,
+	ATTACK_SINGLE,
+	ATTACK_MULTI,
+	STATUS_UP,
+	CONSUME_COIN,
+	CONSUME_CANDY,
+	CONSUME_EXP,
+	PAINTING_PIECE
+}
+
+public enum PURCHASE_TYPE : int {
+	COIN,
+	CANDY,
+	MONEY,
+	CANNOT_BUY
+}

@@ -318,3 +318,22 @@ public class Status : MonoBehaviour {
 		g.transform.FindChild("particle").SendMessage("SetupEffect");
 	}
 }
+
+public enum STATUS_TYPE : int {
+	BOMB,
+	CALORI,
+	COIN_UP,
+	CRULLER_UP,
+	DROP_PLUS1,
+	DROP_PLUS2,
+	DROP_PLUS3,
+	EXP_UP,
+	HEAL_STEP,
+	KOERU,
+	LIFE_PIECE,
+	POINSON,
+	POTION1,
+	POTION2,
+	POTION3,
+	REVIVE
+}

@@ -352,3 +352,10 @@ public class save : MonoBehaviour
 		return dstr;
 	}
 }
+
+public enum STRAGE_ACCESS_TYPE : int {
+	APP_LAUNCH,
+	BOTH,
+	CLOUD_ONLY,
+	LOCAL_ONLY
+}

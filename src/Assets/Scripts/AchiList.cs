@@ -299,3 +299,8 @@ public class AchiList : MonoBehaviour {
 	}
 
 }
+
+// 0 is the animator's "not achieved"
+public enum TOROPHY_TYPE : int {
+	BRONZE = 1
+}

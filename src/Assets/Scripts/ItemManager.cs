@@ -10,13 +10,18 @@ public enum REPLACE_TYPE : int {
 	TREASURE_LIST,
     MINI_SHOP,
     STOCK_SHOP,
-    PAINTING
+    PAINTING,
+    SHOP,
+    BATTLE_ICON
 }
 public enum LIST_TYPE : int {
     NONE = 0,
     SHOP,
     SKILL,
-    PAINTING
+    PAINTING,
+    SHOP_INFO,
+    ITEM_INFO,
+    BATTLE
 }
 public class ItemManager : MonoBehaviour {
     // Item Info Swipe range

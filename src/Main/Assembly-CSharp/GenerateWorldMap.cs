@@ -317,3 +317,16 @@ public class GenerateWorldMap : WorldMap
 				Destroy (g.GetComponent<Rigidbody2D> ());
 		}
 }
+
+public enum CLIMATE_TYPE : int {
+	POLAR,
+	SNOW,
+	TAIGA,
+	RAINFOREST,
+	SAVANNA,
+	SAND,
+	ROCK,
+	SWAMP,
+	GRASS,
+	WATER
+}

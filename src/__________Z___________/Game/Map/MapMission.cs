@@ -182,3 +182,11 @@ public class MapMission : MapPath
 		}
 	}
 }
+
+public enum MISSION_STAGE : int {
+	CAVE,
+	FORTRESS,
+	MOUNTAIN,
+	REDBERRY,
+	TOWER
+}

@@ -184,3 +184,9 @@ public class MapMyChar : MonoBehaviour {
 		transform.root.FindChild("Game/Map").GetComponent<Map>().AllowInputOthers();
 	}
 }
+
+public enum MYCHAR_START_POS : int {
+	START,
+	GOAL,
+	STAY
+}
