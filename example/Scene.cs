@@ -1,0 +1,265 @@
+// The engine's part of a launch: the objects of the game's scene, named as the code looks them up,
+// with the game's own components on them, and taps on them through the engine's Input. No art:
+// sprites are blank placeholders (digits are named so that what a DrawNumber shows can be read).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scene
+{
+	public static GameObject Root;
+	static int placed;
+
+	const int UI = 5, GAME = 8, PUZZLE = 9;
+
+	// What start-up looks up: path, then its components.
+	static readonly object[][] StartUp = {
+		new object[] { "System", typeof(GooglePGS), typeof(GMGameFeat), typeof(SoomStoreMain), typeof(InstallApp) },
+		new object[] { "Menu/Title", typeof(Title) },
+		new object[] { "Menu/Title/Start", typeof(BoxCollider2D) },
+		new object[] { "Menu/Title/TitleName/UserName", typeof(TextMesh) },
+		new object[] { "Menu/Title/TitleName/UserNameShadow0", typeof(TextMesh) },
+		new object[] { "Menu/Title/TitleName/UserNameShadow1", typeof(TextMesh) },
+		new object[] { "Menu/Title/TitleName/UserNameShadow2", typeof(TextMesh) },
+		new object[] { "Menu/Title/TitleName/UserNameShadow3", typeof(TextMesh) },
+		new object[] { "Menu/Title/ForYou", typeof(ForYou) },
+		new object[] { "Menu/Title/ForYou/GiftItem1", typeof(BoxCollider2D) },
+		new object[] { "Menu/Title/ForYou/GiftItem2", typeof(BoxCollider2D) },
+		new object[] { "Menu/Title/ForYou/GiftItem3", typeof(BoxCollider2D) },
+		new object[] { "Menu/Title/ForYou/ForYouBG", typeof(BoxCollider2D) },
+		new object[] { "Menu/Achieve", typeof(Achieve) },
+		new object[] { "Menu/Achieve/AchieveList", typeof(AchieveList) },
+		new object[] { "Menu/Achieve/Category", typeof(AchieveCategory) },
+		new object[] { "Menu/Achieve/Level", typeof(DrawNumber) },
+		new object[] { "Menu/Achieve/SwipeTop" },
+		new object[] { "Menu/Achieve/SwipeBottom" },
+		new object[] { "Menu/Achieve/Back", typeof(BoxCollider2D) },
+		new object[] { "ITEM", typeof(ItemManager) },
+		new object[] { "ITEM/Zukin" },
+		new object[] { "ITEM/Guide" },
+		new object[] { "Game/Battle", typeof(BattleUtil) },
+		new object[] { "GameCameraPos/GameCamera", typeof(Camera) },
+		new object[] { "PuzzleCameraPos/PuzzleCamera", typeof(Camera) },
+		new object[] { "PuzzleCameraPos/Fade", typeof(SpriteRenderer), typeof(fade) },
+		new object[] { "UICameraPos/UICamera", typeof(Camera) },
+		new object[] { "UICameraPos/Fade", typeof(SpriteRenderer), typeof(fade) },
+		new object[] { "UICameraPos/AdStir", typeof(GMAdStir) },
+		new object[] { "UICameraPos/AdStirForYou", typeof(GMAdStir), typeof(BoxCollider2D) },
+		new object[] { "UICameraPos/AchieveInfo" },
+		new object[] { "UICameraPos/UI/Tray", typeof(TrayMenu) },
+		new object[] { "UICameraPos/UI/Tray/TrayButton", typeof(Animator), typeof(BoxCollider2D) },
+		new object[] { "UICameraPos/UI/Tray/Achieve", typeof(Animation), typeof(BoxCollider2D) },
+		new object[] { "UICameraPos/UI/Tray/Twitter", typeof(Animation), typeof(BoxCollider2D) },
+		new object[] { "UICameraPos/UI/Tray/Facebook", typeof(Animation), typeof(BoxCollider2D) },
+		new object[] { "UICameraPos/UI/Tray/Line", typeof(Animation), typeof(BoxCollider2D) },
+		new object[] { "UICameraPos/UI/Tray/WebSite", typeof(Animation), typeof(BoxCollider2D) },
+		new object[] { "UICameraPos/UI/Tray/Review", typeof(Animation), typeof(BoxCollider2D), typeof(Review) },
+		new object[] { "UICameraPos/UI/Tray/ResetAllData", typeof(Animation), typeof(BoxCollider2D), typeof(ResetAllData) },
+		new object[] { "UICameraPos/UI/Tray/Language/Language", typeof(Animator), typeof(BoxCollider2D), typeof(Language) },
+		new object[] { "UICameraPos/UI/Tray/GoogleSignIn", typeof(Animator), typeof(BoxCollider2D), typeof(GoogleSignIn) },
+		new object[] { "UICameraPos/UI/Tray/GoogleSignIn/Text", typeof(TextMesh) },
+		new object[] { "UICameraPos/UI/Tray/GoogleSignIn/SignIn" },
+		new object[] { "UICameraPos/UI/Tray/GoogleAchieve", typeof(Animator), typeof(BoxCollider2D), typeof(GoogleAchieve) },
+		new object[] { "UICameraPos/UI/Tray/GoogleAchieve/SignIn" },
+		new object[] { "UICameraPos/UI/Tray/GoogleLeaderBoard", typeof(Animator), typeof(BoxCollider2D), typeof(GoogleLeaderBoard) },
+		new object[] { "UICameraPos/UI/Tray/GoogleLeaderBoard/SignIn" },
+		new object[] { "UICameraPos/UI/Coin", typeof(DrawNumber) },
+		new object[] { "UICameraPos/UI/Candy", typeof(DrawNumber) },
+		new object[] { "UICameraPos/UI/Level", typeof(DrawNumber) },
+		new object[] { "UICameraPos/UI/Level/ExpGauge/FG", typeof(SpriteRenderer) },
+		new object[] { "UICameraPos/UI/Level/ExpGauge/Black", typeof(SpriteRenderer), typeof(Animator) },
+		new object[] { "UICameraPos/UI/Level/ExpGauge", typeof(ExpGauge) },
+		new object[] { "UICameraPos/UI/ItemListPos" },
+		new object[] { "UICameraPos/UI/PurchasePos/PricePos" },
+		new object[] { "UICameraPos/UI/Arrow/Up" },
+		new object[] { "UICameraPos/UI/Arrow/Down" },
+		new object[] { "UICameraPos/UI/Arrow/Left" },
+		new object[] { "UICameraPos/UI/Arrow/Right" },
+		new object[] { "UICameraPos/UI/Arrow/AchieveUp" },
+		new object[] { "UICameraPos/UI/Arrow/AchieveDown" },
+	};
+
+	// Achievements start-up looks up, with the ids that title taps reach.
+	static readonly string[] Achievements = { "000", "010", "100", "400", "410", "411", "420", "421", "422", "423" };
+
+	// The prefabs start-up instantiates.
+	static readonly object[][] Prefabs = {
+		new object[] { "System/SpriteNum", typeof(SpriteRenderer) },
+		new object[] { "System/Kamma", typeof(SpriteRenderer) },
+		new object[] { "Menu/AwaGenerator", typeof(AwaGenerator) },
+		new object[] { "Menu/Lemon", typeof(SpriteRenderer) },
+		new object[] { "Menu/Rime", typeof(SpriteRenderer) },
+		new object[] { "Menu/AchieveInfo", typeof(AcheiveInfo) },
+	};
+
+	// The scene of the game at launch; more objects may be added by `more` before it wakes.
+	public static GameObject Build(Action more = null)
+	{
+		Engine.Reset();
+		Held.Clear();
+		placed = 0;
+		Root = new GameObject("Main");
+		Root.SetActive(false);
+		foreach (Type t in new[] { typeof(input), typeof(main), typeof(Utility), typeof(save), typeof(crypt), typeof(resource), typeof(GrowData) }) Root.AddComponent(t);
+		foreach (object[] o in StartUp) Add(o);
+		foreach (string id in Achievements) AddAchievement(id);
+		foreach (string a in new[] { "Awa", "AwaCoin", "AwaCandy" }) {
+			Prefab("Menu/" + a);
+			Add("Menu/" + a + "/1", typeof(Animator), typeof(BoxCollider2D), typeof(Awa)).tag = "Piece";
+		}
+		foreach (object[] o in Prefabs) Prefab((string)o[0], Types(o));
+		Add("Menu/AchieveInfo/Pict");
+		for (int i = 0; i < 10; i++) Add("Menu/Title/ForYou/" + i);
+		for (int i = 1; i <= 5; i++) Add("Menu/Achieve/Category/Cate" + i, typeof(Animation), typeof(BoxCollider2D)).tag = "Category";
+		for (int i = 0; i < 9; i++) AddItem("170" + i, typeof(SupportItem));
+		input scrInput = Root.GetComponent<input>();
+		scrInput.UILayer = 1 << UI;
+		scrInput.GameLayer = 1 << GAME;
+		scrInput.PuzzleLayer = 1 << PUZZLE;
+		Root.transform.FindChild("Menu/Title").GetComponent<Title>().BGColor = new[] { Color.black, new Color(0.5f, 0.8f, 1f), new Color(1f, 0.8f, 0.5f) };
+		var digits = new Sprite[11];
+		for (int i = 0; i < 11; i++) digits[i] = Blank(i < 10 ? i.ToString() : ".");
+		Root.GetComponent<resource>().NumberSprite = digits;
+		if (more != null) more();
+		Root.SetActive(true);
+		return Root;
+	}
+
+	static Type[] Types(object[] o)
+	{
+		var types = new List<Type>();
+		for (int i = 1; i < o.Length; i++) types.Add((Type)o[i]);
+		return types.ToArray();
+	}
+
+	static GameObject Add(object[] o) { return Add((string)o[0], Types(o)); }
+
+	// The object at path under Main (or under a held prefab when path starts with its Resources path), made as needed.
+	public static GameObject Add(string path, params Type[] components)
+	{
+		Transform t = Root.transform;
+		string rest = path;
+		foreach (KeyValuePair<string, GameObject> held in Held) {
+			if (path.StartsWith(held.Key + "/")) { t = held.Value.transform; rest = path.Substring(held.Key.Length + 1); }
+		}
+		foreach (string part in rest.Split('/')) {
+			Transform next = t.FindChild(part);
+			if (next == null) {
+				next = new GameObject(part).transform;
+				next.gameObject.layer = t == Root.transform ? LayerOf(part) : t.gameObject.layer;
+				next.parent = t;
+				next.localPosition = Vector3.zero;
+			}
+			t = next;
+		}
+		foreach (Type c in components) Setup(t.gameObject.AddComponent(c));
+		return t.gameObject;
+	}
+
+	static readonly Dictionary<string, GameObject> Held = new Dictionary<string, GameObject>();
+
+	// A plain prefab held under a Resources path; its children are added with Add("<path>/...").
+	public static GameObject Prefab(string resourcePath, params Type[] components)
+	{
+		var g = new GameObject(resourcePath.Substring(resourcePath.LastIndexOf('/') + 1));
+		Resources.Hold(resourcePath, g);
+		Held[resourcePath] = g;
+		g.layer = resourcePath.StartsWith("Game/Puzzle") ? PUZZLE : resourcePath.StartsWith("Game") ? GAME : UI;
+		foreach (Type c in components) Setup(g.AddComponent(c));
+		return g;
+	}
+
+	static int LayerOf(string top)
+	{
+		if (top == "Game") return GAME;
+		if (top == "PuzzleCameraPos") return PUZZLE;
+		return UI;
+	}
+
+	// Engine components as a scene would give them: art as blank placeholders, cameras back from the scene,
+	// and every collider small and in a place of its own, so that a tap finds it.
+	static void Setup(Component c)
+	{
+		if (c is SpriteRenderer) ((SpriteRenderer)c).sprite = Blank(c.name);
+		if (c is Animation) ((Animation)c).clip = new AnimationClip { name = c.name };
+		if (c is Camera) c.transform.localPosition = new Vector3(0, 0, -10);
+		if (c is BoxCollider2D) {
+			((BoxCollider2D)c).size = new Vector2(0.1f, 0.1f);
+			c.transform.position = new Vector3(-2.4f + placed % 20 * 0.25f, -4.5f + placed / 20 * 0.25f, c.transform.position.z);
+			placed++;
+		}
+	}
+
+	public static Sprite Blank(string name)
+	{
+		return new Sprite { name = name, rect = new Rect(0, 0, 100, 100), textureRect = new Rect(0, 0, 100, 100) };
+	}
+
+	// An achievement as the list holds it.
+	public static GameObject AddAchievement(string id)
+	{
+		string p = "Menu/Achieve/AchieveList/" + id;
+		GameObject g = Add(p, typeof(BoxCollider2D), typeof(AchiList));
+		g.tag = "AchieveList";
+		g.GetComponent<AchiList>().Goal = 1;
+		Add(p + "/Torophy", typeof(Animator));
+		Add(p + "/Normal/NumGoal", typeof(DrawNumber));
+		foreach (string n in new[] { "Hatena", "Icon", "Painting" }) Add(p + "/Normal/" + n);
+		Add(p + "/Normal/Title", typeof(TextMesh));
+		Add(p + "/Progress/NumCurrent", typeof(DrawNumber));
+		Add(p + "/Progress/NumGoal", typeof(DrawNumber));
+		return g;
+	}
+
+	// An item of the ITEM list with the parts that lists and dialogs show.
+	public static GameObject AddItem(string id, Type kind)
+	{
+		string p = "ITEM/" + id;
+		GameObject g = Add(p, typeof(BoxCollider2D), kind);
+		g.tag = "Item";
+		foreach (string n in new[] { "Icon", "BG", "BGframe", "Mark", "Info", "Price/Icon" }) Add(p + "/" + n);
+		Add(p + "/Name/JP0", typeof(TextMesh)).GetComponent<TextMesh>().text = id;
+		Add(p + "/Name/EN0", typeof(TextMesh)).GetComponent<TextMesh>().text = id;
+		return g;
+	}
+
+	// The camera that sees an object: by the branch of the scene it is in.
+	static Camera CameraOf(GameObject g)
+	{
+		string top = g.name;
+		for (Transform t = g.transform; t.parent != null; t = t.parent) top = t.name;
+		string cam = top == "Game" ? (g.layer == PUZZLE ? "PuzzleCameraPos/PuzzleCamera" : "GameCameraPos/GameCamera") : top == "PuzzleCameraPos" ? "PuzzleCameraPos/PuzzleCamera" : "UICameraPos/UICamera";
+		return Root.transform.FindChild(cam).GetComponent<Camera>();
+	}
+
+	// A finger on the phone: press on the object's collider, let go a frame later, and let the game take it.
+	public static void Tap(string path)
+	{
+		Transform t = Root.transform.FindChild(path);
+		if (t == null) throw new ArgumentException("no object " + path);
+		Input.Press(CameraOf(t.gameObject).WorldToScreenPoint(t.position));
+		Engine.Frame();
+		Input.Release();
+		Engine.Frame();
+		Engine.Frame();
+	}
+
+	// The phone's Back key.
+	public static void Back()
+	{
+		Input.PressKey(KeyCode.Escape);
+		Engine.Frame();
+		Engine.Frame();
+	}
+
+	// The number that a DrawNumber shows, read from its digit sprites.
+	public static string Number(string path)
+	{
+		string shown = string.Empty;
+		foreach (Transform t in Root.transform.FindChild(path)) {
+			SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
+			if (t.gameObject.activeSelf && sr && sr.sprite && !t.name.StartsWith("kamma")) shown += sr.sprite.name;
+		}
+		return shown;
+	}
+}

@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The game launched on a phone of its own: a fresh data folder, and the local Google player if one is named.
+static class Launch
+{
+	public static string Folder;
+
+	public static GameObject Title(string player = null, Action more = null)
+	{
+		Folder = Path.Combine(Path.GetTempPath(), "pj-test-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Folder);
+		Environment.SetEnvironmentVariable("GOOGLE_PLAY_GAMES_DIR", null);
+		Environment.SetEnvironmentVariable("GOOGLE_PLAY_GAMES_PLAYER", player);
+		Scene.Build(more);
+		Engine.RunUntil(() => !Scene.Root.GetComponent<save>().isLoadingtrage, 10);
+		Engine.Run(1);
+		return Scene.Root;
+	}
+
+	public static T Get<T>(string path) where T : Component
+	{
+		return Scene.Root.transform.FindChild(path).GetComponent<T>();
+	}
+}
