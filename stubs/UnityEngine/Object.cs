@@ -110,8 +110,10 @@ namespace UnityEngine
 		// Awake for every component that is now active and not awake yet.
 		internal void Activate()
 		{
+			foreach (Component c in components.ToArray()) {
+				if (activeInHierarchy) c.CallAwake();
+			}
 			if (!activeInHierarchy) return;
-			foreach (Component c in components.ToArray()) c.CallAwake();
 			foreach (Transform child in transform.Children()) child.gameObject.Activate();
 		}
 
