@@ -117,7 +117,7 @@ public class Achieve : MonoBehaviour {
 
 	public void SendAchieveToGoogle(){
 
-		foreach ( Transform t in transform.FindChild( "AchieveList" )) {
+		foreach ( Transform t in transform ) {
 			foreach ( Transform ti in t ){
 
 				if( ti.GetComponent<AchiList>() ){
