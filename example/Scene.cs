@@ -90,6 +90,9 @@ public static class Scene
 		new object[] { "Menu/Lemon", typeof(SpriteRenderer) },
 		new object[] { "Menu/Rime", typeof(SpriteRenderer) },
 		new object[] { "Menu/AchieveInfo", typeof(AcheiveInfo) },
+		new object[] { "Item/EquipIcon0" },
+		new object[] { "Item/EquipIcon1" },
+		new object[] { "Item/EquipIcon2" },
 	};
 
 	// The scene of the game at launch; more objects may be added by `more` before it wakes.

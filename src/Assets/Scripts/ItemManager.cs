@@ -252,6 +252,8 @@ public class ItemManager : MonoBehaviour {
                 count += 2;
                 t.FindChild("Level/ExpGauge").GetComponent<Gauge>().Value = Convert.ToInt32(tmpdata[0].Substring(count, 8), 16);
                 count += 8;
+                if(Array.IndexOf(scrMain.EquipSkill, t.name) >= 0)
+                    skill.MakeEquipIcon(Array.IndexOf(scrMain.EquipSkill, t.name));
             }
         }
         // treasure data
