@@ -105,6 +105,8 @@ public static class Scene
 		Root.SetActive(false);
 		foreach (Type t in new[] { typeof(input), typeof(main), typeof(Utility), typeof(save), typeof(crypt), typeof(resource), typeof(GrowData) }) Root.AddComponent(t);
 		foreach (object[] o in StartUp) Add(o);
+		// the achievements lie where the UI camera moves to show them
+		Root.transform.FindChild("Menu/Achieve").localPosition = new Vector3(2, 0, 0);
 		foreach (string id in Achievements) AddAchievement(id);
 		foreach (string a in new[] { "Awa", "AwaCoin", "AwaCandy" }) {
 			Prefab("Menu/" + a);
@@ -180,7 +182,7 @@ public static class Scene
 	}
 
 	// Engine components as a scene would give them: art as blank placeholders, cameras back from the scene,
-	// and every collider small and in a place of its own, so that a tap finds it.
+	// and every collider small and in a place of its own (in a prefab, beside the prefab's others), so that a tap finds it.
 	static void Setup(Component c)
 	{
 		if (c is SpriteRenderer) ((SpriteRenderer)c).sprite = Blank(c.name);
@@ -188,9 +190,20 @@ public static class Scene
 		if (c is Camera) c.transform.localPosition = new Vector3(0, 0, -10);
 		if (c is BoxCollider2D) {
 			((BoxCollider2D)c).size = new Vector2(0.1f, 0.1f);
-			c.transform.position = new Vector3(-2.4f + placed % 20 * 0.25f, -4.5f + placed / 20 * 0.25f, c.transform.position.z);
-			placed++;
+			if (c.transform.root == Root.transform) {
+				c.transform.position = new Vector3(-2.4f + placed % 20 * 0.25f, -4.5f + placed / 20 * 0.25f, c.transform.position.z);
+				placed++;
+			} else {
+				c.transform.localPosition = new Vector3(0.25f * (Colliders(c.transform.root) - 1), 0, 0);
+			}
 		}
+	}
+
+	static int Colliders(Transform t)
+	{
+		int n = t.GetComponent<BoxCollider2D>() ? 1 : 0;
+		foreach (Transform c in t) n += Colliders(c);
+		return n;
 	}
 
 	public static Sprite Blank(string name)

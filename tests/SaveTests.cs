@@ -72,12 +72,6 @@ public class SaveTests
 		return root.GetComponent<crypt>().Encrypt(key("sKey"), key("sIV"), text);
 	}
 
-	// the title's bubbles drift under the finger; they are put away so that a tap lands where it is meant
-	static void StillTitle()
-	{
-		Launch.Get<AwaGenerator>("Menu/Title/AwaGenerator").gameObject.SetActive(false);
-	}
-
 	// job 1: a save goes to the phone and, signed in, to the cloud slot
 	[Fact]
 	public void SaveDataWritesPhoneAndCloudSlot()
@@ -182,7 +176,6 @@ public class SaveTests
 		Assert.Equal(SCENE_ID.TITLE, main.Scene);
 		Assert.True(Launch.Get<Title>("Menu/Title").gameObject.activeSelf);
 
-		StillTitle();
 		Scene.Tap("UICameraPos/UI/Tray/TrayButton");
 		Scene.Tap("UICameraPos/UI/Tray/TrayButton");
 		Assert.False(main.ReserveSave);
@@ -227,7 +220,6 @@ public class SaveTests
 		Launch.Get<SoomStoreMain>("System").GiftCandy(12);
 		root.GetComponent<save>().SaveData();
 		Engine.Run(1);
-		StillTitle();
 		Scene.Tap("UICameraPos/UI/Tray/TrayButton");
 		Scene.Tap("UICameraPos/UI/Tray/ResetAllData");
 		Engine.Run(5);
