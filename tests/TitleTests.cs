@@ -8,13 +8,9 @@ public class TitleTests
 {
 	const string TRAY = "UICameraPos/UI/Tray/";
 
-	// The title launched; a bubble's collider sits on the bubble, clear of the tray's buttons.
 	static void Up(Action more = null)
 	{
-		Launch.Title(null, () => {
-			foreach (string a in new[] { "Awa", "AwaCoin", "AwaCandy" }) ((GameObject)Resources.Load("Menu/" + a)).transform.FindChild("1").localPosition = Vector3.zero;
-			if (more != null) more();
-		});
+		Launch.Title(null, more);
 	}
 
 	static main Main { get { return Scene.Root.GetComponent<main>(); } }
