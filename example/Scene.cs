@@ -114,6 +114,15 @@ public static class Scene
 		}
 		foreach (object[] o in Prefabs) Prefab((string)o[0], Types(o));
 		Add("Menu/AchieveInfo/Pict");
+		// the tray's notices: text, OK and Cancel; the reset's OK comes later, and its done mark
+		foreach (string n in new[] { "System/ReviewInfo", "System/WarningReset" }) {
+			Prefab(n);
+			Add(n + "/Text", typeof(TextMesh));
+			Add(n + "/OK", typeof(Animation), typeof(BoxCollider2D));
+			Add(n + "/Cancel", typeof(Animation), typeof(BoxCollider2D));
+		}
+		Add("System/WarningReset/OK").SetActive(false);
+		Add("System/WarningReset/charDone").SetActive(false);
 		for (int i = 0; i < 10; i++) Add("Menu/Title/ForYou/" + i);
 		for (int i = 1; i <= 5; i++) Add("Menu/Achieve/Category/Cate" + i, typeof(Animation), typeof(BoxCollider2D)).tag = "Category";
 		for (int i = 0; i < 9; i++) AddItem("170" + i, typeof(SupportItem));

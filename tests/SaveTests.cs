@@ -203,16 +203,10 @@ public class SaveTests
 		Assert.True(main.ReserveSave);
 	}
 
-	// the reset warning as a plain prefab: its text, OK (shown after a while), Cancel and the done mark
+	// the reset warning up over saved data
 	static GameObject LaunchWithWarning()
 	{
-		GameObject root = Launch.Title("alice", () => {
-			Scene.Prefab("System/WarningReset");
-			Scene.Add("System/WarningReset/Text", typeof(TextMesh));
-			Scene.Add("System/WarningReset/OK", typeof(Animation), typeof(BoxCollider2D)).SetActive(false);
-			Scene.Add("System/WarningReset/Cancel", typeof(Animation), typeof(BoxCollider2D));
-			Scene.Add("System/WarningReset/charDone").SetActive(false);
-		});
+		GameObject root = Launch.Title("alice");
 		main m = root.GetComponent<main>();
 		m.Level = 7;
 		m.Coin = 500;

@@ -294,12 +294,7 @@ public class TitleTests
 	[Fact]
 	public void ReviewOpensTheStoreOnOK()
 	{
-		Up(() => {
-			Scene.Prefab("System/ReviewInfo");
-			Scene.Add("System/ReviewInfo/Text", typeof(TextMesh));
-			Scene.Add("System/ReviewInfo/OK", typeof(Animation), typeof(BoxCollider2D));
-			Scene.Add("System/ReviewInfo/Cancel", typeof(Animation), typeof(BoxCollider2D));
-		});
+		Up();
 		Scene.Tap(TRAY + "TrayButton");
 		Scene.Tap(TRAY + "Review");
 		Engine.Run(1);
