@@ -346,10 +346,11 @@ namespace UnityEngine
 
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
+		// A trailing '/' names the same child (the game's events find "MenuList/Treasure/").
 		public Transform FindChild(string path)
 		{
 			Transform t = this;
-			foreach (string part in path.Split('/')) {
+			foreach (string part in path.TrimEnd('/').Split('/')) {
 				Transform next = null;
 				foreach (Transform c in t.children) {
 					if (c.name == part && !c.destroyed) { next = c; break; }

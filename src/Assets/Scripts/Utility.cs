@@ -124,10 +124,10 @@ public class Utility : MonoBehaviour {
 		itemList.gameObject.SetActive(true);
 	}
 
-	// the world's width and height that the camera sees
+	// half the world's width and height that the camera sees (the map's camera keeps that far inside the field)
 	public Vector2 GetWorldScreenSize(Camera cam) {
 		Vector3 min = cam.ScreenToWorldPoint(Vector3.zero);
 		Vector3 max = cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0f));
-		return new Vector2(max.x - min.x, max.y - min.y);
+		return new Vector2(max.x - min.x, max.y - min.y) * 0.5f;
 	}
 }

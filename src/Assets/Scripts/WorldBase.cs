@@ -55,6 +55,8 @@ public abstract class WorldBase : MonoBehaviour {
 		Transform fld = transform.FindChild("Field");
 		FieldSize = fld.localScale;
 
+		//ワールドに含まれるオブジェクトの定義を行う
+		SetResourceByClimate();
 		Rect fieldRect = CreateMission();
 		Vector3 v = fld.localScale;
 		v.x = fieldRect.width;
@@ -72,8 +74,6 @@ public abstract class WorldBase : MonoBehaviour {
 
 		transform.FindChild("Field/BG").GetComponent<MeshRenderer>().material = transform.root.FindChild("Game/Map").GetComponent<MeshRenderer>().materials[(int)Climate];
 
-		//ワールドに含まれるオブジェクトの定義を行う
-		SetResourceByClimate();
 
 
 

@@ -45,7 +45,7 @@ public class MyCharMenu : MonoBehaviour
 
 	IEnumerator MyCharMenuProcess()
 	{
-		while(input.isTap) { yield return null; }
+		do { yield return null; } while(input.isTap);
 
 		while(true) {
 			// back key (Android)
