@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,10 +17,22 @@ static class Launch
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Folder);
 		Environment.SetEnvironmentVariable("GOOGLE_PLAY_GAMES_DIR", null);
 		Environment.SetEnvironmentVariable("GOOGLE_PLAY_GAMES_PLAYER", player);
+		FreshStatics();
 		Scene.Build(more);
 		Engine.RunUntil(() => !Scene.Root.GetComponent<save>().isLoadingtrage, 10);
 		Engine.Run(1);
 		return Scene.Root;
+	}
+
+	// The game's statics as a new process has them.
+	static void FreshStatics()
+	{
+		foreach (FieldInfo f in typeof(input).GetFields(BindingFlags.Static | BindingFlags.Public)) f.SetValue(null, Activator.CreateInstance(f.FieldType));
+		main.isDialog = main.isGameOver = main.ReserveSave = false;
+		main.Scene = SCENE_ID.TITLE;
+		main.CurrentWorld = main.UnlockedWorld = 1;
+		main.ClearMission = new bool[10];
+		Achieve.AchieveLevel = 0;
 	}
 
 	public static T Get<T>(string path) where T : Component
