@@ -38,12 +38,13 @@ static class BattleScene
 		return Scene.Add(path, types).GetComponent<T>();
 	}
 
-	static T Gauge<T>(string path, bool prefab = false) where T : Gauge
+	// A gauge: its parts first, as its Awake looks them up.
+	static T Gauge<T>(string path, bool prefab = false) where T : Gauge, new()
 	{
-		T g = prefab ? Scene.Prefab(path, typeof(T)).GetComponent<T>() : Add<T>(path);
+		if (prefab) Scene.Prefab(path);
 		Scene.Add(path + "/FG", typeof(SpriteRenderer));
 		Scene.Add(path + "/Black", typeof(SpriteRenderer), typeof(Animator));
-		return g;
+		return prefab ? ((GameObject)Resources.Load(path)).AddComponent<T>() : Add<T>(path);
 	}
 
 	static void Objects()
@@ -125,7 +126,10 @@ static class BattleScene
 		if (Resources.Load(p)) return (GameObject)Resources.Load(p);
 		GameObject g = Scene.Prefab(p);
 		Scene.Add(p + "/1", kind, typeof(Animator), typeof(SpriteRenderer));
-		if (kind.IsSubclassOf(typeof(HealBase))) Scene.Add(p + "/1/tap");
+		if (typeof(HealBase).IsAssignableFrom(kind)) {
+			Scene.Add(p + "/1", typeof(BoxCollider2D)).transform.localPosition = Vector3.zero;
+			Scene.Add(p + "/1/tap");
+		}
 		return g;
 	}
 

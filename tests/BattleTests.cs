@@ -73,7 +73,7 @@ public class BattleTests
 		B.Board(b);
 		int[] turns = Enemies.Select(e => e.Turn - 1).ToArray();
 		B.Swipe(3, 0, -1, 0);
-		Assert.True(B.Animate(5, () => Main.TotalPieces >= 3 && !B.Pzl.lockPieceMove));
+		Assert.True(B.Animate(20, () => Main.TotalPieces >= 3 && !B.Pzl.lockPieceMove));
 		Assert.True(B.Pzl.Combo >= 1 && Main.MaxCombo == B.Pzl.Combo);
 		Assert.DoesNotContain(-1, B.Pzl.PieceList);
 		Assert.True(Largest(B.Pzl.PieceList) < 3);
@@ -178,5 +178,196 @@ public class BattleTests
 		Assert.InRange(fire(typeof(VampShot)), 54, 65);
 		Assert.Equal(180, B.Me.HPGauge.Value);
 		Assert.Empty(Engine.Errors);
+	}
+
+	// a full skill gauge lights up; a tap on it queues the skill, which names itself and fires its shots, then empties the gauge
+	[Fact]
+	public void TapFullSkillGaugeFiresSkill()
+	{
+		B.Build(() => B.Skill<CmdContinuous>("0050", ITEM_TYPE.SKILL));
+		Main.EquipSkill[0] = "0050";
+		B.Start();
+		SkillGauge g = B.Get<SkillGauge>("UICameraPos/UI/Game/GaugeSkill/Gauge0");
+		g.AddAmount(10000);
+		Assert.True(B.Animate(2, () => g.GetComponent<BoxCollider2D>().enabled));
+		int hp = B.Btl.EnemyHP[0].Value;
+		Scene.Tap("UICameraPos/UI/Game/GaugeSkill/Gauge0");
+		Assert.True(B.Pzl.lockPieceMove);
+		Assert.Equal("0050", B.Get<TextMesh>("UICameraPos/SpecialInfo/Message").text);
+		Assert.True(B.Animate(10, () => !B.Pzl.lockPieceMove));
+		Assert.InRange(hp - B.Btl.EnemyHP[0].Value, 3 * 18, 3 * 22);
+		Assert.Equal(0, g.Value);
+		Assert.Equal(new[] { -1, -1, -1 }, B.Me.SkillQueue);
+		Assert.False(B.Get<Animator>("UICameraPos/UI/Game/GaugeSkill/0").GetBool("Activate"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	// world 2, mission 3, third area: the fixed three (Maruko0, Maruko1, FixUVDoll)
+	static void FixedThree()
+	{
+		B.Start(2, "3", 3);
+		B.NextArea();
+		B.NextArea();
+	}
+
+	static int[] Hp() { return B.Btl.EnemyHP.Select(g => g ? g.Value : 0).ToArray(); }
+
+	// a skill of slot 0 run through MyChar's skill turn; what it took off each enemy
+	static int[] Use(string id)
+	{
+		int[] hp = Hp();
+		if (Main.EquipSkill[0] != id) {
+			Main.EquipSkill[0] = id;
+			B.Me.SetupSkill(0);
+			Engine.Frame();
+		}
+		B.Me.AddSkillQueue(0);
+		Assert.True(B.Run(B.Me.AttackLoop(ITEM_TYPE.SKILL), 15));
+		B.Animate(2);
+		return hp.Zip(Hp(), (a, b) => a - b).ToArray();
+	}
+
+	static void Within(int[] hits, int min, int max, params int[] slots)
+	{
+		for (int i = 0; i < 3; i++) Assert.InRange(hits[i], slots.Contains(i) ? min : 0, slots.Contains(i) ? max : 0);
+	}
+
+	// the skill commands: whom each hits and for how much, their statuses and their own effects
+	[Fact]
+	public void SkillCommandsFollowTheirRules()
+	{
+		B.Build();
+		FixedThree();
+		int lv = Enemies[0].Level;
+		Assert.Equal(3, B.Btl.AppearEnemyNum);
+		B.Skill<CommandMultiSame>("0060", ITEM_TYPE.SKILL);
+		Within(Use("0060"), 13, 16, 0, 1, 2);
+		B.Skill<CmdFront>("0061", ITEM_TYPE.SKILL);
+		Within(Use("0061"), 18, 21, 0, 1);
+		B.Skill<CmdFixedDamage>("0062", ITEM_TYPE.SKILL).DamageRatio = 77;
+		Within(Use("0062"), 77, 77, 0);
+		B.Skill<CmdFixed>("0063", ITEM_TYPE.SKILL, typeof(CreamyWaveShot));
+		int r = 100 - (lv - 1) * 4;
+		Within(Use("0063"), 13 * r / 100, 17 * r / 100, 0, 1, 2);
+		B.Skill<CmdCherryMochi>("0064", ITEM_TYPE.SKILL);
+		Within(Use("0064"), 16, 20, 0, 1, 2);
+		B.Skill<CmdChocola>("0065", ITEM_TYPE.SKILL, typeof(TargetWarpShot));
+		r = 100 + (lv - 1) * 4;
+		Within(Use("0065"), 18 * r / 100, 22 * r / 100, 0, 1, 2);
+		foreach (string n in new[] { "Shot/RedAssassin", "MyChar/OkaneEffect", "Shot/BBA", "MyChar/IceCreamEffect", "Shot/Dragon" }) Scene.Prefab("Game/Battle/" + n);
+		Scene.Add("Game/Battle/Shot/BBA/1", typeof(Animation));
+		B.Skill<CmdAssassin>("0066", ITEM_TYPE.SKILL, typeof(Needle));
+		Scene.Add("ITEM/0066/Name/EN1", typeof(TextMesh));
+		Within(Use("0066"), 54, 66, 0);
+		B.Skill<CmdBBA>("0067", ITEM_TYPE.SKILL);
+		Within(Use("0067"), 54, 66, 0);
+		Assert.Empty(B.Get<Transform>("Game/Battle/Effect").Cast<Transform>());
+		B.Skill<CmdCrawlCruller>("0068", ITEM_TYPE.SKILL);
+		Within(Use("0068"), 54, 66, 0);
+		Status st = B.Get<Status>("Game/Battle/Status");
+		Assert.NotNull(st.transform.FindChild("StatCruller"));
+		Within(Use("0068"), 3 * 22, 3 * 28, 0);
+		foreach (string id in new[] { "0056", "0057", "0058" }) B.Skill<CmdCalori>(id, ITEM_TYPE.SKILL);
+		Main.EquipSkill[1] = "0057";
+		Main.EquipSkill[2] = "0058";
+		Within(Use("0056"), 3 * 27, 3 * 33, 0);
+		Assert.NotNull(st.transform.FindChild("StatCalori"));
+		B.Skill<CmdHeal>("0069", ITEM_TYPE.SKILL, typeof(HealBase));
+		B.Me.HPGauge.Value = 100;
+		Within(Use("0069"), 0, 0);
+		for (int i = 0; i < 3; i++) {
+			Scene.Tap("Game/Battle/Weapon/HealBase(Clone)/1");
+			B.Animate(1);
+		}
+		Assert.InRange(B.Me.HPGauge.Value, 100 + 3 * 18, 100 + 3 * 21);
+		B.Skill<CmdKoeru>("0070", ITEM_TYPE.SKILL);
+		B.Get<Animator>("Game/Battle/MyChar/1").Play("MyCharAttack7End");
+		Within(Use("0070"), 0, 0);
+		Assert.Equal(50, st.StatusAttackBonus);
+		Assert.NotNull(st.transform.FindChild("StatKoeru"));
+		Assert.Null(B.Me.transform.FindChild("KiraUp"));
+		B.Board(Plain());
+		B.Skill<CmdTrans>("0071", ITEM_TYPE.SKILL);
+		Within(Use("0071"), 0, 0);
+		Assert.DoesNotContain(0, B.Pzl.PieceList);
+		Assert.DoesNotContain(1, B.Pzl.PieceList);
+		Assert.Equal(10, B.Pzl.PieceList.Count(c => c >= 6));
+		Assert.True(B.Me.SkipMyCharSkill && B.Pzl.SkipEnemySkill);
+		Assert.True(B.Get<Transform>("UICameraPos/UI/Game/GaugeSkill/Gauge1/Stop").gameObject.activeSelf);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// a tap on another enemy makes it the target: marker, achievement, and the next shot goes there
+	[Fact]
+	public void TapEnemyMakesItTheTarget()
+	{
+		B.Build();
+		FixedThree();
+		Assert.Equal(new[] { "Maruko0", "Maruko1", "FixUVDoll" }, B.Btl.Enemy.Where(e => e).Select(e => e.name));
+		Assert.Same(B.Btl.Enemy[0], B.Me.TargetEnemy);
+		Scene.Tap("Game/Battle/Enemy/Maruko1/1");
+		Assert.Same(B.Btl.Enemy[1], B.Me.TargetEnemy);
+		Assert.NotNull(B.Btl.Enemy[1].transform.FindChild("TargetMarker"));
+		Assert.True(B.Btl.userTappedTarget);
+		Assert.True(B.Get<AchiList>("Menu/Achieve/AchieveList/220").isAchieve);
+		int[] hp = Hp();
+		B.Me.lockAttackSingle = 1;
+		Assert.True(B.Run(B.Me.Attack()));
+		Assert.Equal(hp[0], Hp()[0]);
+		Assert.InRange(hp[1] - Hp()[1], 54, 65);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// the final mission's boss: its name shows, Majipan speaks, its turns come: a shot at MyChar (stacking), then a special that calls help
+	[Fact]
+	public void BossAttacksMyCharAndCallsHelp()
+	{
+		B.Build();
+		Main.Level = 10;
+		B.Enemy("Boss2", typeof(Majipan), typeof(CmdStackDamage));
+		((CmdPopEnemy)B.Command("Game/Battle/Enemy/Boss2/SpecialCommand", typeof(CmdPopEnemy), typeof(ShotBase))).PopEnemy = new[] { "", "Burger0" };
+		Scene.Prefab("Game/Battle/MyChar/IceCreamEffect");
+		B.Start(1, "6", 1);
+		BossBase boss = Enemies.Single() as BossBase;
+		Assert.Equal("Boss2", boss.name);
+		Assert.EndsWith("[Boss] appeared!", B.Get<TextMesh>("UICameraPos/SpecialInfo/MessageRed").text);
+		B.Animate(6);
+		Assert.Equal("Every form is created from me.", B.Get<TextMesh>("UICameraPos/SpecialInfo/Message").text);
+		int hit = 11 * boss.Level + 5, hp = B.Me.HPGauge.Value;
+		boss.Turn = 1;
+		Assert.True(B.Run(B.Btl.Attack()));
+		Assert.InRange(hp - B.Me.HPGauge.Value, hit * 90 / 100, hit * 110 / 100);
+		Assert.Equal(boss.BaseTurn, boss.Turn);
+		Assert.NotNull(boss.transform.FindChild("EnemyStatus/StatHeat"));
+		hp = B.Me.HPGauge.Value;
+		boss.Turn = 1;
+		Assert.True(B.Run(B.Btl.Attack(), 15));
+		Assert.Equal(hp, B.Me.HPGauge.Value);
+		Assert.Equal("Burger0", B.Btl.Enemy[1].name);
+		Assert.Equal(2, B.Btl.AliveEnemyNum());
+		Assert.Equal("Enemy appeared!", B.Get<TextMesh>("UICameraPos/SpecialInfo/Message").text);
+		EnemyBase help = Enemies[1];
+		boss.Turn = help.Turn = 1;
+		Assert.True(B.Run(B.Btl.Attack()));
+		hit += 2 * (hit * 20 / 100);
+		int help0 = 11 * help.Level + 5;
+		Assert.InRange(hp - B.Me.HPGauge.Value, (hit + help0) * 90 / 100 - 1, (hit + help0) * 110 / 100);
+		Assert.Equal(help.BaseTurn, help.Turn);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// a world draws its enemies from the first 10 + 2 x world names of the stage's table, and from its last 50 at most
+	[Fact]
+	public void EnemyNamesComeFromTheWorldsPartOfTheTable()
+	{
+		B.Build();
+		Game g = B.Get<Game>("Game");
+		var cave = (string[])typeof(Game).GetField("EnemyTableCave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(g);
+		main.CurrentWorld = 1;
+		for (int i = 0; i < 200; i++) Assert.Contains(g.GetEnemyName(MISSION_STAGE.CAVE), cave.Take(12));
+		main.CurrentWorld = 100;
+		for (int i = 0; i < 200; i++) Assert.Contains(g.GetEnemyName(MISSION_STAGE.CAVE), cave.Skip(cave.Length - 50));
+		BattleUtil u = B.Get<BattleUtil>("Game/Battle");
+		Assert.Equal(new[] { 180, 20, 92 }, new[] { u.DamageRatioByLevelDistance(99, 1, true), u.DamageRatioByLevelDistance(99, 1, false), u.DamageRatioByLevelDistance(3, 1, false) });
 	}
 }

@@ -74,7 +74,7 @@ public class MapMission : MapPath
 		scrBtl.AppearEnemyNum = randomNum;
 		string[] fixedEnemy = scrGame.FixedEnemyNames(this);
 		if(fixedEnemy != null){
-			randomNum = fixedEnemy.Length;
+			randomNum = scrBtl.AppearEnemyNum = fixedEnemy.Length;
 		}
 		GameObject[] enemy = new GameObject[4];
 		for(int i = 0; i < randomNum; i++){
