@@ -133,7 +133,7 @@ static class BattleScene
 		return g;
 	}
 
-	// An enemy's prefab under Game/Battle/Enemy; a boss also gets a special command.
+	// An enemy's prefab under Game/Battle/Enemy (BaseHP 1000: it outlives a test's attacks); its Command fires shots of a kind.
 	public static CommandBase Enemy(string name, Type kind = null, Type cmd = null, Type shot = null)
 	{
 		string p = "Game/Battle/Enemy/" + name;
