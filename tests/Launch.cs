@@ -13,6 +13,7 @@ static class Launch
 
 	public static GameObject Title(string player = null, Action more = null)
 	{
+		if (Folder != null && Directory.Exists(Folder)) Directory.Delete(Folder, true);
 		Folder = Path.Combine(Path.GetTempPath(), "pj-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Folder);
 		Environment.SetEnvironmentVariable("GOOGLE_PLAY_GAMES_DIR", null);
