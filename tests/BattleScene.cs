@@ -17,16 +17,17 @@ static class BattleScene
 	static readonly string[] Stages = { "Castle", "Cave", "Field", "Tower", "Mountain" };
 	static readonly string[] Effects = { "Damaged", "TargetMarker", "StockAttackSingle", "StockAttackMulti", "StockAttackSkill0",
 		"StockAttackSkill1", "StockAttackSkill2", "LevelUp", "Slash" };
-	static readonly string[] Icons = { "StatHeat", "StatCruller", "StatKoeru", "StatCalori", "StatPoison", "StatHeal" };
+	static readonly string[] Icons = { "StatHeat", "StatCruller", "StatKoeru", "StatCalori", "StatPoison", "StatHeal",
+		"StatPotion1", "StatPotion2", "StatPotion3", "StatLifeUp", "StatCoinUp", "StatExpUp", "StatGift1", "StatGift2", "StatGift3" };
 	static readonly string[] Flying = { "Attack", "Wide", "Skill", "Life", "Coin", "Exp", "Change" };
 	static readonly string[] FlyTo = { "UICameraPos/UI/Game/GaugeSingle", "UICameraPos/UI/Game/GaugeMulti", "UICameraPos/UI/Game/GaugeSkill",
 		"Game/Battle/MyChar", "UICameraPos/UI/Coin", "UICameraPos/UI/Level", "UICameraPos/UI/Game/Effect" };
 
 	// The title is up (a new player, no save) with the battle's objects in the scene; `more` adds objects before it wakes.
-	public static GameObject Build(Action more = null)
+	public static GameObject Build(Action more = null, bool map = false)
 	{
-		Launch.Title(null, () => { Objects(); if (more != null) more(); });
-		Prefabs();
+		Launch.Title(null, () => { if (map) MapScene.Add(); Objects(map); if (more != null) more(); });
+		Prefabs(map);
 		return Scene.Root;
 	}
 
@@ -47,13 +48,18 @@ static class BattleScene
 		return prefab ? ((GameObject)Resources.Load(path)).AddComponent<T>() : Add<T>(path);
 	}
 
-	static void Objects()
+	static void Objects(bool map)
 	{
-		Scene.Add("Game", typeof(Game), typeof(Tutorial));
-		Scene.Add("Game/Map", typeof(Map));
-		World w = Add<World>("Game/Map/World/1");
-		w.MissionNum = 8;
-		w.MissionIconPatternNum = 5;
+		Scene.Add("Game", typeof(Tutorial));
+		// the map's ITEM/2100 as an item, which the battle's ITEM list takes
+		if (map) Scene.AddItem("2100", typeof(PaintingItem));
+		else {
+			Scene.Add("Game", typeof(Game));
+			Scene.Add("Game/Map", typeof(Map));
+			World w = Add<World>("Game/Map/World/1");
+			w.MissionNum = 8;
+			w.MissionIconPatternNum = 5;
+		}
 		Scene.Add("Game/Battle", typeof(Battle)).transform.localPosition = new Vector3(0, 2, 0);
 		Scene.Root.transform.FindChild("GameCameraPos/GameCamera").localPosition = new Vector3(0, 2, -10);
 		Scene.Root.transform.FindChild("PuzzleCameraPos/PuzzleCamera").GetComponent<Camera>().orthographicSize = 1;
@@ -82,7 +88,7 @@ static class BattleScene
 		foreach (string n in new[] { "Icon/Silver", "Icon/Gold", "Pict" }) Scene.Add("UICameraPos/SpecialInfo/" + n);
 		Scene.Add("UICameraPos/SpecialInfo/Message", typeof(TextMesh));
 		Scene.Add("UICameraPos/SpecialInfo/MessageRed", typeof(TextMesh));
-		Scene.AddAchievement("220");
+		foreach (string a in new[] { "220", "302", "308" }) Scene.AddAchievement(a);
 		resource res = Scene.Root.GetComponent<resource>();
 		res.resourceTex = new Texture2D(100, 100);
 		res.ParticleSprite = new[] { 0, 1, 2, 3, 4, 5, 6 }.Select(i => Scene.Blank("Particle" + i)).ToArray();
@@ -144,7 +150,7 @@ static class BattleScene
 		return Command(p + "/Command", cmd ?? typeof(CommandBase), shot ?? typeof(ShotBase));
 	}
 
-	static void Prefabs()
+	static void Prefabs(bool map)
 	{
 		Game game = Scene.Root.transform.FindChild("Game").GetComponent<Game>();
 		foreach (FieldInfo f in typeof(Game).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)) {
@@ -152,8 +158,8 @@ static class BattleScene
 			if (f.FieldType == typeof(string[][])) foreach (string[] b in (string[][])f.GetValue(game)) foreach (string n in b) Enemy(n, typeof(BossBase));
 		}
 		foreach (string n in new[] { "Maruko0", "Maruko1", "FixUVDoll" }) Enemy(n);
-		Scene.Prefab("Game/Map/World/Mission", typeof(MapMission));
-		foreach (string n in new[] { "Toride", "Cave", "Field", "Tower", "Mountain" }) Scene.Prefab("Game/Map/Path/Mission" + n);
+		if (!map) Scene.Prefab("Game/Map/World/Mission", typeof(MapMission));
+		if (!map) foreach (string n in new[] { "Toride", "Cave", "Field", "Tower", "Mountain" }) Scene.Prefab("Game/Map/Path/Mission" + n);
 		foreach (string s in Stages) { Scene.Prefab("Game/Battle/BG/BG" + s + "0"); Scene.Prefab("Game/Battle/BG/FG" + s + "0"); }
 		foreach (string n in Effects) Scene.Prefab("Game/Battle/Effect/" + n);
 		Scene.Prefab("Game/Battle/Effect/AreaProgress", typeof(Animator));
@@ -184,6 +190,52 @@ static class BattleScene
 		Scene.Prefab("Game/Puzzle/FlyingCandy");
 		Scene.Add("Game/Puzzle/FlyingCandy/1", typeof(Animator), typeof(FlyingCandy));
 		Scene.Add(Hold("Game/Puzzle/ComboRating") + "/ComboRating", typeof(Animator));
+		Ends();
+	}
+
+	// What a battle's end loads: heal effects (on the scene's particle sprites), drops, the result, the warning, game over, continue.
+	static void Ends()
+	{
+		string[] heal = { "HealGrape", "HealCherry", "HealPeach" };
+		for (int i = 0; i < 3; i++) Scene.Add(Hold("Game/Battle/Effect/" + heal[i]) + "/particle", typeof(SimpleEffect), typeof(ParticleSystemRenderer)).GetComponent<SimpleEffect>().SpriteNo = i;
+		foreach (string n in new[] { "DropItem", "DropKey" }) Scene.Add(Hold("Game/Puzzle/" + n) + "/1", typeof(DropItem), typeof(Animation), typeof(SpriteRenderer));
+		Scene.Add("UICameraPos/UI/Game/DropItemPos");
+		string r = "Game/Puzzle/PuzzleResult", g = "Game/Battle/Effect/GameOver", d = g + "/Dialog/";
+		Scene.Prefab(r, typeof(PuzzleResult)).layer = Scene.Prefab(g).layer = 5;
+		foreach (string n in new[] { "otakara/JP0", "otakara/EN0", "TotalScore/JP/total", "TotalScore/EN/total", "TotalScore/Icon", "TotalScore/TotalIcon", "TotalScore/CoinPos", "Treasure/Nothing" }) Scene.Add(r + "/" + n);
+		Scene.Add(r + "/TotalScore/Score", typeof(DrawNumber));
+		for (int i = 0; i < 4; i++) {
+			foreach (string n in new[] { "Icon", "Get", "Keep", "DropPos" }) Scene.Add(r + "/Treasure/" + i + "/" + n);
+			foreach (string n in new[] { "JP0", "EN0" }) Scene.Add(r + "/Treasure/" + i + "/" + n, typeof(TextMesh));
+		}
+		Scene.Add(r + "/Clear/Clear", typeof(Animation));
+		for (int i = 0; i < 3; i++) Scene.Add(r + "/Clear/particle" + i, typeof(ParticleSystemRenderer), typeof(ParticleSystem));
+		foreach (string n in new[] { "Bonus", "Exit" }) Scene.Add(r + "/" + n, typeof(Animation), typeof(BoxCollider2D)).SetActive(false);
+		Scene.Add(Hold("Game/Battle/Effect/Warning") + "/1", typeof(SpriteRenderer));
+		Scene.Add(g + "/GameOver", typeof(GameOver), typeof(Animation), typeof(SpriteRenderer));
+		Scene.Add(d + "Notice/ConsumeNum", typeof(DrawNumber));
+		Scene.Add(d + "Candy", typeof(DrawNumber));
+		foreach (string n in new[] { "PurchaseCandy", "OK", "Cancel", "Dialog2/OK(Dialog2)", "Dialog2/Cancel(Dialog2)" }) Scene.Add(d + n, typeof(Animation), typeof(BoxCollider2D));
+		Scene.Add(d + "Dialog2/Message", typeof(TextMesh));
+		Scene.Add(g + "/Dialog", typeof(DialogShop)).SetActive(false);
+		Scene.Add(d + "Dialog2").SetActive(false);
+		Scene.Add(Hold("Game/Battle/MyChar/MyCharSoul") + "/1", typeof(Animator));
+		foreach (string n in new[] { "Game/Battle/MyChar/Angel0", "Game/Battle/MyChar/Angel1", "System/ThankYouPurchase", "System/ShortCash" }) Scene.Prefab(n);
+	}
+
+	// After Build: the battle tutorial's enemies (TutorialKurokishi fires TutorialTornado), its skills, Zukin and its pictures.
+	public static void Tutorial()
+	{
+		foreach (string n in new[] { "TutorialMeikyu0", "TutorialDragon" }) Enemy(n);
+		Enemy("TutorialKurokishi", null, null, typeof(TutorialTornado));
+		foreach (string id in new[] { "0050", "0051", "0052" }) Skill<CmdContinuous>(id, ITEM_TYPE.SKILL);
+		Scene.Prefab("Game/Battle/BG/BGTown0");
+		Scene.Prefab("Game/Battle/BG/FGTown0");
+		Scene.Add(Hold("Game/Battle/MyChar/Zukin") + "/1", typeof(Animator));
+		Scene.Add(Hold("Game/Battle/Tutorial/TutorialFinger") + "/1", typeof(Animator));
+		foreach (string n in new[] { "LShape", "Emphasis", "RedPiece", "GreenPiece", "BluePiece", "TargetMarker" }) Scene.Prefab("Game/Battle/Tutorial/" + n);
+		foreach (string n in new[] { "0", "1" }) Scene.Add("Game/Battle/Effect/TargetMarker/" + n);
+		Scene.Prefab("Game/Battle/Tutorial/TutorialGameOver", typeof(TutorialGameOver));
 	}
 
 	static string Hold(string path) { Scene.Prefab(path); return path; }
@@ -211,6 +263,25 @@ static class BattleScene
 		if (before != null) before();
 		Engine.Frame();
 		root.FindChild("Game").GetComponent<Game>().StartGame(Mission);
+		Begun();
+	}
+
+	// The map of world 1 (built with Build(more, true)); MyChar's mission `name` is entered through its dialog's OK.
+	public static void FromMap(string name = "1")
+	{
+		Scene.Root.GetComponent<main>().isTutorialDone = true;
+		Get<Map>("Game/Map").StartMap();
+		Engine.Run(2);
+		Mission = Scene.Root.transform.FindChild("Game/Map/World/1/" + name).gameObject;
+		Mission.GetComponent<MapPath>().StartDialog();
+		Engine.Frame();
+		Scene.Tap("UICameraPos/UI/Map/Dialog/OK");
+		Begun();
+	}
+
+	static void Begun()
+	{
+		Transform root = Scene.Root.transform;
 		Btl = root.FindChild("Game/Battle").GetComponent<Battle>();
 		Me = root.FindChild("Game/Battle/MyChar").GetComponent<MyChar>();
 		Pzl = root.FindChild("Game/Puzzle").GetComponent<Puzzle>();

@@ -63,7 +63,7 @@ public class SkillExpGauge : Gauge
 		ParentItem.Level++;
 		Debug.Log(" --Level UP Skill!-- Lv:" + ParentItem.Level + " val:" + Value + "/" + MaxValue);
 		Value -= MaxValue;
-		MaxValue = grow.NextExp(ParentItem.Level);
+		MaxValue = grow.SkillNextExp(ParentItem.Level);
 		transform.parent.GetComponent<DrawNumber>().DrawNumSprite(ParentItem.Level);
 		DrawGauge();
 		
