@@ -194,9 +194,9 @@ namespace UnityEngine
 		{
 			try {
 				ParameterInfo[] ps = m.GetParameters();
-				for (int i = 0; i < args.Length; i++) {
-					if (args[i] is IConvertible && !ps[i].ParameterType.IsInstanceOfType(args[i]) && !ps[i].ParameterType.IsEnum)
-						args[i] = Convert.ChangeType(args[i], ps[i].ParameterType);
+				if (args.Length == 1 && args[0] != null && !ps[0].ParameterType.IsInstanceOfType(args[0])) {
+					Debug.Log("Failed to call function " + m.Name + " of class " + b.GetType().Name + ": it takes " + ps[0].ParameterType.Name + ", not " + args[0].GetType().Name);
+					return null;
 				}
 				return m.Invoke(b, args);
 			} catch (TargetInvocationException e) {

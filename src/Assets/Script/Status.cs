@@ -199,19 +199,19 @@ public class Status : MonoBehaviour {
 		// POTION3
 		if(HPratio <= 0.2f && !isEnemy && Potion[2].Effects > 0){
 			Heal("HealPeach", transform.root.FindChild("Game/Battle/MyChar"));
-			MyCharObj.SendMessage("ReceiveDamage", -(float)scrMyChar.HPGauge.MaxValue*0.7f);
+			MyCharObj.SendMessage("ReceiveDamage", -(int)(scrMyChar.HPGauge.MaxValue*0.7f));
 			DetachStatus("1702","StatPotion3");
 			potionExec = true;
 		// POTION2
 		}else if(HPratio <= 0.3f && !isEnemy && Potion[1].Effects > 0){
 			Heal("HealCherry", transform.root.FindChild("Game/Battle/MyChar"));
-			MyCharObj.SendMessage("ReceiveDamage", -(float)scrMyChar.HPGauge.MaxValue*0.5f);
+			MyCharObj.SendMessage("ReceiveDamage", -(int)(scrMyChar.HPGauge.MaxValue*0.5f));
 			DetachStatus("1701","StatPotion2");
 			potionExec = true;
 		// POTION1
 		}else if(HPratio <= 0.4f && !isEnemy && Potion[0].Effects > 0){
 			Heal("HealGrape", transform.root.FindChild("Game/Battle/MyChar"));
-			MyCharObj.SendMessage("ReceiveDamage", -(float)scrMyChar.HPGauge.MaxValue*0.3f);
+			MyCharObj.SendMessage("ReceiveDamage", -(int)(scrMyChar.HPGauge.MaxValue*0.3f));
 			DetachStatus("1700","StatPotion1");
 			potionExec = true;
 		}
