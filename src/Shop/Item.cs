@@ -269,7 +269,7 @@ public enum ITEM_TYPE : int {
 	CONSUME_CANDY,
 	CONSUME_EXP,
 	PAINTING_PIECE,
-	STATUS_UP = ATTACK_SINGLE
+	STATUS_UP = ATTACK_SINGLE	// the single attack, as SkillItem names it
 }
 
 public enum PURCHASE_TYPE : int {
