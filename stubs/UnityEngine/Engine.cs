@@ -119,12 +119,15 @@ namespace UnityEngine
 			List<Collider2D> all = Colliders();
 			var now = new HashSet<long>();
 			var entered = new List<Collider2D[]>();
-			foreach (Collider2D a in all) {
-				Rigidbody2D body = a.Body();
+			var bodies = all.ConvertAll(c => c.Body());
+			for (int i = 0; i < all.Count; i++) {
+				Collider2D a = all[i];
+				Rigidbody2D body = bodies[i];
 				if (!body) continue;
-				foreach (Collider2D b in all) {
-					if (a == b || b.Body() == body) continue;
-					if (b.Body() && b.GetInstanceID() < a.GetInstanceID()) continue;
+				for (int j = 0; j < all.Count; j++) {
+					Collider2D b = all[j];
+					if (i == j || bodies[j] == body) continue;
+					if (bodies[j] && b.GetInstanceID() < a.GetInstanceID()) continue;
 					if (!a.Overlaps(b)) continue;
 					long key = ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID();
 					now.Add(key);
