@@ -248,12 +248,10 @@ public static class Scene
 		return g;
 	}
 
-	// The camera that sees an object: by the branch of the scene it is in.
+	// The camera whose layer the object is on: the one the game's input looks through for it.
 	static Camera CameraOf(GameObject g)
 	{
-		string top = g.name;
-		for (Transform t = g.transform; t.parent != null; t = t.parent) top = t.name;
-		string cam = top == "Game" ? (g.layer == PUZZLE ? "PuzzleCameraPos/PuzzleCamera" : "GameCameraPos/GameCamera") : top == "PuzzleCameraPos" ? "PuzzleCameraPos/PuzzleCamera" : "UICameraPos/UICamera";
+		string cam = g.layer == PUZZLE ? "PuzzleCameraPos/PuzzleCamera" : g.layer == GAME ? "GameCameraPos/GameCamera" : "UICameraPos/UICamera";
 		return Root.transform.FindChild(cam).GetComponent<Camera>();
 	}
 
