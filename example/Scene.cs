@@ -114,6 +114,10 @@ public static class Scene
 		}
 		foreach (object[] o in Prefabs) Prefab((string)o[0], Types(o));
 		Add("Menu/AchieveInfo/Pict");
+		Prefab("Menu/GiftInfo");
+		Add("Menu/GiftInfo/Icon");
+		Add("Menu/GiftInfo/Message", typeof(TextMesh));
+		Add("Menu/GiftInfo/particle", typeof(ParticleSystemRenderer));
 		// the tray's notices: text, OK and Cancel; the reset's OK comes later, and its done mark
 		foreach (string n in new[] { "System/ReviewInfo", "System/WarningReset" }) {
 			Prefab(n);
@@ -133,7 +137,11 @@ public static class Scene
 		Root.transform.FindChild("Menu/Title").GetComponent<Title>().BGColor = new[] { Color.black, new Color(0.5f, 0.8f, 1f), new Color(1f, 0.8f, 0.5f) };
 		var digits = new Sprite[11];
 		for (int i = 0; i < 11; i++) digits[i] = Blank(i < 10 ? i.ToString() : ".");
-		Root.GetComponent<resource>().NumberSprite = digits;
+		resource res = Root.GetComponent<resource>();
+		res.NumberSprite = digits;
+		res.resourceTex = new Texture2D(100, 100);
+		res.ParticleSprite = new Sprite[11];
+		for (int i = 0; i < 11; i++) res.ParticleSprite[i] = Blank("Particle" + i);
 		if (more != null) more();
 		Root.SetActive(true);
 		return Root;

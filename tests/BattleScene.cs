@@ -89,9 +89,6 @@ static class BattleScene
 		Scene.Add("UICameraPos/SpecialInfo/Message", typeof(TextMesh));
 		Scene.Add("UICameraPos/SpecialInfo/MessageRed", typeof(TextMesh));
 		foreach (string a in new[] { "220", "302", "308" }) Scene.AddAchievement(a);
-		resource res = Scene.Root.GetComponent<resource>();
-		res.resourceTex = new Texture2D(100, 100);
-		res.ParticleSprite = new[] { 0, 1, 2, 3, 4, 5, 6 }.Select(i => Scene.Blank("Particle" + i)).ToArray();
 		ItemManager im = Scene.Root.transform.FindChild("ITEM").GetComponent<ItemManager>();
 		im.ItemBG = new Sprite[2];
 		im.ItemIcon = new Sprite[2];

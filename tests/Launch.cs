@@ -6,18 +6,19 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The game launched on a phone of its own: a fresh data folder, and the local Google player if one is named.
+// The game launched on a phone of its own: a fresh data folder, the local Google player if one is named, and its installed apps.
 static class Launch
 {
 	public static string Folder;
 
-	public static GameObject Title(string player = null, Action more = null)
+	public static GameObject Title(string player = null, Action more = null, string apps = null)
 	{
 		if (Folder != null && Directory.Exists(Folder)) Directory.Delete(Folder, true);
 		Folder = Path.Combine(Path.GetTempPath(), "pj-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Folder);
 		Environment.SetEnvironmentVariable("GOOGLE_PLAY_GAMES_DIR", null);
 		Environment.SetEnvironmentVariable("GOOGLE_PLAY_GAMES_PLAYER", player);
+		Environment.SetEnvironmentVariable("ANDROID_INSTALLED_PACKAGES", apps);
 		FreshStatics();
 		Scene.Build(more);
 		Engine.RunUntil(() => !Scene.Root.GetComponent<save>().isLoadingtrage, 10);

@@ -13,10 +13,6 @@ public class ShopTests
 	static GameObject Map(Action more = null, Action prefs = null)
 	{
 		GameObject root = Launch.Title(null, () => {
-			resource res = Scene.Root.GetComponent<resource>();
-			res.resourceTex = new Texture2D(100, 100);
-			res.ParticleSprite = new Sprite[11];
-			for (int i = 0; i < 11; i++) res.ParticleSprite[i] = Scene.Blank("p" + i);
 			Scene.Add("Game/Map", typeof(Map));
 			Scene.Add("Game/Map/World/1", typeof(World)).GetComponent<World>().MissionNum = 2;
 			Scene.Add("Game/Map/World/1/Field");

@@ -101,37 +101,26 @@ public class TitleTests
 		Assert.Empty(Engine.Errors);
 	}
 
-	static void HoldGiftInfo()
-	{
-		Scene.Prefab("Menu/GiftInfo");
-		Scene.Add("Menu/GiftInfo/Icon");
-		Scene.Add("Menu/GiftInfo/Message", typeof(TextMesh));
-		Scene.Add("Menu/GiftInfo/particle", typeof(ParticleSystemRenderer));
-		resource res = Scene.Root.GetComponent<resource>();
-		res.resourceTex = new Texture2D(100, 100);
-		res.ParticleSprite = new Sprite[11];
-		for (int i = 0; i < 11; i++) res.ParticleSprite[i] = Scene.Blank("p" + i);
-	}
-
 	// For You: a tapped gift is given on the next title once the phone has one app more
 	[Fact]
 	public void ForYouGiftComesOnTheNextTitle()
 	{
-		Up(HoldGiftInfo);
+		Launch.Title(null, null, "com.android.chrome");
 		string saved = PlayerPrefs.GetString("data");
 		Scene.Tap("Menu/Title/ForYou/GiftItem2");
 		int slot = Main.GiftSlotNum;
 		Assert.InRange(slot, 3, 5);
+		Assert.Equal(1, Main.InstalledApps);
 		Assert.Equal(1, Children("Menu/Title/ForYou/GiftItem2"));
 		Assert.NotEqual(saved, PlayerPrefs.GetString("data"));
-		// the app installed from the ad: the bridge stand-in reports 0 apps, so at the tap there were one fewer
-		Main.InstalledApps = -1;
+		// the app installed from the ad, then the title again
+		Environment.SetEnvironmentVariable("ANDROID_INSTALLED_PACKAGES", "com.android.chrome,com.example.sponsor");
 		Launch.Get<Title>("Menu/Title").StartTitle();
 		Engine.Run(1);
 		Assert.Equal(100, Launch.Get<SupportItem>("ITEM/170" + slot).Effects);
 		Assert.Equal(9, Main.GiftStock);
 		Assert.Equal(-1, Main.GiftSlotNum);
-		Assert.Equal(0, Main.InstalledApps);
+		Assert.Equal(2, Main.InstalledApps);
 		Assert.True(Achievement("420").isAchieve);
 		Assert.False(Achievement("421").isAchieve);
 		Assert.Equal("170" + slot, At("UICameraPos/GiftInfo(Clone)/Message").GetComponent<TextMesh>().text);
@@ -147,13 +136,13 @@ public class TitleTests
 	[Fact]
 	public void GiftNeedsANewAppInHalfAnHourAndTheLastEndsTheStock()
 	{
-		Up(HoldGiftInfo);
+		Up();
 		Title title = Launch.Get<Title>("Menu/Title");
 		Scene.Tap("Menu/Title/ForYou/GiftItem1");
 		title.StartTitle();
 		Engine.Run(1);
 		Assert.Equal(10, Main.GiftStock);
-		Main.InstalledApps = -1;
+		Environment.SetEnvironmentVariable("ANDROID_INSTALLED_PACKAGES", "com.example.sponsor");
 		Main.InstallCheckTime -= 60 * 31 * 1000 * 10000L;
 		title.StartTitle();
 		Engine.Run(1);
@@ -176,15 +165,15 @@ public class TitleTests
 		Assert.Empty(Engine.Errors);
 	}
 
-	// sister apps: the phone (the bridge stand-in) reports neither installed, so 410/411 stay locked
+	// sister apps: a launch on a phone with MineSweeper installed unlocks 410, not 411 (growShooter)
 	[Fact]
-	public void SisterAppsNotInstalledUnlockNothing()
+	public void SisterAppInstalledUnlocksItsAchievement()
 	{
-		Up();
-		main.ReserveSave = false;
-		Launch.Get<Title>("Menu/Title").CheckProduct();
-		Assert.False(Achievement("410").isAchieve || Achievement("411").isAchieve);
-		Assert.False(main.ReserveSave);
+		string printed = Printed(() => Launch.Title(null, null, "com.android.chrome,com.BravaFen.MineSweeper"));
+		Assert.DoesNotContain("exception", printed);
+		Assert.True(Achievement("410").isAchieve);
+		Assert.False(Achievement("411").isAchieve);
+		Assert.True(main.ReserveSave);
 		Assert.Empty(Engine.Errors);
 	}
 
