@@ -101,7 +101,7 @@ public class MapMission : MapPath
 				dropNum--;
 				Debug.Log("Drop item equiped enemy " + target + ":" + enemy[target].name 
 					+ " rest:" + dropNum + "/" + DropItemTable[scrBtl.BattleArea] 
-					+ " item:" + enemy[target].GetComponent<EnemyBase>().DropItem.name);
+					+ " item:" + enemy[target].GetComponent<EnemyBase>().DropItem);
 			}
 			
 			//outroop

@@ -84,7 +84,7 @@ public class BattleUtil : MonoBehaviour {
 			if( piyo < 40 ){
 				DropObj = transform.root.FindChild("ITEM/2200").gameObject;
 			}
-			else if( piyo < 40 ){
+			else if( piyo < 70 ){
 				DropObj = transform.root.FindChild("ITEM/2201").gameObject;
 			}
 			else {
