@@ -1,12 +1,22 @@
-// Launches Puzzle Journey as a phone would: the scene's objects, then the engine's frame loop.
-// Arguments: objects to tap in turn (a name or a path under Main), or "Back" for the Back key.
+// Launches Puzzle Journey as a phone would: the scene's objects, then the engine's frame loop, and a finger's steps.
+// The steps are the arguments, or with none the lines of standard input, each followed by a second of play:
+//   Start, OK, UICameraPos/UI/Tray/TrayButton   a tap on the object of that name or path (waited for a few seconds)
+//   Back                                        the phone's Back key
+//   tap                                         a tap where nothing is, as a talk window waits for
+//   map:x,y                                     a tap at a point of the map (world units)
+//   drag:x,y,right                              a puzzle piece (column x, row y from the bottom) dragged to its neighbour
+//   wait:5                                      the game runs for so many seconds
 //   dotnet run --project example -- TrayButton Twitter Back
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class Program
 {
+	static Transform Root { get { return Scene.Root.transform; } }
+
 	public static void Main(string[] args)
 	{
 		string prefs = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
@@ -15,46 +25,148 @@ public static class Program
 		Engine.RunUntil(() => !Scene.Root.GetComponent<save>().isLoadingtrage, 10);
 		Engine.Run(1);
 		Show();
-		foreach (string tap in args) {
-			Console.WriteLine("== tap " + tap);
-			if (tap == "Back") Scene.Back();
-			else Scene.Tap(PathOf(tap));
-			Engine.Run(3);
-			Show();
+		IEnumerable<string> steps = args.Length > 0 ? args : Lines();
+		foreach (string step in steps) {
+			if (step.Trim() == string.Empty || step.StartsWith("#")) continue;
+			Console.WriteLine("== " + step.Trim());
+			if (Do(step.Trim())) Show();
 		}
 		Console.WriteLine("== saved to " + prefs + (File.Exists(prefs) ? "" : " (nothing saved)"));
 	}
 
-	// What the screen shows: the title's player name, coin, candy and level, and the tray.
-	static void Show()
+	static IEnumerable<string> Lines()
 	{
-		Transform t = Scene.Root.transform;
-		Console.WriteLine("== title: player \"" + t.FindChild("Menu/Title/TitleName/UserName").GetComponent<TextMesh>().text
-			+ "\"  coin " + Scene.Number("UICameraPos/UI/Coin") + "  candy " + Scene.Number("UICameraPos/UI/Candy")
-			+ "  level " + Scene.Number("UICameraPos/UI/Level")
-			+ "  | tray " + (t.FindChild("UICameraPos/UI/Tray").GetComponent<TrayMenu>().isOpen ? "open" : "closed")
-			+ "  language " + (Scene.Root.GetComponent<main>().Japanese ? "Japanese" : "English")
-			+ "  Google \"" + t.FindChild("UICameraPos/UI/Tray/GoogleSignIn/Text").GetComponent<TextMesh>().text + "\""
-			+ "  scene " + main.Scene);
+		string line;
+		while ((line = Console.ReadLine()) != null) yield return line;
 	}
 
-	// A bare name is the first object so named that a finger can tap.
+	// One step and a second of play; false if it could not be done.
+	static bool Do(string step)
+	{
+		string[] arg = step.Contains(":") ? step.Substring(step.IndexOf(':') + 1).Split(',') : new string[0];
+		if (step == "Back") Scene.Back();
+		else if (step == "tap") Scene.TapNothing();
+		else if (step.StartsWith("wait:")) Engine.Run(float.Parse(arg[0]));
+		else if (step.StartsWith("map:")) Scene.TapWorld(new Vector3(float.Parse(arg[0]), float.Parse(arg[1]), 0));
+		else if (step.StartsWith("drag:")) Drag(int.Parse(arg[0]), int.Parse(arg[1]), arg[2]);
+		else {
+			string path = null;
+			Engine.RunUntil(() => (path = PathOf(step)) != null, 5);
+			if (path == null) {
+				Console.WriteLine("== nothing to tap named " + step);
+				return false;
+			}
+			Scene.Tap(path);
+		}
+		Engine.Run(1);
+		return true;
+	}
+
+	// A finger presses the piece, moves to the neighbour's place and lets go.
+	static void Drag(int x, int y, string to)
+	{
+		Camera cam = Root.FindChild("PuzzleCameraPos/PuzzleCamera").GetComponent<Camera>();
+		Transform pieces = Root.FindChild("Game/Puzzle/Pieces");
+		Vector3 at = Root.FindChild("Game/Puzzle").GetComponent<Puzzle>().GetPiecePosition(x, y, pieces);
+		Vector3 by = new Vector3(to == "left" ? -1 : to == "right" ? 1 : 0, to == "up" ? 1 : to == "down" ? -1 : 0, 0);
+		Input.Press(cam.WorldToScreenPoint(at));
+		Engine.Frame();
+		Input.Move(cam.WorldToScreenPoint(at + by * 0.2f));
+		Engine.Run(0.3f);
+		Input.Release();
+		Engine.Frame();
+	}
+
+	// A path under Main as it is, or the first object so named that a finger can tap now.
 	static string PathOf(string name)
 	{
-		if (name.Contains("/")) return name;
-		string found = Find(Scene.Root.transform, name, string.Empty);
-		if (found == null) throw new ArgumentException("nothing to tap named " + name);
-		return found;
+		Transform t = Root.FindChild(name);
+		if (name.Contains("/")) return t && Tappable(t) ? name : null;
+		return Find(Root, name, string.Empty);
+	}
+
+	static bool Tappable(Transform t)
+	{
+		Collider2D c = t.GetComponent<Collider2D>();
+		return t.gameObject.activeInHierarchy && c && c.enabled;
 	}
 
 	static string Find(Transform t, string name, string path)
 	{
 		foreach (Transform c in t) {
+			if (!c.gameObject.activeInHierarchy) continue;
 			string p = path + c.name;
-			if (c.name == name && c.gameObject.activeInHierarchy && c.GetComponent<Collider2D>()) return p;
+			if (c.name == name && Tappable(c)) return p;
 			string found = Find(c, name, p + "/");
 			if (found != null) return found;
 		}
 		return null;
+	}
+
+	static bool On(string path)
+	{
+		Transform t = Root.FindChild(path);
+		return t && t.gameObject.activeInHierarchy;
+	}
+
+	static string Text(string path) { return Root.FindChild(path).GetComponent<TextMesh>().text.Replace("\n", " "); }
+
+	// What the screen shows, for the scene that is up.
+	static void Show()
+	{
+		main m = Scene.Root.GetComponent<main>();
+		string wallet = "coin " + Scene.Number("UICameraPos/UI/Coin") + "  candy " + Scene.Number("UICameraPos/UI/Candy") + "  level " + Scene.Number("UICameraPos/UI/Level");
+		if (main.Scene == SCENE_ID.TITLE) {
+			Console.WriteLine("== title: player \"" + Text("Menu/Title/TitleName/UserName") + "\"  " + wallet
+				+ "  | tray " + (Root.FindChild("UICameraPos/UI/Tray").GetComponent<TrayMenu>().isOpen ? "open" : "closed")
+				+ "  language " + (m.Japanese ? "Japanese" : "English") + "  Google \"" + Text("UICameraPos/UI/Tray/GoogleSignIn/Text") + "\"");
+		} else if (main.Scene == SCENE_ID.ACHIEVE) {
+			Console.WriteLine("== achievements: level " + Scene.Number("Menu/Achieve/Level") + ", unlocked "
+				+ string.Join(" ", Root.FindChild("Menu/Achieve/AchieveList").Cast<Transform>().Where(a => a.GetComponent<AchiList>().isAchieve).Select(a => a.name)));
+		} else if (main.Scene == SCENE_ID.MAP) {
+			Transform me = Root.FindChild("Game/Map/MyChar");
+			MapMyChar scrMe = me.GetComponent<MapMyChar>();
+			Console.WriteLine("== map: world " + main.CurrentWorld + "  MyChar at (" + me.position.x.ToString("0.00") + ", " + me.position.y.ToString("0.00") + ")"
+				+ (scrMe.ArrivedTarget ? " at " + scrMe.ArrivedTarget.name : "") + "  next " + Root.FindChild("Game/Map").GetComponent<Map>().NextMissionFocus + "  " + wallet);
+			Transform world = Root.FindChild("Game/Map/World/" + main.CurrentWorld);
+			if (world) Console.WriteLine("   gates: " + string.Join("  ", world.GetComponent<WorldBase>().MissionObj.Where(g => g).Select(Gate)));
+			foreach (string n in new[] { "Mission", "NextWorld", "BackWorld" }) if (On("UICameraPos/UI/Map/Dialog/Notice/" + n)) Console.WriteLine("   dialog: " + n + "?  OK / Cancel");
+			if (On("UICameraPos/UI/Map/MenuList")) Console.WriteLine("   menu: SkillSet AttackList WorldMap Treasure Achieve ToTitle");
+		} else {
+			Battle btl = Root.FindChild("Game/Battle").GetComponent<Battle>();
+			Puzzle pzl = Root.FindChild("Game/Puzzle").GetComponent<Puzzle>();
+			MyChar me = btl.transform.FindChild("MyChar").GetComponent<MyChar>();
+			Console.WriteLine("== battle: area " + (btl.BattleArea + 1) + "  MyChar life " + (me.HPGauge ? me.HPGauge.Value + "/" + me.HPGauge.MaxValue : "-")
+				+ (pzl.lockPieceMove ? "  (wait)" : "  (your move)") + "  " + wallet);
+			for (int i = 0; i < btl.Enemy.Length; i++) if (btl.Enemy[i] && btl.EnemyHP[i]) Console.WriteLine("   enemy " + btl.Enemy[i].name + " life " + btl.EnemyHP[i].Value + "/" + btl.EnemyHP[i].MaxValue + " turn " + btl.Enemy[i].GetComponent<EnemyBase>().Turn);
+			string g = "UICameraPos/UI/Game/";
+			Console.WriteLine("   gauges: single " + Root.FindChild(g + "GaugeSingle").GetComponent<Gauge>().Value + "  multi " + Root.FindChild(g + "GaugeMulti").GetComponent<Gauge>().Value
+				+ "  skills " + string.Join(" ", Enumerable.Range(0, 3).Select(i => Root.FindChild(g + "GaugeSkill/Gauge" + i).GetComponent<Gauge>().Value)));
+			for (int y = 4; y >= 0; y--) Console.WriteLine("   " + y + " | " + string.Join(" ", Enumerable.Range(0, 6).Select(x => pzl.PieceList[y * 6 + x].ToString())));
+			Console.WriteLine("     +------------  (columns 0-5)");
+			if (On(g + "PuzzleResult")) Console.WriteLine("   result: score " + Scene.Number(g + "PuzzleResult/TotalScore/Score")
+				+ (On(g + "PuzzleResult/Bonus") ? "  Bonus" : "") + (On(g + "PuzzleResult/Exit") ? "  Exit" : ""));
+			if (On(g + "Effect/GameOver/Dialog")) Console.WriteLine("   game over: continue for " + Scene.Number(g + "Effect/GameOver/Dialog/Notice/ConsumeNum") + " candy (have "
+				+ Scene.Number(g + "Effect/GameOver/Dialog/Candy") + ")?  OK / Cancel / PurchaseCandy");
+			else if (On(g + "Effect/GameOver")) Console.WriteLine("   game over");
+		}
+		if (On("UICameraPos/SpecialInfo")) Console.WriteLine("   says: " + Text(On("UICameraPos/SpecialInfo/Message") ? "UICameraPos/SpecialInfo/Message" : "UICameraPos/SpecialInfo/MessageRed"));
+		foreach (string win in new[] { "TalkLeft", "TalkCenter" }) if (On("UICameraPos/" + win)) Console.WriteLine("   talk: " + Text("UICameraPos/" + win + "/Message") + "  (tap)");
+		if (On("UICameraPos/UI/Shop")) {
+			Console.WriteLine("   shop: " + string.Join("  ", Root.FindChild("ITEM").Cast<Transform>().Where(t => t.gameObject.activeSelf && t.GetComponent<Item>())
+				.Select(t => t.name + " " + t.GetComponent<Item>().PurchaseType.ToString().ToLower() + " " + t.GetComponent<Item>().Price)) + "  | Exit");
+			if (On("UICameraPos/UI/Shop/PurchaseDialog")) Console.WriteLine("   purchase: " + string.Join(" ", new[] { "Success", "Failure", "OK", "Cancel" }.Where(n => On("UICameraPos/UI/Shop/PurchaseDialog/" + n))));
+			if (On("UICameraPos/UI/Shop/SetSkillDialog")) Console.WriteLine("   equip in slot: 0 1 2");
+		}
+		foreach (string screen in new[] { "SetSkill", "AttackList", "Treasure", "WorldMap" }) if (On("UICameraPos/UI/" + screen)) Console.WriteLine("   screen: " + screen
+			+ "  items " + string.Join(" ", Root.FindChild("ITEM").Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.GetComponent<Item>()).Select(t => t.name)));
+		foreach (string n in new[] { "ReviewInfo", "WarningReset" }) if (On("UICameraPos/UI/" + n)) Console.WriteLine("   notice: " + Text("UICameraPos/UI/" + n + "/Text") + "  OK / Cancel");
+	}
+
+	static string Gate(GameObject g)
+	{
+		MapPath p = g.GetComponent<MapPath>();
+		return g.name + (p.isCleared ? " cleared" : g.transform.FindChild("Lock") && g.transform.FindChild("Lock").gameObject.activeSelf ? " locked" : "")
+			+ " (" + g.transform.position.x.ToString("0.00") + ", " + g.transform.position.y.ToString("0.00") + ")";
 	}
 }

@@ -1,11 +1,13 @@
-// The engine's part of a launch: the objects of the game's scene, named as the code looks them up,
-// with the game's own components on them, and taps on them through the engine's Input. No art:
-// sprites are blank placeholders (digits are named so that what a DrawNumber shows can be read).
+// The engine's part of a launch: the game's one scene, Main, built whole (title, map, battle and puzzle,
+// tutorial, shop, menu screens, ITEM list), named as the code looks it up, with the game's own components
+// on its objects and plain placeholder prefabs held under the Resources paths that the code loads; and taps
+// on it through the engine's Input. No art: sprites are blank placeholders (digits are named so that what a
+// DrawNumber shows can be read). The title's part is here; the map's, the battle's and the menus' beside it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Scene
+public static partial class Scene
 {
 	public static GameObject Root;
 	static int placed;
@@ -37,7 +39,6 @@ public static class Scene
 		new object[] { "ITEM", typeof(ItemManager) },
 		new object[] { "ITEM/Zukin" },
 		new object[] { "ITEM/Guide" },
-		new object[] { "Game/Battle", typeof(BattleUtil) },
 		new object[] { "GameCameraPos/GameCamera", typeof(Camera) },
 		new object[] { "PuzzleCameraPos/PuzzleCamera", typeof(Camera) },
 		new object[] { "PuzzleCameraPos/Fade", typeof(SpriteRenderer), typeof(fade) },
@@ -63,6 +64,7 @@ public static class Scene
 		new object[] { "UICameraPos/UI/Tray/GoogleAchieve/SignIn" },
 		new object[] { "UICameraPos/UI/Tray/GoogleLeaderBoard", typeof(Animator), typeof(BoxCollider2D), typeof(GoogleLeaderBoard) },
 		new object[] { "UICameraPos/UI/Tray/GoogleLeaderBoard/SignIn" },
+		new object[] { "UICameraPos/UI/Tray/Handle", typeof(BoxCollider2D) },
 		new object[] { "UICameraPos/UI/Coin", typeof(DrawNumber) },
 		new object[] { "UICameraPos/UI/Candy", typeof(DrawNumber) },
 		new object[] { "UICameraPos/UI/Level", typeof(DrawNumber) },
@@ -79,10 +81,15 @@ public static class Scene
 		new object[] { "UICameraPos/UI/Arrow/AchieveDown" },
 	};
 
-	// Achievements start-up looks up, with the ids that title taps reach.
-	static readonly string[] Achievements = { "000", "010", "100", "400", "410", "411", "420", "421", "422", "423" };
+	// The achievements, one or more of each kind that the code checks, with their Google ids; by name where the kind goes by name.
+	static readonly string[][] Achievements = {
+		new[] { "000" }, new[] { "010" }, new[] { "020" }, new[] { "030", "Boss2" }, new[] { "031", "Boss0" },
+		new[] { "100" }, new[] { "110" }, new[] { "120" }, new[] { "130" }, new[] { "200" }, new[] { "210" },
+		new[] { "220" }, new[] { "221" }, new[] { "222" }, new[] { "300", "0050" }, new[] { "302" }, new[] { "308" },
+		new[] { "310", "2100" }, new[] { "320" }, new[] { "330" }, new[] { "400" }, new[] { "410" }, new[] { "411" },
+		new[] { "420" }, new[] { "421" }, new[] { "422" }, new[] { "423" } };
 
-	// The prefabs start-up instantiates.
+	// The title's prefabs.
 	static readonly object[][] Prefabs = {
 		new object[] { "System/SpriteNum", typeof(SpriteRenderer) },
 		new object[] { "System/Kamma", typeof(SpriteRenderer) },
@@ -95,7 +102,7 @@ public static class Scene
 		new object[] { "Item/EquipIcon2" },
 	};
 
-	// The scene of the game at launch; more objects may be added by `more` before it wakes.
+	// The whole scene as it launches; `more` changes it before it wakes.
 	public static GameObject Build(Action more = null)
 	{
 		Engine.Reset();
@@ -103,38 +110,16 @@ public static class Scene
 		placed = 0;
 		Root = new GameObject("Main");
 		Root.SetActive(false);
-		foreach (Type t in new[] { typeof(input), typeof(main), typeof(Utility), typeof(save), typeof(crypt), typeof(resource), typeof(GrowData) }) Root.AddComponent(t);
-		foreach (object[] o in StartUp) Add(o);
-		// the achievements lie where the UI camera moves to show them
-		Root.transform.FindChild("Menu/Achieve").localPosition = new Vector3(2, 0, 0);
-		foreach (string id in Achievements) AddAchievement(id);
-		foreach (string a in new[] { "Awa", "AwaCoin", "AwaCandy" }) {
-			Prefab("Menu/" + a);
-			Add("Menu/" + a + "/1", typeof(Animator), typeof(BoxCollider2D), typeof(Awa)).tag = "Piece";
-		}
-		foreach (object[] o in Prefabs) Prefab((string)o[0], Types(o));
-		Add("Menu/AchieveInfo/Pict");
-		Prefab("Menu/GiftInfo");
-		Add("Menu/GiftInfo/Icon");
-		Add("Menu/GiftInfo/Message", typeof(TextMesh));
-		Add("Menu/GiftInfo/particle", typeof(ParticleSystemRenderer));
-		// the tray's notices: text, OK and Cancel; the reset's OK comes later, and its done mark
-		foreach (string n in new[] { "System/ReviewInfo", "System/WarningReset" }) {
-			Prefab(n);
-			Add(n + "/Text", typeof(TextMesh));
-			Add(n + "/OK", typeof(Animation), typeof(BoxCollider2D));
-			Add(n + "/Cancel", typeof(Animation), typeof(BoxCollider2D));
-		}
-		Add("System/WarningReset/OK").SetActive(false);
-		Add("System/WarningReset/charDone").SetActive(false);
-		for (int i = 0; i < 10; i++) Add("Menu/Title/ForYou/" + i);
-		for (int i = 1; i <= 5; i++) Add("Menu/Achieve/Category/Cate" + i, typeof(Animation), typeof(BoxCollider2D)).tag = "Category";
-		for (int i = 0; i < 9; i++) AddItem("170" + i, typeof(SupportItem));
+		foreach (Type t in new[] { typeof(input), typeof(main), typeof(Utility), typeof(save), typeof(crypt), typeof(resource), typeof(GrowData), typeof(Animations) }) Root.AddComponent(t);
+		TitleScreen();
+		MapScreens();
+		BattleScreens();
+		MenuScreens();
+		Items();
 		input scrInput = Root.GetComponent<input>();
 		scrInput.UILayer = 1 << UI;
 		scrInput.GameLayer = 1 << GAME;
 		scrInput.PuzzleLayer = 1 << PUZZLE;
-		Root.transform.FindChild("Menu/Title").GetComponent<Title>().BGColor = new[] { Color.black, new Color(0.5f, 0.8f, 1f), new Color(1f, 0.8f, 0.5f) };
 		var digits = new Sprite[11];
 		for (int i = 0; i < 11; i++) digits[i] = Blank(i < 10 ? i.ToString() : ".");
 		resource res = Root.GetComponent<resource>();
@@ -145,6 +130,42 @@ public static class Scene
 		if (more != null) more();
 		Root.SetActive(true);
 		return Root;
+	}
+
+	static void TitleScreen()
+	{
+		foreach (object[] o in StartUp) Add(o);
+		Root.transform.FindChild("UICameraPos/UI/Tray/Handle").tag = "TrayMenu";
+		Root.transform.FindChild("UICameraPos/UI/Coin").GetComponent<DrawNumber>().Keta = 8;
+		// the achievements lie where the UI camera moves to show them
+		Root.transform.FindChild("Menu/Achieve").localPosition = new Vector3(2, 0, 0);
+		foreach (string[] a in Achievements) {
+			AchiList entry = AddAchievement(a[0]).GetComponent<AchiList>();
+			entry.GoogleAchieveID = "CgkAchieve" + a[0];
+			if (a.Length > 1) entry.GoalText = a[1];
+		}
+		foreach (string a in new[] { "Awa", "AwaCoin", "AwaCandy" }) {
+			Prefab("Menu/" + a);
+			Add("Menu/" + a + "/1", typeof(Animator), typeof(BoxCollider2D), typeof(Awa)).tag = "Piece";
+		}
+		foreach (object[] o in Prefabs) Prefab((string)o[0], Types(o));
+		Add("Menu/AchieveInfo/Pict");
+		Prefab("Menu/GiftInfo");
+		Add("Menu/GiftInfo/Icon");
+		Add("Menu/GiftInfo/Message", typeof(TextMesh));
+		Add("Menu/GiftInfo/particle", typeof(ParticleSystemRenderer));
+		// the tray's notices, in front of the title's bubbles: text, OK and Cancel; the reset's OK comes later, and its done mark
+		foreach (string n in new[] { "System/ReviewInfo", "System/WarningReset" }) {
+			Prefab(n).transform.localPosition = new Vector3(0, 0, -1);
+			Add(n + "/Text", typeof(TextMesh));
+			Add(n + "/OK", typeof(Animation), typeof(BoxCollider2D));
+			Add(n + "/Cancel", typeof(Animation), typeof(BoxCollider2D));
+		}
+		Add("System/WarningReset/OK").SetActive(false);
+		Add("System/WarningReset/charDone").SetActive(false);
+		for (int i = 0; i < 10; i++) Add("Menu/Title/ForYou/" + i);
+		for (int i = 1; i <= 5; i++) Add("Menu/Achieve/Category/Cate" + i, typeof(Animation), typeof(BoxCollider2D)).tag = "Category";
+		Root.transform.FindChild("Menu/Title").GetComponent<Title>().BGColor = new[] { Color.black, new Color(0.5f, 0.8f, 1f), new Color(1f, 0.8f, 0.5f) };
 	}
 
 	static Type[] Types(object[] o)
@@ -178,6 +199,15 @@ public static class Scene
 		return t.gameObject;
 	}
 
+	// Components of the given kinds on the object at path, as Add makes them.
+	public static T Add<T>(string path, params Type[] more) where T : Component
+	{
+		var types = new Type[more.Length + 1];
+		types[0] = typeof(T);
+		more.CopyTo(types, 1);
+		return Add(path, types).GetComponent<T>();
+	}
+
 	static readonly Dictionary<string, GameObject> Held = new Dictionary<string, GameObject>();
 
 	// A plain prefab held under a Resources path; its children are added with Add("<path>/...").
@@ -190,6 +220,8 @@ public static class Scene
 		foreach (Type c in components) Setup(g.AddComponent(c));
 		return g;
 	}
+
+	static string Hold(string path) { Prefab(path); return path; }
 
 	static int LayerOf(string top)
 	{
@@ -244,36 +276,36 @@ public static class Scene
 		return g;
 	}
 
-	// An item of the ITEM list with the parts that lists and dialogs show.
-	public static GameObject AddItem(string id, Type kind)
-	{
-		string p = "ITEM/" + id;
-		GameObject g = Add(p, typeof(BoxCollider2D), kind);
-		g.tag = "Item";
-		foreach (string n in new[] { "Icon", "BG", "BGframe", "Mark", "Info", "Price/Icon" }) Add(p + "/" + n);
-		Add(p + "/Name/JP0", typeof(TextMesh)).GetComponent<TextMesh>().text = id;
-		Add(p + "/Name/EN0", typeof(TextMesh)).GetComponent<TextMesh>().text = id;
-		return g;
-	}
-
 	// The camera whose layer the object is on: the one the game's input looks through for it.
-	static Camera CameraOf(GameObject g)
+	public static Camera CameraOf(GameObject g)
 	{
 		string cam = g.layer == PUZZLE ? "PuzzleCameraPos/PuzzleCamera" : g.layer == GAME ? "GameCameraPos/GameCamera" : "UICameraPos/UICamera";
 		return Root.transform.FindChild(cam).GetComponent<Camera>();
 	}
 
-	// A finger on the phone: press on the object's collider, let go a frame later, and let the game take it.
-	public static void Tap(string path)
+	// A finger on the phone: press at a screen point, let go a frame later, and let the game take it.
+	public static void Tap(Vector3 screenPoint)
 	{
-		Transform t = Root.transform.FindChild(path);
-		if (t == null) throw new ArgumentException("no object " + path);
-		Input.Press(CameraOf(t.gameObject).WorldToScreenPoint(t.position));
+		Input.Press(screenPoint);
 		Engine.Frame();
 		Input.Release();
 		Engine.Frame();
 		Engine.Frame();
 	}
+
+	// A tap on the object's collider.
+	public static void Tap(string path)
+	{
+		Transform t = Root.transform.FindChild(path);
+		if (t == null) throw new ArgumentException("no object " + path);
+		Tap(CameraOf(t.gameObject).WorldToScreenPoint(t.position));
+	}
+
+	// A tap where nothing is, as a talk window waits for: the screen's top corner.
+	public static void TapNothing() { Tap(new Vector3(360, 1270, 0)); }
+
+	// A tap on the map at a point of the world, through the game's camera.
+	public static void TapWorld(Vector3 p) { Tap(CameraOf(Root.transform.FindChild("Game").gameObject).WorldToScreenPoint(p)); }
 
 	// The phone's Back key.
 	public static void Back()

@@ -89,9 +89,9 @@ public class AchieveTests
 	public void BossAndPaintingUnlockByName()
 	{
 		GameObject root = Launch.Title(null, () => {
-			Scene.AddAchievement("030").GetComponent<AchiList>().GoalText = "Golem";
-			Scene.AddAchievement("031").GetComponent<AchiList>().GoalText = "Dragon";
-			Scene.AddAchievement("310").GetComponent<AchiList>().GoalText = "1700";
+			A("030").GoalText = "Golem";
+			A("031").GoalText = "Dragon";
+			A("310").GoalText = "1700";
 			Scene.Add(L + "310/Normal/Painting").SetActive(false);
 		});
 		root.GetComponent<main>().isTutorialDone = true;
@@ -142,6 +142,8 @@ public class AchieveTests
 		Assert.False(On(L + "000/Normal"));
 		Assert.Equal("3", Scene.Number(L + "000/Progress/NumCurrent"));
 		Assert.Equal("100", Scene.Number(L + "000/Progress/NumGoal"));
+		Scene.Tap("Menu/Achieve/Category/Cate5");
+		Engine.Run(1);
 		Scene.Tap(L + "410");
 		Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.BravaFen.MineSweeper" }, Application.OpenedURLs);
 
@@ -159,14 +161,12 @@ public class AchieveTests
 		Launch.Title(null, () => {
 			A("000").NextAchieve = T(L + "010").gameObject;
 			A("423").NotRelease = true;
-			Scene.AddAchievement("200");
-			Scene.AddAchievement("300");
 			Scene.Add("Menu/Achieve/SwipeTop").transform.position = new Vector3(0, 1, 0);
 			Scene.Add("Menu/Achieve/SwipeBottom").transform.position = new Vector3(0, -2, 0);
 		});
 		Achi.StartAchieve();
 		Assert.False(On(L + "010") || On(L + "423"));
-		Assert.Equal(0f, T(L + "100").localPosition.y, 3);
+		Assert.Equal(-0.9f, T(L + "100").localPosition.y, 3);
 
 		Scene.Tap(L + "100");
 		Scene.Tap(L + "000");
@@ -188,10 +188,12 @@ public class AchieveTests
 
 		Scene.Tap("Menu/Achieve/Category/Cate3");
 		Engine.Run(1);
-		Assert.Equal(0.6f, T("Menu/Achieve/AchieveList").position.y, 3);
+		Assert.Equal(2.4f, T("Menu/Achieve/AchieveList").position.y, 3);
 		Assert.Equal(0.3f, T(L + "200").position.y, 3);
 		Assert.False(Launch.Get<BoxCollider2D>("Menu/Achieve/Category/Cate3").enabled);
 
+		Scene.Tap("Menu/Achieve/Category/Cate5");
+		Engine.Run(1);
 		Scene.Tap(L + "411");
 		Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.BravaFen.growShooter" }, Application.OpenedURLs);
 		Assert.Empty(Engine.Errors);
@@ -201,23 +203,7 @@ public class AchieveTests
 	[Fact]
 	public void BackFromTheMapsAchievementsReturnsToTheMap()
 	{
-		GameObject root = Launch.Title(null, () => {
-			Scene.Add("Game/Map", typeof(Map));
-			Scene.Add("Game/Map/World/1/Field");
-			Scene.Add("Game/Map/World/1", typeof(World)).GetComponent<World>().MissionObj = new GameObject[0];
-			Scene.Add("Game/Map/MyChar/1", typeof(Animator));
-			Scene.Add("Game/Map/MyChar", typeof(MapMyChar));
-			Scene.Add("Game/Map/Flag");
-			Scene.Add("Game/Map/Shop/1", typeof(Animator));
-			Scene.Add("Game/Map/Shop", typeof(Shop));
-			Scene.Add("Game/Event", typeof(MapEvent));
-			Scene.Add("GameCameraPos", typeof(GameCameraMap));
-			foreach (string n in new[] { "Menu", "MenuList", "Zoom/Zoom", "Zoom/BG/Top", "Zoom/BG/Bottom", "MapInfo/WorldName/World" }) Scene.Add("UICameraPos/UI/Map/" + n);
-			Scene.Add("UICameraPos/UI/Map/MapInfo/WorldName/Num", typeof(DrawNumber));
-			Scene.Add("UICameraPos/UI/Map", typeof(MapStatus));
-			Scene.Add("UICameraPos/UI/Map/Zoom/BG", typeof(MapZoom));
-		});
-		root.GetComponent<main>().isTutorialDone = true;
+		MapScene.Start();
 		Achi.StartAchieve(false);
 		Engine.Run(1);
 		Scene.Back();

@@ -16,7 +16,7 @@ public class BattleEndTests
 	static void Turn()
 	{
 		B.Btl.StatusAfterTurnEnd();
-		B.Animate(2.5f);
+		Engine.Run(2.5f);
 	}
 
 	static void Hurt(int damage) { B.Me.SendMessage("ReceiveDamage", damage); }
@@ -25,46 +25,41 @@ public class BattleEndTests
 	static void Defeat()
 	{
 		foreach (EnemyBase e in Enemies) e.SendMessage("ReceiveDamage", 99999);
-		Assert.True(B.Animate(5, () => B.Btl.Enemy.All(e => !e)));
+		Assert.True(Engine.RunUntil(() => B.Btl.Enemy.All(e => !e), 5));
 	}
 
-	// MyChar's Win animation event, until the next area's pieces move
+	// MyChar's Win clip and the scroll, until the next area's pieces move
 	static void Win()
 	{
 		int area = B.Btl.BattleArea;
-		B.Get<Transform>("Game/Battle/MyChar/1").SendMessage("Win");
-		Assert.True(B.Animate(10, () => B.Btl.BattleArea == area + 1 && !B.Pzl.lockPieceMove));
+		Assert.True(Engine.RunUntil(() => B.Btl.BattleArea == area + 1 && !B.Pzl.lockPieceMove, 12));
 		Engine.Frame();
 	}
 
-	// an enemy's hit takes MyChar's last life point; the animations' events: MyChar's Dead, the GameOver's end
+	// an enemy's hit takes MyChar's last life point: MyChar's Dead clip brings the game over, its soul, and the game over's clip ends
 	static void Die()
 	{
 		B.Me.HPGauge.Value = 1;
 		Enemies[0].Turn = 1;
 		Assert.True(B.Run(B.Btl.Attack()));
 		Assert.True(main.isGameOver);
-		B.Animate(2);
+		Assert.True(Engine.RunUntil(() => Find("Game/Battle/MyChar/MyCharSoul(Clone)"), 5));
 		Assert.True(B.Get<Animator>("Game/Battle/MyChar/1").GetBool("Dead"));
-		B.Get<Transform>("Game/Battle/MyChar/1").SendMessage("GameOver");
-		B.Animate(3);
-		Assert.NotNull(Find("Game/Battle/MyChar/MyCharSoul(Clone)"));
-		B.Get<Transform>(UI + "Effect/GameOver/GameOver").SendMessage("FinishGameOverAnim");
-		B.Animate(1);
+		Engine.Run(1);
 	}
 
 	// a tap where nothing is, as a message waits for
 	static void TapNothing()
 	{
 		Scene.Tap("UICameraPos/UI/Coin");
-		B.Animate(1.5f);
+		Engine.Run(1.5f);
 	}
 
 	// each turn's end: poison hurts the enemy, healing heals MyChar, each for its steps; a potion at low life; Koeru lasts 5 turns
 	[Fact]
 	public void StatusesActAtEachTurnEnd()
 	{
-		B.Build();
+		Launch.Title();
 		B.Start(1, "1", 3, () => Support("1700").Effects = 1);
 		Status me = B.Get<Status>("Game/Battle/Status");
 		Assert.NotNull(me.transform.FindChild("StatPotion1"));
@@ -102,7 +97,7 @@ public class BattleEndTests
 	[Fact]
 	public void PotionsAndHeartPiecesFollowLife()
 	{
-		B.Build();
+		Launch.Title();
 		B.Start(1, "1", 3, () => { foreach (string id in new[] { "1700", "1701", "1702", "1703" }) Support(id).Effects = 1; });
 		Status me = B.Get<Status>("Game/Battle/Status");
 		Hurt(162);
@@ -143,7 +138,7 @@ public class BattleEndTests
 	[Fact]
 	public void DefeatGivesExpCoinAndDrop()
 	{
-		B.Build(() => Scene.AddItem("1500", typeof(TownItem)));
+		Launch.Title();
 		B.Start(1, "1", 9);
 		while (B.Btl.AppearEnemyNum < 2) B.NextArea();
 		EnemyBase e = Enemies[0];
@@ -159,7 +154,7 @@ public class BattleEndTests
 		Assert.Same(item, B.Btl.DropItemBattleArea[0]);
 		Assert.Same(item, B.Btl.DropItemMission[0]);
 		Assert.Same(B.Btl.Enemy[1], B.Me.TargetEnemy);
-		B.Animate(4);
+		Engine.Run(4);
 		Assert.Null(B.Btl.Enemy[0]);
 		Assert.InRange(Main.Exp, lv + 5, (lv + 5) * 119 / 100);
 		Assert.InRange(Main.Coin, 2 * lv + 10, (2 * lv + 10) * 119 / 100);
@@ -179,11 +174,7 @@ public class BattleEndTests
 	public void DropLotsFollowWorldAndLevel()
 	{
 		string[] town = Enumerable.Range(1500, 10).Select(i => i.ToString()).ToArray(), temp = { "2200", "2201", "2202" };
-		B.Build(() => {
-			foreach (string id in town) Scene.AddItem(id, typeof(TownItem));
-			foreach (string id in temp) Scene.AddItem(id, typeof(TempItem));
-			Scene.AddItem("2100", typeof(PaintingItem)).GetComponent<PaintingItem>().Pieces = new[] { Scene.AddItem("1001", typeof(TreasureItem)) };
-		});
+		Launch.Title();
 		BattleUtil u = B.Get<BattleUtil>("Game/Battle");
 		Assert.Equal(0, u.LotMissionDropItem());
 		main.CurrentWorld = 2;
@@ -193,7 +184,7 @@ public class BattleEndTests
 		int[] n = Enumerable.Range(0, 60).Select(i => u.LotMissionDropItem()).ToArray();
 		Assert.True(n.All(x => x <= 4) && n.Any(x => x > 0));
 		string[] got = Enumerable.Range(0, 100).Select(i => u.LotDropItem(i, 1, 1).name).ToArray();
-		Assert.Subset(town.Concat(temp).Concat(new[] { "1001" }).ToHashSet(), got.ToHashSet());
+		Assert.Subset(town.Concat(temp).Concat(new[] { "1001", "1002", "1003" }).ToHashSet(), got.ToHashSet());
 		Assert.Contains(got, g => town.Contains(g));
 		Assert.Contains(got, g => temp.Contains(g));
 		Assert.All(Enumerable.Range(0, 50), i => Assert.Null(u.LotDropItem(i, 17, 1)));
@@ -206,12 +197,11 @@ public class BattleEndTests
 	[Fact]
 	public void WinScrollsToTheNextArea()
 	{
-		B.Build(() => Scene.AddItem("1500", typeof(TownItem)));
+		Launch.Title();
 		B.Start(1, "1", 2);
 		Enemies[0].DropItem = B.Get<Transform>("ITEM/1500").gameObject;
 		Defeat();
-		B.Get<Transform>("Game/Battle/MyChar/1").SendMessage("Win");
-		B.Animate(1);
+		Assert.True(Engine.RunUntil(() => Find(UI + "PuzzleResult"), 3));
 		string r = UI + "PuzzleResult/Treasure/0/";
 		Assert.True(Find(r + "Keep").gameObject.activeSelf && !Find(r + "Get").gameObject.activeSelf);
 		Assert.Equal("1500", B.Get<TextMesh>(r + "EN0").text);
@@ -219,7 +209,7 @@ public class BattleEndTests
 		Assert.False(Find(UI + "PuzzleResult/Treasure/1").gameObject.activeSelf);
 		Assert.NotNull(Find(UI + "Effect/Warning"));
 		Assert.Equal(Color.yellow, B.Get<SpriteRenderer>(UI + "Effect/Warning/1").material.color);
-		Assert.True(B.Animate(10, () => B.Btl.BattleArea == 1));
+		Assert.True(Engine.RunUntil(() => B.Btl.BattleArea == 1, 10));
 		Engine.Frame();
 		Assert.Null(Find(UI + "PuzzleResult"));
 		Assert.Equal(0, B.Get<Animator>("Game/Battle/MyChar/1").GetInteger("Win"));
@@ -227,7 +217,7 @@ public class BattleEndTests
 		Assert.Null(B.Btl.DropItemBattleArea[0]);
 		Assert.NotNull(B.Btl.DropItemMission[0]);
 		float x = Find(UI + "Progress/AreaProgress1").position.x - 0.018f;
-		Assert.True(B.Animate(10, () => Mathf.Abs(Find(UI + "Progress/Me").position.x - x) < 0.001f));
+		Assert.True(Engine.RunUntil(() => Mathf.Abs(Find(UI + "Progress/Me").position.x - x) < 0.001f, 10));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -236,11 +226,7 @@ public class BattleEndTests
 	[Fact]
 	public void ClearMissionPaysBonusDropsAndReturnsToMap()
 	{
-		B.Build(() => {
-			Scene.AddItem("1500", typeof(TownItem));
-			Scene.AddItem("2202", typeof(TempItem)).GetComponent<TempItem>().ItemType = ITEM_TYPE.CONSUME_CANDY;
-		}, true);
-		Scene.Prefab("Game/Event/ev1_1");
+		Launch.Title();
 		B.FromMap();
 		int areas = B.Mission.GetComponent<MapMission>().BattleAreaNum;
 		Enemies[0].DropItem = B.Get<Transform>("ITEM/2202").gameObject;
@@ -255,19 +241,18 @@ public class BattleEndTests
 		Assert.NotNull(Find(UI + "Effect/DropKey"));
 		Assert.NotNull(Find("Game/Event/ev1_1"));
 		B.Pzl.CalorieCombo = 10;
-		B.Get<Transform>("Game/Battle/MyChar/1").SendMessage("Win");
-		Assert.True(B.Animate(5, () => Find(UI + "PuzzleResult/Bonus").gameObject.activeSelf));
+		Assert.True(Engine.RunUntil(() => Find(UI + "PuzzleResult/Bonus") && Find(UI + "PuzzleResult/Bonus").gameObject.activeSelf, 7));
 		Assert.False(B.Get<BoxCollider2D>(UI + "GaugeSkill/Gauge0").enabled);
 		int coin = Main.Coin, candy = B.Get<SoomStoreMain>("System").GetCandyCurrency();
 		Scene.Tap(UI + "PuzzleResult/Bonus");
-		Assert.True(B.Animate(10, () => Find(UI + "PuzzleResult/Exit").gameObject.activeSelf));
+		Assert.True(Engine.RunUntil(() => Find(UI + "PuzzleResult/Exit").gameObject.activeSelf, 10));
 		Assert.True(Find(UI + "PuzzleResult/Treasure/0/Get").gameObject.activeSelf);
 		Assert.Equal(1, B.Get<TownItem>("ITEM/1500").Belong);
 		Assert.InRange(B.Get<SoomStoreMain>("System").GetCandyCurrency() - candy, 2, 4);
 		Assert.Equal(50, Main.Coin - coin);
 		string saved = PlayerPrefs.GetString("data");
 		Scene.Tap(UI + "PuzzleResult/Exit");
-		B.Animate(4);
+		Engine.Run(4);
 		Assert.NotEqual(saved, PlayerPrefs.GetString("data"));
 		Assert.Equal(SCENE_ID.MAP, main.Scene);
 		Assert.False(B.Btl.gameObject.activeSelf);
@@ -280,7 +265,7 @@ public class BattleEndTests
 	[Fact]
 	public void GameOverContinuesForCandyEqualToLevel()
 	{
-		B.Build();
+		Launch.Title();
 		B.Start();
 		Main.Level = 5;
 		SoomStoreMain store = B.Get<SoomStoreMain>("System");
@@ -291,7 +276,7 @@ public class BattleEndTests
 		Assert.Equal("6", Scene.Number(D + "Candy"));
 		Enemies[0].Turn = 2;
 		Scene.Tap(D + "OK");
-		Assert.True(B.Animate(5, () => !main.isGameOver && !B.Pzl.lockPieceMove));
+		Assert.True(Engine.RunUntil(() => !main.isGameOver && !B.Pzl.lockPieceMove, 5));
 		Assert.Equal(1, store.GetCandyCurrency());
 		Assert.Equal(1, Main.ContinueNum);
 		Assert.Equal(new[] { 500, 500 }, new[] { B.Me.HPGauge.Value, B.Me.HPGauge.MaxValue });
@@ -306,7 +291,7 @@ public class BattleEndTests
 	[Fact]
 	public void TooLittleCandyRefusesAndGivingUpReturnsToMap()
 	{
-		B.Build(() => Scene.AddItem("1500", typeof(TownItem)), true);
+		Launch.Title();
 		B.FromMap();
 		Main.Level = 5;
 		SoomStoreMain store = B.Get<SoomStoreMain>("System");
@@ -314,21 +299,23 @@ public class BattleEndTests
 		B.Btl.AddDropItem(B.Get<Transform>("ITEM/1500").gameObject);
 		Die();
 		Scene.Tap(D + "OK");
-		B.Animate(3);
+		Engine.Run(3);
 		Assert.NotNull(Find(D + "Candy/ShortCash(Clone)"));
 		Assert.Equal(4, store.GetCandyCurrency());
 		Assert.True(main.isGameOver);
 		Assert.Equal(DIALOG_STATUS.RUN, B.Get<DialogShop>(D.TrimEnd('/')).stat);
 		Scene.Tap(D + "Cancel");
-		B.Animate(1);
+		Engine.Run(1);
 		Assert.True(Find(D + "Dialog2").gameObject.activeInHierarchy);
 		Assert.StartsWith("You will lose", B.Get<TextMesh>(D + "Dialog2/Message").text);
 		string saved = PlayerPrefs.GetString("data");
 		Scene.Tap(D + "Dialog2/OK(Dialog2)");
-		B.Animate(5);
+		MapMyChar me = B.Get<MapMyChar>("Game/Map/MyChar");
+		Assert.True(Engine.RunUntil(() => me.ExitMissionFailure, 5));
+		Engine.Frame();
 		Assert.NotEqual(saved, PlayerPrefs.GetString("data"));
 		Assert.Equal(SCENE_ID.MAP, main.Scene);
-		Assert.True(B.Get<MapMyChar>("Game/Map/MyChar").ExitMissionFailure);
+		Assert.True(Engine.RunUntil(() => !me.ExitMissionFailure, 2));
 		Assert.False(B.Btl.gameObject.activeSelf);
 		Assert.Equal(0, B.Get<TownItem>("ITEM/1500").Belong);
 		Assert.Equal(4, store.GetCandyCurrency());
@@ -341,7 +328,7 @@ public class BattleEndTests
 	[Fact]
 	public void ExpLevelsUpMyCharAndSkill()
 	{
-		B.Build(() => B.Skill<CmdContinuous>("0050", ITEM_TYPE.SKILL));
+		Launch.Title();
 		Main.EquipSkill[0] = "0050";
 		B.Start();
 		GrowData grow = Scene.Root.GetComponent<GrowData>();
@@ -350,7 +337,7 @@ public class BattleEndTests
 		Assert.Equal(grow.SkillNextExp(1), g.MaxValue);
 		B.Me.HPGauge.Value = 10;
 		B.Me.AddExp(grow.NextExp(1) + 10);
-		B.Animate(3);
+		Engine.Run(3);
 		Assert.Equal(2, Main.Level);
 		Assert.Equal(0, Main.Exp);
 		Assert.Equal("2", Scene.Number("UICameraPos/UI/Level"));
@@ -375,8 +362,7 @@ public class BattleEndTests
 	[Fact]
 	public void BattleTutorialLeadsTheFirstMatch()
 	{
-		B.Build(null, true);
-		B.Tutorial();
+		Launch.Title();
 		Scene.Tap("Menu/Title/Start");
 		Tutorial t = StartTutorial();
 		Assert.Equal(90, main.CurrentWorld);
@@ -386,11 +372,8 @@ public class BattleEndTests
 		Assert.Equal(new[] { "Laptec2", "Laptec0", "Fantasy2" }, Enemies.Select(e => e.name));
 		Assert.Equal(new[] { "Piece13", "Piece14" }, B.Get<Transform>("Game/Puzzle/Pieces").Cast<Transform>().Where(p => p.GetComponent<BoxCollider2D>().enabled).Select(p => p.name));
 		Assert.NotNull(Find("Game/Battle/BG/BGTown05/Zukin"));
-		int[] b = Enumerable.Range(0, 30).Select(i => (i % 6 + 3 * (i / 6)) % 6).ToArray();
-		b[13] = 0; b[12] = 4; b[14] = b[15] = b[16] = 1;
-		B.Board(b);
 		B.Swipe(1, 2, 1, 0);
-		Assert.True(B.Animate(10, () => Said == "Sweet!"));
+		Assert.True(Engine.RunUntil(() => Said == "Sweet!", 10));
 		Assert.True(Main.TotalPieces >= 3);
 		Assert.Equal(5, t.Step);
 		Assert.True(B.Get<Transform>("Game/Puzzle/Pieces").Cast<Transform>().All(p => p.GetComponent<BoxCollider2D>().enabled));
@@ -404,9 +387,9 @@ public class BattleEndTests
 		B.Btl = B.Get<Battle>("Game/Battle");
 		B.Me = B.Get<MyChar>("Game/Battle/MyChar");
 		B.Pzl = B.Get<Puzzle>("Game/Puzzle");
-		Assert.True(B.Animate(8, () => Said == "Hey!\u3000\u3000\u3000  Help me!"));
+		Assert.True(Engine.RunUntil(() => Said == "Hey!\u3000\u3000\u3000  Help me!", 8));
 		while (t.Step < 5) TapNothing();
-		Assert.True(B.Animate(2, () => !B.Pzl.lockPieceMove));
+		Assert.True(Engine.RunUntil(() => !B.Pzl.lockPieceMove, 2));
 		return t;
 	}
 
@@ -415,37 +398,29 @@ public class BattleEndTests
 	[Fact]
 	public void TutorialTornadoEndsTheBattleAtTheMap()
 	{
-		B.Build(null, true);
-		B.Tutorial();
+		Launch.Title();
 		Scene.Tap("Menu/Title/Start");
 		StartTutorial();
 		Die();
-		string[] said = Enumerable.Range(0, 4).Select(i => { B.Animate(1); string s = Said; TapNothing(); return s; }).ToArray();
+		string[] said = Enumerable.Range(0, 4).Select(i => { Engine.Run(1); string s = Said; TapNothing(); return s; }).ToArray();
 		Assert.Equal(new[] { "Alice! omg,", "losing in a tutorial...", "I'll revive you, special service!", "So, work smart & earn more!" }, said);
-		Assert.True(B.Animate(5, () => !main.isGameOver && !B.Pzl.lockPieceMove));
+		Assert.True(Engine.RunUntil(() => !main.isGameOver && !B.Pzl.lockPieceMove, 5));
 		Assert.Equal(B.Me.HPGauge.MaxValue, B.Me.HPGauge.Value);
 		for (int a = 0; a < 3; a++) B.NextArea();
 		Assert.Equal(4, Enemies.Count(e => e.name == "TutorialKurokishi"));
 		Enemies[0].Turn = 1;
 		B.Me.StartCoroutine(B.Btl.Attack());
-		B.Animate(1);
-		Transform tornado = B.Get<Transform>("Game/Battle/Weapon/TutorialTornado(Clone)/1");
-		tornado.SendMessage("SendDamage");
-		tornado.SendMessage("DestroyParent");
-		B.Animate(2);
-		Assert.True(main.isGameOver && B.Get<Tutorial>("Game").TutorialEventDead);
+		Assert.True(Engine.RunUntil(() => main.isGameOver, 3));
+		Assert.True(B.Get<Tutorial>("Game").TutorialEventDead);
 		Assert.Equal(new[] { 1, 0 }, new[] { Main.Level, Main.Coin });
-		B.Get<Transform>("Game/Battle/MyChar/1").SendMessage("GameOver");
-		B.Animate(3);
-		B.Get<Transform>(UI + "Effect/GameOver/GameOver").SendMessage("FinishGameOverAnim");
-		said = Enumerable.Range(0, 3).Select(i => { B.Animate(1); string s = Said; TapNothing(); return s; }).ToArray();
+		Assert.True(Engine.RunUntil(() => Said == "Alice! Alice!!", 10));
+		said = Enumerable.Range(0, 3).Select(i => { Engine.Run(1); string s = Said; TapNothing(); return s; }).ToArray();
 		Assert.Equal(new[] { "Alice! Alice!!", "Stay with me!", "This must be an Event battle!" }, said);
-		B.Animate(5);
+		Engine.Run(5);
 		Assert.Equal(SCENE_ID.MAP, main.Scene);
 		Assert.False(B.Btl.gameObject.activeSelf);
 		Assert.Null(Find("Game/Battle/MyChar/Zukin"));
-		B.Get<MapMyChar>("Game/Map/MyChar").ExitMissionFailure = false;
-		Assert.True(B.Animate(3, () => B.Get<TextMesh>("UICameraPos/TalkLeft/Message").text == "Alice! wake up Alice!"));
+		Assert.True(Engine.RunUntil(() => B.Get<TextMesh>("UICameraPos/TalkLeft/Message").text == "Alice! wake up Alice!", 5));
 		Assert.False(Main.isTutorialDone);
 		Assert.Empty(Engine.Errors);
 	}

@@ -39,7 +39,7 @@ public class BattleTests
 	[Fact]
 	public void StartMissionSetsUpBattleAndBoard()
 	{
-		B.Build();
+		Launch.Title();
 		B.Start(1, "1", 3);
 		Assert.Equal(SCENE_ID.PUZZLE, main.Scene);
 		Assert.Equal(180, B.Me.HPGauge.Value);
@@ -66,14 +66,14 @@ public class BattleTests
 	[Fact]
 	public void SwapThatMatchesClearsPiecesAndTakesTurn()
 	{
-		B.Build();
+		Launch.Title();
 		B.Start();
 		int[] b = Plain();
 		b[0] = 0; b[1] = 0; b[2] = 1; b[3] = 0;
 		B.Board(b);
 		int[] turns = Enemies.Select(e => e.Turn - 1).ToArray();
 		B.Swipe(3, 0, -1, 0);
-		Assert.True(B.Animate(20, () => Main.TotalPieces >= 3 && !B.Pzl.lockPieceMove));
+		Assert.True(Engine.RunUntil(() => Main.TotalPieces >= 3 && !B.Pzl.lockPieceMove, 20));
 		Assert.True(B.Pzl.Combo >= 1 && Main.MaxCombo == B.Pzl.Combo);
 		Assert.DoesNotContain(-1, B.Pzl.PieceList);
 		Assert.True(Largest(B.Pzl.PieceList) < 3);
@@ -85,14 +85,14 @@ public class BattleTests
 	[Fact]
 	public void ClearedPiecesFillGaugesAndGiveCoinExpLifeCandy()
 	{
-		B.Build(() => B.Skill<CmdContinuous>("0050", ITEM_TYPE.SKILL));
+		Launch.Title();
 		Main.EquipSkill[0] = "0050";
 		B.Start();
 		B.Me.HPGauge.Value = 100;
 		B.Board(0, 0, 0, 1, 1, 1, 4, 5, 4, 5, 4, 5, 2, 2, 2, 3, 3, 3, 0, 1, 0, 1, 0, 1, 4, 4, 4, 5, 5, 5);
 		B.Swipe(0, 3, 1, 0);
-		Assert.True(B.Animate(10, () => Main.TotalPieces >= 18));
-		B.Animate(3);
+		Assert.True(Engine.RunUntil(() => Main.TotalPieces >= 18, 10));
+		Engine.Run(3);
 		Assert.True(B.Pzl.Combo >= 6);
 		Assert.NotNull(B.Get<Transform>("UICameraPos/UI/Game/StockAttackSingle/1"));
 		Assert.NotNull(B.Get<Transform>("UICameraPos/UI/Game/StockAttackMulti/1"));
@@ -115,10 +115,10 @@ public class BattleTests
 	[Fact]
 	public void StockedAttackFiresShotAtTarget()
 	{
-		B.Build();
+		Launch.Title();
 		B.Start();
 		B.Get<AttackGauge>("UICameraPos/UI/Game/GaugeSingle").AddAmount(10000);
-		Assert.True(B.Animate(2, () => B.Me.lockAttackSingle == 1));
+		Assert.True(Engine.RunUntil(() => B.Me.lockAttackSingle == 1, 2));
 		int hp = B.Btl.EnemyHP[0].Value;
 		Assert.True(B.Run(B.Me.Attack()));
 		Assert.InRange(hp - B.Btl.EnemyHP[0].Value, 54, 65);
@@ -134,27 +134,18 @@ public class BattleTests
 	[Fact]
 	public void ShotKindsHitAsTheirRulesSay()
 	{
-		B.Build();
+		Launch.Title();
 		B.Start();
+		B.Sturdy();
 		CommandBase cmd = B.Get<CommandBase>("ITEM/0000/Command");
 		EnemyBase e = Enemies[0];
-		B.Shot(typeof(IchigoShot));
-		Scene.Prefab("Game/Battle/Shot/ShotSmoke");
-		B.Shot(typeof(StepDamage)).transform.FindChild("1").GetComponent<StepDamage>().StatusType = STATUS_TYPE.POINSON;
+		Scene.Shot(typeof(IchigoShot));
+		Scene.Shot(typeof(StepDamage)).transform.FindChild("1").GetComponent<StepDamage>().StatusType = STATUS_TYPE.POINSON;
 		System.Func<System.Type, int> fire = kind => {
-			cmd.ShotPrefab = B.Shot(kind);
+			cmd.ShotPrefab = Scene.Shot(kind);
 			int hp = B.Btl.EnemyHP[0].Value;
 			B.Me.lockAttackSingle = 1;
-			var loop = B.Me.AttackLoop(ITEM_TYPE.ATTACK_SINGLE);
-			if (kind == typeof(TargetWarpShot)) {
-				B.Me.StartCoroutine(loop);
-				B.Animate(0.5f);
-				Transform s = B.Get<Transform>("Game/Battle/Weapon").Cast<Transform>().Single().FindChild("1");
-				s.SendMessage("SendDamage");
-				s.SendMessage("DestroyParent");
-				B.Animate(0.5f);
-			}
-			else Assert.True(B.Run(loop));
+			Assert.True(B.Run(B.Me.AttackLoop(ITEM_TYPE.ATTACK_SINGLE)));
 			Assert.Empty(B.Get<Transform>("Game/Battle/Weapon").Cast<Transform>());
 			return hp - B.Btl.EnemyHP[0].Value;
 		};
@@ -184,17 +175,17 @@ public class BattleTests
 	[Fact]
 	public void TapFullSkillGaugeFiresSkill()
 	{
-		B.Build(() => B.Skill<CmdContinuous>("0050", ITEM_TYPE.SKILL));
+		Launch.Title();
 		Main.EquipSkill[0] = "0050";
 		B.Start();
 		SkillGauge g = B.Get<SkillGauge>("UICameraPos/UI/Game/GaugeSkill/Gauge0");
 		g.AddAmount(10000);
-		Assert.True(B.Animate(2, () => g.GetComponent<BoxCollider2D>().enabled));
+		Assert.True(Engine.RunUntil(() => g.GetComponent<BoxCollider2D>().enabled, 2));
 		int hp = B.Btl.EnemyHP[0].Value;
 		Scene.Tap("UICameraPos/UI/Game/GaugeSkill/Gauge0");
 		Assert.True(B.Pzl.lockPieceMove);
 		Assert.Equal("0050", B.Get<TextMesh>("UICameraPos/SpecialInfo/Message").text);
-		Assert.True(B.Animate(10, () => !B.Pzl.lockPieceMove));
+		Assert.True(Engine.RunUntil(() => !B.Pzl.lockPieceMove, 10));
 		Assert.InRange(hp - B.Btl.EnemyHP[0].Value, 3 * 18, 3 * 22);
 		Assert.Equal(0, g.Value);
 		Assert.Equal(new[] { -1, -1, -1 }, B.Me.SkillQueue);
@@ -223,7 +214,7 @@ public class BattleTests
 		}
 		B.Me.AddSkillQueue(0);
 		Assert.True(B.Run(B.Me.AttackLoop(ITEM_TYPE.SKILL), 15));
-		B.Animate(2);
+		Engine.Run(2);
 		return hp.Zip(Hp(), (a, b) => a - b).ToArray();
 	}
 
@@ -236,7 +227,7 @@ public class BattleTests
 	[Fact]
 	public void SkillCommandsFollowTheirRules()
 	{
-		B.Build();
+		Launch.Title();
 		FixedThree();
 		int lv = Enemies[0].Level;
 		Assert.Equal(3, B.Btl.AppearEnemyNum);
@@ -254,8 +245,6 @@ public class BattleTests
 		B.Skill<CmdChocola>("0065", ITEM_TYPE.SKILL, typeof(TargetWarpShot));
 		r = 100 + (lv - 1) * 4;
 		Within(Use("0065"), 18 * r / 100, 22 * r / 100, 0, 1, 2);
-		foreach (string n in new[] { "Shot/RedAssassin", "MyChar/OkaneEffect", "Shot/BBA", "MyChar/IceCreamEffect", "Shot/Dragon" }) Scene.Prefab("Game/Battle/" + n);
-		Scene.Add("Game/Battle/Shot/BBA/1", typeof(Animation));
 		B.Skill<CmdAssassin>("0066", ITEM_TYPE.SKILL, typeof(Needle));
 		Scene.Add("ITEM/0066/Name/EN1", typeof(TextMesh));
 		Within(Use("0066"), 54, 66, 0);
@@ -277,11 +266,10 @@ public class BattleTests
 		Within(Use("0069"), 0, 0);
 		for (int i = 0; i < 3; i++) {
 			Scene.Tap("Game/Battle/Weapon/HealBase(Clone)/1");
-			B.Animate(1);
+			Engine.Run(1);
 		}
 		Assert.InRange(B.Me.HPGauge.Value, 100 + 3 * 18, 100 + 3 * 21);
-		B.Skill<CmdKoeru>("0070", ITEM_TYPE.SKILL);
-		B.Get<Animator>("Game/Battle/MyChar/1").Play("MyCharAttack7End");
+		B.Skill<CmdKoeru>("0070", ITEM_TYPE.SKILL).AttackAnim = 7;
 		Within(Use("0070"), 0, 0);
 		Assert.Equal(50, st.StatusAttackBonus);
 		Assert.NotNull(st.transform.FindChild("StatKoeru"));
@@ -301,7 +289,7 @@ public class BattleTests
 	[Fact]
 	public void TapEnemyMakesItTheTarget()
 	{
-		B.Build();
+		Launch.Title();
 		FixedThree();
 		Assert.Equal(new[] { "Maruko0", "Maruko1", "FixUVDoll" }, B.Btl.Enemy.Where(e => e).Select(e => e.name));
 		Assert.Same(B.Btl.Enemy[0], B.Me.TargetEnemy);
@@ -322,16 +310,15 @@ public class BattleTests
 	[Fact]
 	public void BossAttacksMyCharAndCallsHelp()
 	{
-		B.Build();
+		Launch.Title();
 		Main.Level = 10;
-		B.Enemy("Boss2", typeof(Majipan), typeof(CmdStackDamage));
-		((CmdPopEnemy)B.Command("Game/Battle/Enemy/Boss2/SpecialCommand", typeof(CmdPopEnemy), typeof(ShotBase))).PopEnemy = new[] { "", "Burger0" };
-		Scene.Prefab("Game/Battle/MyChar/IceCreamEffect");
+		Scene.Enemy("Boss2", typeof(Majipan), typeof(CmdStackDamage));
+		((CmdPopEnemy)Scene.Command("Game/Battle/Enemy/Boss2/SpecialCommand", typeof(CmdPopEnemy), typeof(ShotBase))).PopEnemy = new[] { "", "Burger0" };
 		B.Start(1, "6", 1);
 		BossBase boss = Enemies.Single() as BossBase;
 		Assert.Equal("Boss2", boss.name);
 		Assert.EndsWith("[Boss] appeared!", B.Get<TextMesh>("UICameraPos/SpecialInfo/MessageRed").text);
-		B.Animate(6);
+		Engine.Run(6);
 		Assert.Equal("Every form is created from me.", B.Get<TextMesh>("UICameraPos/SpecialInfo/Message").text);
 		int hit = 11 * boss.Level + 5, hp = B.Me.HPGauge.Value;
 		boss.Turn = 1;
@@ -360,7 +347,7 @@ public class BattleTests
 	[Fact]
 	public void EnemyNamesComeFromTheWorldsPartOfTheTable()
 	{
-		B.Build();
+		Launch.Title();
 		Game g = B.Get<Game>("Game");
 		var cave = (string[])typeof(Game).GetField("EnemyTableCave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(g);
 		main.CurrentWorld = 1;

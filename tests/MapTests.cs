@@ -58,13 +58,13 @@ public class MapTests
 		MapScene.Start();
 		Transform me = MapScene.Find("Game/Map/MyChar"), flag = MapScene.Find("Game/Map/Flag");
 		Vector3 to = me.position + new Vector3(0.3f, 0.2f, 0);
-		MapScene.TapWorld(to);
+		Scene.TapWorld(to);
 		Assert.True(flag.gameObject.activeSelf);
 		Engine.Run(3);
 		Assert.False(flag.gameObject.activeSelf);
 		Assert.True(Vector2.Distance(me.position, to) < 0.02f);
 		Assert.True(Vector2.Distance(MapScene.Find("Game/Map/Shop").position, me.position) < 0.25f);
-		MapScene.TapWorld(W("1").position);
+		Scene.TapWorld(W("1").position);
 		Assert.True(Engine.RunUntil(() => On(UI + "Dialog"), 20));
 		Assert.True(On(UI + "Dialog/Notice/Mission") && !On(UI + "Dialog/Notice/NextWorld"));
 		Assert.True(W("1/Lock/Lock").GetComponent<Animator>().GetBool("Unlock") && On("Game/Map/World/1/1/Lock/Key"));
@@ -72,7 +72,7 @@ public class MapTests
 		Scene.Tap(UI + "Dialog/Cancel");
 		Assert.False(On(UI + "Dialog"));
 		Assert.Equal(SCENE_ID.MAP, main.Scene);
-		MapScene.TapWorld(me.position);
+		Scene.TapWorld(me.position);
 		Engine.Frame();
 		Assert.True(On(UI + "Dialog"));
 		Assert.Empty(Engine.Errors);
@@ -85,7 +85,7 @@ public class MapTests
 		MapScene.Start();
 		Assert.True(W("2/Lock").gameObject.activeSelf);
 		Assert.False(W("2").GetComponent<MapPath>().canEnterMission());
-		MapScene.TapWorld(W("2").position);
+		Scene.TapWorld(W("2").position);
 		Engine.Run(15);
 		Assert.True(W("2/Lock/Lock").GetComponent<Animator>().GetBool("CannotOpen"));
 		Assert.False(On(UI + "Dialog"));
@@ -190,7 +190,6 @@ public class MapTests
 	public void GoalGateClearsTheWorldAndStartsTheNext()
 	{
 		MapScene.Start();
-		MapScene.Event("ev2_0", typeof(ev2_0));
 		for (int i = 0; i < 10; i++) main.ClearMission[i] = true;
 		W("Goal").GetComponent<MapPath>().StartDialog();
 		Engine.Frame();
@@ -205,7 +204,7 @@ public class MapTests
 		MapEvent ev = Launch.Get<MapEvent>("Game/Event");
 		Assert.Equal("ev2_0", ev.EventObj.name);
 		Assert.Equal("It's about done.", Talk());
-		for (int i = 0; i < 8; i++) { MapScene.TapNothing(); Engine.Run(1.1f); }
+		for (int i = 0; i < 8; i++) { Scene.TapNothing(); Engine.Run(1.1f); }
 		Assert.Null(ev.EventObj);
 		main.UnlockedWorld = 0;
 		Scene.Root.GetComponent<save>().LoadData(STRAGE_ACCESS_TYPE.LOCAL_ONLY);
@@ -228,14 +227,13 @@ public class MapTests
 		Assert.True(Vector2.Distance(MapScene.Find("Game/Map/MyChar").position, W("Goal").position) < 0.3f);
 
 		MapScene.Start(true, main.FinalWorld, main.FinalWorld, 10);
-		MapScene.Event("NotEnter", typeof(NotEnter));
 		Assert.True(W("Goal/Lock").gameObject.activeSelf);
 		W("Goal").GetComponent<MapPath>().StartDialog();
 		Engine.Frame();
 		Assert.False(On(UI + "Dialog"));
 		foreach (string line in new[] { "[STAFF ONLY]", "It's not implemented\nyet from here.", "Well, I'm going to build up\nmy level at previous area." }) {
 			Assert.Equal(line, Talk());
-			MapScene.TapNothing();
+			Scene.TapNothing();
 		}
 		Engine.Run(1);
 		Assert.Equal(main.FinalWorld, main.CurrentWorld);
@@ -299,10 +297,10 @@ public class MapTests
 		Scene.Tap("UICameraPos/UI/WorldMap/Control/Prev");
 		Assert.NotNull(MapScene.Find("UICameraPos/UI/WorldMap/Control/Prev/Nothing(Clone)"));
 		Engine.Run(1);
-		MapScene.TapWorld(page.FindChild("4").position);
+		Scene.TapWorld(page.FindChild("4").position);
 		Assert.NotNull(page.FindChild("4/Cannot(Clone)"));
 		Engine.Run(1);
-		MapScene.TapWorld(page.FindChild("3").position);
+		Scene.TapWorld(page.FindChild("3").position);
 		Assert.True(On("UICameraPos/UI/WorldMap/Go"));
 		Scene.Tap("UICameraPos/UI/WorldMap/Go");
 		Engine.Run(3);
@@ -322,7 +320,6 @@ public class MapTests
 	public void EventPlaysLineByLine()
 	{
 		MapScene.Start();
-		MapScene.Event("ev1_1", typeof(ev1_1));
 		MapEvent ev = Launch.Get<MapEvent>("Game/Event");
 		Assert.False(ev.ReserveMapEvent("ev9_9"));
 		Assert.True(ev.ReserveMapEvent("ev1_1"));
@@ -333,12 +330,12 @@ public class MapTests
 		Assert.True(Launch.Get<Animator>("Game/Map/Shop/1").GetBool("Talk"));
 		Engine.Run(2);
 		Assert.Equal("GG! Alice!", Talk());
-		MapScene.TapNothing();
+		Scene.TapNothing();
 		Assert.Equal("Now! Purchase many useful\n SKILLS in my store!", Talk());
-		MapScene.TapNothing();
+		Scene.TapNothing();
 		Engine.Run(1.5f);
 		Assert.Equal("You're a smart\n business person.", Talk());
-		MapScene.TapNothing();
+		Scene.TapNothing();
 		Engine.Frame();
 		Assert.False(On("UICameraPos/TalkLeft"));
 		Assert.Null(ev.EventObj);
@@ -353,7 +350,7 @@ public class MapTests
 	public void RandomEventsByWorld()
 	{
 		MapScene.Start();
-		for (int i = 0; i < 80; i++) MapScene.Event("Random/evRand" + i, typeof(evBase));
+		for (int i = 27; i < 80; i++) Scene.Prefab("Game/Event/Random/evRand" + i, typeof(evBase));
 		MapEvent ev = Launch.Get<MapEvent>("Game/Event");
 		foreach (int world in new[] { 2, 3 }) {
 			main.CurrentWorld = world;
@@ -375,11 +372,8 @@ public class MapTests
 	public void JijoEventEndsTheBattleWait()
 	{
 		MapScene.Start();
-		MapScene.Event("jijo15", typeof(jijo15));
-		Scene.Prefab("Game/Battle/MyChar/jijo15");
 		MapScene.Find("Game/Battle").gameObject.SetActive(true);
-		BattleBG bg = Scene.Add("Game/Battle/BG", typeof(BattleBG)).GetComponent<BattleBG>();
-		Scene.Add("Game/Battle/MyChar");
+		BattleBG bg = Launch.Get<BattleBG>("Game/Battle/BG");
 		main.CurrentWorld = 15;
 		bg.CheckBattleEvent();
 		bg.waitingBattleEvent = true;
@@ -387,10 +381,10 @@ public class MapTests
 		Engine.Run(3);
 		Assert.InRange(MapScene.Find("Game/Battle/MyChar/Jijo").localPosition.x, 0.99f, 1f);
 		Assert.Equal("I'm Zenon, maid to princess.\nI'll go my way,even though ugly.", Talk("TalkCenter"));
-		MapScene.TapNothing();
+		Scene.TapNothing();
 		Assert.Equal("I wonder if an author is\n recognized this.", Talk());
 		Assert.True(bg.waitingBattleEvent);
-		MapScene.TapNothing();
+		Scene.TapNothing();
 		Engine.Frame();
 		Assert.False(bg.waitingBattleEvent);
 		Assert.Null(MapScene.Find("Game/Event/jijo15"));
@@ -407,17 +401,17 @@ public class MapTests
 		foreach (string line in new[] { "Alice! wake up Alice!", "We've been robbed of\nour money and your Exp!", "Jeeze! We've lost our bucks.",
 			"Well, ok Alice.\nour Journey begins here.", "Recuperate experiences,\nour money and my money!", "ALL THEIR MONEY\nARE BELONG TO US" }) {
 			Say(line);
-			MapScene.TapNothing();
+			Scene.TapNothing();
 		}
 		Say("Look!Our goal, over there.\nbut can't open the gate.");
 		Assert.True(Vector2.Distance(cam.position, W("Goal").position) < 0.02f);
-		MapScene.TapNothing();
+		Scene.TapNothing();
 		Say("Go along the path.\nWe'll get to the goal.");
 		Assert.True(Vector2.Distance(cam.position, W("1").position) < 0.02f);
 		Scene.Root.GetComponent<main>().Coin = 5;
 		foreach (string line in new[] { "Go along the path.\nWe'll get to the goal.", "...Wake up, Alice!", "          to look around,\nand        to move.", "Then, the curtain goes up!" }) {
 			Say(line);
-			MapScene.TapNothing();
+			Scene.TapNothing();
 		}
 		Engine.Frame();
 		main scrMain = Scene.Root.GetComponent<main>();
@@ -430,9 +424,9 @@ public class MapTests
 		Assert.True(scrMain.isTutorialDone);
 
 		Say("Well Alice,        on me,\nyou can open the store.");
-		MapScene.TapNothing();
+		Scene.TapNothing();
 		Say("Always in the sale.\nSo buy, buy and buy!");
-		MapScene.TapNothing();
+		Scene.TapNothing();
 		Engine.Frame();
 		Assert.NotNull(MapScene.Find(UI + "HelpZoom(Clone)"));
 		Assert.NotNull(MapScene.Find("Game/Map/Shop/HelpShop"));

@@ -9,12 +9,7 @@ public class SaveTests
 	[Fact]
 	public void SaveThenLoadGivesBackEveryField()
 	{
-		GameObject root = Launch.Title(null, () => {
-			Scene.AddItem("0000", typeof(SkillItem));
-			Scene.Add("ITEM/0000/Level/ExpGauge", typeof(SkillExpGauge));
-			Scene.AddItem("1000", typeof(TreasureItem));
-			Scene.AddItem("2200", typeof(TownItem));
-		});
+		GameObject root = Launch.Title();
 		main m = root.GetComponent<main>();
 		m.Japanese = true; m.isTutorialDone = true; m.Level = 12; m.Exp = 345; m.Coin = 6789; m.TotalCoin = 99999;
 		m.TotalCandy = 7; m.TotalPieces = 4321; m.MaxCombo = 17; m.Defeat = 55; m.ContinueNum = 2; m.AwaBreak = 31;
@@ -25,7 +20,7 @@ public class SaveTests
 		Launch.Get<AchiList>("Menu/Achieve/AchieveList/410").isAchieve = true;
 		Launch.Get<SkillItem>("ITEM/0000").Level = 5;
 		Launch.Get<TreasureItem>("ITEM/1000").Purchased = true;
-		Launch.Get<TownItem>("ITEM/2200").Belong = 3;
+		Launch.Get<TownItem>("ITEM/1500").Belong = 3;
 		Launch.Get<SupportItem>("ITEM/1702").Effects = 2;
 		save s = root.GetComponent<save>();
 		s.SaveData();
@@ -49,7 +44,7 @@ public class SaveTests
 		Assert.True(Launch.Get<AchiList>("Menu/Achieve/AchieveList/410").isAchieve);
 		Assert.Equal(5, Launch.Get<SkillItem>("ITEM/0000").Level);
 		Assert.True(Launch.Get<TreasureItem>("ITEM/1000").Purchased);
-		Assert.Equal(3, Launch.Get<TownItem>("ITEM/2200").Belong);
+		Assert.Equal(3, Launch.Get<TownItem>("ITEM/1500").Belong);
 		Assert.Equal(2, Launch.Get<SupportItem>("ITEM/1702").Effects);
 		Assert.Empty(Engine.Errors);
 	}

@@ -8,140 +8,56 @@ public class ShopTests
 {
 	const string Window = "UICameraPos/UI/Shop", Dialog = Window + "/PurchaseDialog", MenuList = "UICameraPos/UI/Map/MenuList";
 
-	// The game launched and on the map of world 1, with its shopkeeper, the shop window, the menu's screens and
-	// the skills 0000 (coin), 0002 (coin, 100), 0003 (candy, 3) and 0004 (coin, 100, level 5); `more` adds items.
+	// The game launched and on the map of world 1, its shopkeeper beside MyChar, with the skills
+	// 0002 (coin, 100), 0003 (candy, 3) and 0004 (coin, 100, level 5) besides the scene's; `more` adds items.
 	static GameObject Map(Action more = null, Action prefs = null)
 	{
 		GameObject root = Launch.Title(null, () => {
-			Scene.Add("Game/Map", typeof(Map));
-			Scene.Add("Game/Map/World/1", typeof(World)).GetComponent<World>().MissionNum = 2;
-			Scene.Add("Game/Map/World/1/Field");
-			Scene.Add("Game/Map/MyChar", typeof(MapMyChar));
-			Scene.Add("Game/Map/MyChar/1", typeof(Animator));
-			Scene.Add("Game/Map/Shop", typeof(Shop), typeof(BoxCollider2D));
-			Scene.Add("Game/Map/Shop/1", typeof(Animator));
-			Scene.Add("Game/Map/Flag");
-			Scene.Add("Game/Event", typeof(MapEvent));
-			Scene.Add("GameCameraPos", typeof(GameCameraMap), typeof(Animation));
-			Scene.Add("UICameraPos/UI/Map", typeof(MapStatus));
-			foreach (string n in new[] { "MapInfo/WorldName/World", "Zoom/Zoom", "Zoom/BG/Top", "Zoom/BG/Bottom" }) Scene.Add("UICameraPos/UI/Map/" + n);
-			Scene.Add("UICameraPos/UI/Map/MapInfo/WorldName/Num", typeof(DrawNumber));
-			Scene.Add("UICameraPos/UI/Map/Zoom/BG", typeof(BoxCollider2D), typeof(MapZoom));
-			Scene.Add("UICameraPos/UI/Map/Menu/MyCharMenu", typeof(Animator), typeof(BoxCollider2D));
-			Scene.Add(MenuList, typeof(MyCharMenu));
-			foreach (string n in new[] { "SkillSet", "AttackList", "WorldMap", "Treasure" }) Scene.Add(MenuList + "/" + n, typeof(BoxCollider2D));
-			Scene.Add(MenuList + "/WorldMap/Hatena");
-			Scene.Add(MenuList + "/Treasure/Hatena");
-			Scene.Add("UICameraPos/UI/Blind");
-			Scene.Add("UICameraPos/UI/InfoPos/CenterPos");
-
-			Scene.Add(Window).SetActive(false);
-			Scene.Add(Window + "/ShopTitle/Char/particle", typeof(ParticleSystemRenderer));
-			foreach (string n in new[] { "Exit", "Back(Shop)", "SetSkillDialog/0", "SetSkillDialog/1", "SetSkillDialog/2", "SetSkillDialog/Back(SkillDialog)" })
-				Scene.Add(Window + "/" + n, typeof(BoxCollider2D));
-			foreach (string n in new[] { "CoinPos", "CandyPos", "LevelPos" }) Scene.Add(Window + "/" + n);
-			Scene.Add(Window + "/SetSkillDialog", typeof(SetSkillDialog));
-			Scene.Add(Window + "/SetSkillDialog/HowTo/Message", typeof(TextMesh));
-			Scene.Add(Dialog).SetActive(false);
-			foreach (string n in new[] { "Success", "Failure" }) {
-				Scene.Add(Dialog + "/" + n + "/JP");
-				Scene.Add(Dialog + "/" + n + "/EN");
-				Scene.Add(Dialog + "/" + n).SetActive(false);
-			}
-			Scene.Add(Dialog + "/Notice/BG1/0", typeof(Animation));
-			Scene.Add(Dialog + "/Notice/BG2/0", typeof(Animation));
-			Scene.Add(Dialog + "/OK", typeof(BoxCollider2D), typeof(Animation));
-			Scene.Add(Dialog + "/Cancel", typeof(BoxCollider2D), typeof(Animation));
-			Scene.Add(Dialog, typeof(DialogShop));
-			Scene.Add(Window, typeof(ShopWindow));
-			foreach (string n in new[] { "ThankYouPurchase", "ShortCash", "NothingLarge" }) Scene.Prefab("System/" + n);
-			Scene.Prefab("Item/BuyShop");
-			Scene.Add("Item/BuyShop/Message/Message", typeof(TextMesh));
-
-			string ss = "UICameraPos/UI/SetSkill";
-			Scene.Add(ss).SetActive(false);
-			foreach (string n in new[] { "Cursor", "DestCursor", "HowTo" }) Scene.Add(ss + "/" + n);
-			for (int i = 0; i < 3; i++) {
-				GameObject slot = Scene.Add(ss + "/" + i, typeof(BoxCollider2D), typeof(EquipSkillIcon));
-				slot.tag = "Item";
-				slot.transform.localPosition = new Vector3(i * 0.8f - 0.8f, 1.5f, 0);
-			}
-			Scene.Add(ss + "/Detach").transform.localPosition = new Vector3(0, -1.5f, 0);
-			Scene.Add(ss + "/Back(SetSkill)", typeof(BoxCollider2D));
-			Scene.Add(ss + "/HowTo/Message", typeof(TextMesh));
-			Scene.Add(ss, typeof(SetSkill));
-			string al = "UICameraPos/UI/AttackList";
-			Scene.Add(al).SetActive(false);
-			Scene.Add(al + "/Char/particle", typeof(ParticleSystemRenderer));
-			Scene.Add(al + "/Back(AttackList)", typeof(BoxCollider2D));
-			Scene.Add(al + "/HowTo/Message", typeof(TextMesh));
-			Scene.Add(al + "/HowTo/Pict/Skill");
-			Scene.Add(al, typeof(AttackList));
-			string tr = "UICameraPos/UI/Treasure";
-			Scene.Add(tr).SetActive(false);
-			Scene.Add(tr + "/Toggle/1", typeof(Animator));
-			Scene.Add(tr + "/Zukin/1", typeof(Animator));
-			Scene.Add(tr + "/Info/Text1", typeof(TextMesh));
-			Scene.Add(tr + "/Info/Text2", typeof(TextMesh));
-			Scene.Add(tr + "/Back(Treasure)", typeof(BoxCollider2D));
-			Scene.Add(tr, typeof(Treasure));
-			Scene.Add("ITEM/Guide/Mine/1", typeof(Animator));
-			Scene.AddAchievement("222");
-
-			Skill("0000", PURCHASE_TYPE.COIN, 1);
 			Skill("0002", PURCHASE_TYPE.COIN, 1);
 			Skill("0003", PURCHASE_TYPE.CANDY, 1).Price = 3;
 			Skill("0004", PURCHASE_TYPE.COIN, 5);
 			if (more != null) more();
-			foreach (Transform t in Scene.Root.transform.FindChild("ITEM")) {
-				if (!t.GetComponent<Item>()) continue;
-				Scene.Add("ITEM/" + t.name + "/Price", typeof(DrawNumber));
-				Scene.Add("ITEM/" + t.name + "/Price/Icon", typeof(Animator));
-				Scene.Add("ITEM/" + t.name + "/Price/BG");
-			}
 			if (prefs != null) prefs();
 		});
 		root.GetComponent<main>().isTutorialDone = true;
-		Find("Game/Map/World/1").GetComponent<World>().MissionObj = new GameObject[0];
-		Launch.Get<Map>("Game/Map").StartMap(MYCHAR_START_POS.STAY, true);
-		Engine.Run(1);
+		Launch.Get<Map>("Game/Map").StartMap();
+		Engine.Run(2);
 		return root;
 	}
 
 	static SkillItem Skill(string id, PURCHASE_TYPE pay, int needLevel)
 	{
-		SkillItem s = Scene.AddItem(id, typeof(SkillItem)).GetComponent<SkillItem>();
+		SkillItem s = Scene.Skill(id, ITEM_TYPE.SKILL, typeof(CommandBase), typeof(ShotBase)).transform.parent.GetComponent<SkillItem>();
 		s.PurchaseType = pay;
 		s.NeedLevel = needLevel;
-		string p = "ITEM/" + id;
-		Scene.Add(p + "/NeedLevel", typeof(DrawNumber));
-		Scene.Add(p + "/NeedLevel/JP0");
-		Scene.Add(p + "/NeedLevel/EN0");
-		Scene.Add(p + "/Level", typeof(DrawNumber));
-		Scene.Add(p + "/Level/ExpGauge/FG", typeof(SpriteRenderer));
-		Scene.Add(p + "/Level/ExpGauge/Black", typeof(SpriteRenderer), typeof(Animator));
-		Scene.Add(p + "/Level/ExpGauge", typeof(SkillExpGauge));
 		return s;
 	}
 
-	static TreasureItem Piece(string id)
-	{
-		TreasureItem t = Scene.AddItem(id, typeof(TreasureItem)).GetComponent<TreasureItem>();
-		t.ItemType = ITEM_TYPE.PAINTING_PIECE;
-		Scene.Add("ITEM/" + id + "/Icon/Piece");
-		return t;
-	}
-
+	// A painting of the world, of the pieces named (the scene's own where it has them).
 	static PaintingItem Painting(string id, int world, params string[] pieces)
 	{
-		PaintingItem p = Scene.AddItem(id, typeof(PaintingItem)).GetComponent<PaintingItem>();
+		if (!Find("ITEM/" + id)) {
+			Scene.AddItem(id, typeof(PaintingItem));
+			foreach (string n in new[] { "Name", "Pieces", "Icon/Wanted" }) Scene.Add("ITEM/" + id + "/" + n);
+			Scene.Add("ITEM/" + id + "/Progress/Current", typeof(DrawNumber));
+			Scene.Add("ITEM/" + id + "/Progress/Total", typeof(DrawNumber));
+		}
+		PaintingItem p = Launch.Get<PaintingItem>("ITEM/" + id);
 		p.GetWorldNum = world;
 		p.Pieces = new GameObject[pieces.Length];
-		for (int i = 0; i < pieces.Length; i++) p.Pieces[i] = Piece(pieces[i]).gameObject;
-		foreach (string n in new[] { "Name", "Pieces", "Icon/Wanted" }) Scene.Add("ITEM/" + id + "/" + n);
-		Scene.Add("ITEM/" + id + "/Progress/Current", typeof(DrawNumber));
-		Scene.Add("ITEM/" + id + "/Progress/Total", typeof(DrawNumber));
+		for (int i = 0; i < pieces.Length; i++) {
+			if (!Find("ITEM/" + pieces[i])) {
+				Scene.AddItem(pieces[i], typeof(TreasureItem)).GetComponent<TreasureItem>().ItemType = ITEM_TYPE.PAINTING_PIECE;
+				Scene.Add("ITEM/" + pieces[i] + "/Icon/Piece");
+			}
+			p.Pieces[i] = Find("ITEM/" + pieces[i]).gameObject;
+		}
 		return p;
+	}
+
+	static void Bought(params string[] skills)
+	{
+		foreach (string id in skills) Launch.Get<SkillItem>("ITEM/" + id).Purchased = true;
 	}
 
 	static Transform Find(string path) { return Scene.Root.transform.FindChild(path); }
@@ -189,7 +105,7 @@ public class ShopTests
 	[Fact]
 	public void BuyingASkillWithCoinEquipsItAndLeavingTheShopSaves()
 	{
-		GameObject root = Map(() => Scene.AddAchievement("300").GetComponent<AchiList>().GoalText = "0002");
+		GameObject root = Map(() => Launch.Get<AchiList>("Menu/Achieve/AchieveList/300").GoalText = "0002");
 		main m = root.GetComponent<main>();
 		m.Coin = 150;
 		string saved = PlayerPrefs.GetString("data");
@@ -255,20 +171,15 @@ public class ShopTests
 	[Fact]
 	public void EachKindOfItemGetsWhatItsPurchaseGives()
 	{
-		GameObject root = Map(() => {
-			Piece("1000").Price = 30;
-			Scene.AddAchievement("308");
-		});
+		GameObject root = Map(() => Launch.Get<TreasureItem>("ITEM/1000").Price = 30);
 		main m = root.GetComponent<main>();
 		SoomStoreMain store = Launch.Get<SoomStoreMain>("System");
-		Launch.Get<SupportItem>("ITEM/1700").PurchaseType = PURCHASE_TYPE.CANDY;
-		Launch.Get<SupportItem>("ITEM/1700").ItemType = ITEM_TYPE.STATUS_UP;
 		store.GiftCandy(10);
 		m.Coin = 30;
 		Scene.Tap("Game/Map/Shop");
 		Buy("1700");
 		Assert.Equal(100, Launch.Get<SupportItem>("ITEM/1700").Effects);
-		Assert.Equal(10 - (1 * 100 / 177 + 4), store.GetCandyCurrency());
+		Assert.Equal(10 - (1 / 5 + 1), store.GetCandyCurrency());
 		Assert.False(Active("ITEM/1700"));
 
 		Buy("1000");
@@ -286,7 +197,7 @@ public class ShopTests
 	[InlineData(true, "Success")]
 	public void BuyingCandyWithMoneyShowsTheStoresAnswer(bool paid, string answer)
 	{
-		Map(() => Scene.AddItem("1900", typeof(MoneyItem)).GetComponent<MoneyItem>().PurchaseType = PURCHASE_TYPE.MONEY);
+		Map();
 		SoomStoreMain store = Launch.Get<SoomStoreMain>("System");
 		main.ReserveSave = false;
 		if (paid) Soomla.Store.SoomlaStore.PayNextPurchase();
@@ -340,26 +251,27 @@ public class ShopTests
 	[Fact]
 	public void DraggingSkillsEquipsReplacesSwapsAndDetaches()
 	{
-		GameObject root = Map(() => Skill("0001", PURCHASE_TYPE.COIN, 1));
+		GameObject root = Map();
 		main m = root.GetComponent<main>();
+		Bought("0050", "0051");
 		string ss = "UICameraPos/UI/SetSkill/";
 		Menu("SkillSet");
-		Assert.True(Active("ITEM/0000") && Active("ITEM/0001"));
+		Assert.True(Active("ITEM/0050") && Active("ITEM/0051"));
 		Assert.False(Active("ITEM/0002"));
 
-		Drag("ITEM/0000", ss + "0");
-		Drag("ITEM/0001", ss + "1");
-		Assert.Equal(new[] { "0000", "0001", "" }, m.EquipSkill);
+		Drag("ITEM/0050", ss + "0");
+		Drag("ITEM/0051", ss + "1");
+		Assert.Equal(new[] { "0050", "0051", "" }, m.EquipSkill);
 		Assert.Contains("Icon(Clone)", Names(ss + "1"));
 		Drag(ss + "0", ss + "1");
-		Assert.Equal(new[] { "0001", "0000", "" }, m.EquipSkill);
+		Assert.Equal(new[] { "0051", "0050", "" }, m.EquipSkill);
 		Drag(ss + "1", ss + "Detach");
-		Assert.Equal(new[] { "0001", "", "" }, m.EquipSkill);
-		Assert.Null(Find("ITEM/0000/EquipIcon"));
+		Assert.Equal(new[] { "0051", "", "" }, m.EquipSkill);
+		Assert.Null(Find("ITEM/0050/EquipIcon"));
 		Assert.Empty(Names(ss + "1"));
-		Drag("ITEM/0000", ss + "0");
-		Assert.Equal(new[] { "0000", "", "" }, m.EquipSkill);
-		Assert.Null(Find("ITEM/0001/EquipIcon"));
+		Drag("ITEM/0050", ss + "0");
+		Assert.Equal(new[] { "0050", "", "" }, m.EquipSkill);
+		Assert.Null(Find("ITEM/0051/EquipIcon"));
 
 		Scene.Tap(ss + "Back(SetSkill)");
 		Engine.Run(1);
@@ -372,16 +284,17 @@ public class ShopTests
 	[Fact]
 	public void ASkillEquippedInASaveCanBeReplaced()
 	{
-		GameObject root = Map(() => Skill("0001", PURCHASE_TYPE.COIN, 1));
-		Launch.Get<SkillItem>("ITEM/0000").EquipSkill(0);
+		GameObject root = Map();
+		Bought("0050", "0051");
+		Launch.Get<SkillItem>("ITEM/0050").EquipSkill(0);
 		root.GetComponent<save>().SaveData();
 		string saved = PlayerPrefs.GetString("data");
-		root = Map(() => Skill("0001", PURCHASE_TYPE.COIN, 1), () => PlayerPrefs.SetString("data", saved));
+		root = Map(null, () => PlayerPrefs.SetString("data", saved));
 		main m = root.GetComponent<main>();
-		Assert.Equal("0000", m.EquipSkill[0]);
+		Assert.Equal("0050", m.EquipSkill[0]);
 		Menu("SkillSet");
-		Drag("ITEM/0001", "UICameraPos/UI/SetSkill/0");
-		Assert.Equal(new[] { "0001", "", "" }, m.EquipSkill);
+		Drag("ITEM/0051", "UICameraPos/UI/SetSkill/0");
+		Assert.Equal(new[] { "0051", "", "" }, m.EquipSkill);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -417,7 +330,6 @@ public class ShopTests
 			Painting("2101", 0, "1002", "1003");
 			Painting("2102", 1, "1004");
 			Painting("2103", 3, "1005");
-			Scene.AddAchievement("310").GetComponent<AchiList>().GoalText = "2100";
 			Scene.AddAchievement("311").GetComponent<AchiList>().GoalText = "2101";
 		});
 		main.UnlockedWorld = 2;
@@ -444,23 +356,17 @@ public class ShopTests
 			Skill("0005", PURCHASE_TYPE.COIN, 1).NeedItem = Find("ITEM/0002").gameObject;
 			Skill("0006", PURCHASE_TYPE.CANNOT_BUY, 1);
 			Skill("0007", PURCHASE_TYPE.COIN, 1).ItemType = ITEM_TYPE.ATTACK_MULTI;
-			Scene.Add("ITEM/0007/BG", typeof(SpriteRenderer));
-			Scene.Add("ITEM/0007/Mark", typeof(SpriteRenderer));
-			ItemManager im = Find("ITEM").GetComponent<ItemManager>();
-			im.ItemBG = im.ItemIcon = new[] { Scene.Blank("0"), Scene.Blank("1") };
 			Painting("2100", 0, "1000", "1001");
-			Scene.AddItem("1900", typeof(MoneyItem));
-			Scene.AddItem("2200", typeof(TownItem));
 			Scene.AddItem("2300", typeof(TempItem));
 		});
-		root.GetComponent<main>().EquipSkill[2] = "0000";
-		Launch.Get<SkillItem>("ITEM/0007").Purchased = true;
+		root.GetComponent<main>().EquipSkill[2] = "0050";
+		Bought("0050", "0007");
 		Launch.Get<TreasureItem>("ITEM/1001").Purchased = true;
 		Launch.Get<SupportItem>("ITEM/1701").Effects = 5;
-		string shop = "0002 0003 0004 1000 1700 1702 1703 1704 1705 1706 1707 1708 1900";
+		string shop = "0002 0003 0004 0051 0052 1000 1002 1003 1700 1702 1703 1704 1705 1706 1707 1708 1900";
 		var expected = new Dictionary<REPLACE_TYPE, string> {
 			{ REPLACE_TYPE.SHOP, shop }, { REPLACE_TYPE.REPLACE_SHOP, shop }, { REPLACE_TYPE.MINI_SHOP, "1900" },
-			{ REPLACE_TYPE.EQUIP_SKILL, "0000" }, { REPLACE_TYPE.SKILL_LIST, "0000 0007" }, { REPLACE_TYPE.BATTLE_ICON, "0000 0007" },
+			{ REPLACE_TYPE.EQUIP_SKILL, "0050" }, { REPLACE_TYPE.SKILL_LIST, "0000 0001 0007 0050" }, { REPLACE_TYPE.BATTLE_ICON, "0000 0001 0007 0050" },
 			{ REPLACE_TYPE.PAINTING, "2100" }, { REPLACE_TYPE.REPLACE_NONE, "" }, { REPLACE_TYPE.TREASURE_LIST, "" }, { REPLACE_TYPE.STOCK_SHOP, "" },
 		};
 		var zukin = new Dictionary<REPLACE_TYPE, string> { { REPLACE_TYPE.SHOP, "High calorie sale now!" }, { REPLACE_TYPE.MINI_SHOP, "Don't miss it! Don't miss it!" },
@@ -480,7 +386,8 @@ public class ShopTests
 			Assert.Equal(r == REPLACE_TYPE.PAINTING, Active("ITEM/Guide"));
 		}
 		Assert.Equal(new Vector3(0, 0, 0), Find("ITEM/0000").localPosition);
-		Assert.Equal(new Vector3(0.8f, -0.2f, 0), Find("ITEM/0007").localPosition);
+		Assert.Equal(new Vector3(0.8f, -0.2f, 0), Find("ITEM/0001").localPosition);
+		Assert.Equal(new Vector3(0, -0.8f, 0), Find("ITEM/0007").localPosition);
 		Assert.Empty(Engine.Errors);
 	}
 }

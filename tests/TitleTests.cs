@@ -46,12 +46,7 @@ public class TitleTests
 	[Fact]
 	public void StartGoesToTheTutorialBattleThenToTheMap()
 	{
-		Up(() => {
-			Scene.Add("Game/Puzzle");
-			Scene.Add("Game/Map/World");
-			Scene.Add("Game", typeof(Tutorial));
-			Scene.Prefab("Game/Map/World/Mission", typeof(MapMission));
-		});
+		Up();
 		main.CurrentWorld = 1;
 		Scene.Tap("Menu/Title/Start");
 		Assert.False(Launch.Get<BoxCollider2D>("Menu/Title/Start").enabled);
@@ -61,7 +56,7 @@ public class TitleTests
 		// the battle itself (Game.StartGame) is not in this scene: only the title's steps must run clean
 		Assert.All(Engine.Errors, e => Assert.DoesNotContain("at Title.", e.StackTrace.Split('\n')[0]));
 
-		Up(() => Scene.Add("Game/Map", typeof(Map)));
+		Up();
 		Main.isTutorialDone = true;
 		Scene.Tap("Menu/Title/Start");
 		Engine.Run(1);
@@ -205,7 +200,7 @@ public class TitleTests
 	[Fact]
 	public void TrayOpensAndClosesByTapAndSwipe()
 	{
-		Up(() => Scene.Add(TRAY + "Handle", typeof(BoxCollider2D)).tag = "TrayMenu");
+		Up();
 		TrayMenu tray = Launch.Get<TrayMenu>(TRAY.TrimEnd('/'));
 		Transform t = tray.transform;
 		float closed = t.localPosition.x;

@@ -84,32 +84,31 @@ namespace UnityEngine
 		static List<MonoBehaviour> Behaviours()
 		{
 			var list = new List<MonoBehaviour>();
-			foreach (GameObject g in roots.ToArray()) Collect(g, list);
+			foreach (GameObject g in roots.ToArray()) if (g.activeInHierarchy) Collect(g, list);
 			return list;
 		}
 
+		// The tree under an active object, read in place: a child is active in the hierarchy when it is active itself.
 		static void Collect(GameObject g, List<MonoBehaviour> list)
 		{
-			if (!g.activeInHierarchy) return;
 			foreach (Component c in g.components) {
 				if (c is MonoBehaviour) list.Add((MonoBehaviour)c);
 			}
-			foreach (Transform t in g.transform.Children()) Collect(t.gameObject, list);
+			foreach (Transform t in g.transform.children) if (t.gameObject.activeSelf && !t.gameObject.destroyed) Collect(t.gameObject, list);
 		}
 
 		static void CollectColliders(GameObject g, List<Collider2D> list)
 		{
-			if (!g.activeInHierarchy) return;
 			foreach (Component c in g.components) {
 				if (c is Collider2D && ((Collider2D)c).enabled) list.Add((Collider2D)c);
 			}
-			foreach (Transform t in g.transform.Children()) CollectColliders(t.gameObject, list);
+			foreach (Transform t in g.transform.children) if (t.gameObject.activeSelf && !t.gameObject.destroyed) CollectColliders(t.gameObject, list);
 		}
 
 		internal static List<Collider2D> Colliders()
 		{
 			var list = new List<Collider2D>();
-			foreach (GameObject g in roots.ToArray()) CollectColliders(g, list);
+			foreach (GameObject g in roots.ToArray()) if (g.activeInHierarchy) CollectColliders(g, list);
 			return list;
 		}
 

@@ -297,7 +297,7 @@ namespace UnityEngine
 	public sealed class Transform : Component, IEnumerable
 	{
 		Transform parentT;
-		readonly List<Transform> children = new List<Transform>();
+		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
 		public Vector3 localScale = Vector3.one;
 		public Quaternion rotation = Quaternion.identity;
