@@ -192,6 +192,35 @@ public class BattleEndTests
 		Assert.DoesNotContain(Enumerable.Range(0, 100).Select(i => u.LotDropItem(i, 1, 1)), g => g && town.Contains(g.name));
 	}
 
+	// each of the scribble pool's items drops: 2200, 2201 and 2202
+	[Fact]
+	public void ScribblePoolDropsEachScribble()
+	{
+		Launch.Title();
+		UnityEngine.Random.seed = 1;
+		BattleUtil u = B.Get<BattleUtil>("Game/Battle");
+		string[] got = Enumerable.Range(0, 400).Select(i => u.LotDropItem(i, 1, 1)).Where(g => g).Select(g => g.name).ToArray();
+		Assert.All(new[] { "2200", "2201", "2202" }, id => Assert.Contains(id, got));
+	}
+
+	// MyChar far above the enemies of a world: their drops are lotted to nothing, and the area's enemies start
+	[Fact]
+	public void AreaStartsWhenMyCharIsFarAboveItsEnemies()
+	{
+		Launch.Title();
+		Main.Level = 40;
+		B.Start(3, "1", 1);
+		B.Mission.GetComponent<MapMission>().SetDropItemNum(4);
+		Scene.Root.GetComponent<Utility>().DestroyFolder(Find("Game/Battle/Enemy"));
+		Engine.Frame();
+		B.Btl.BattleArea = -1;
+		B.Btl.StartNextBattleScene();
+		Engine.Run(1);
+		Assert.NotEmpty(Enemies);
+		Assert.All(Enemies, e => Assert.True(e.transform.FindChild("HPGauge") && !e.DropItem));
+		Assert.Empty(Engine.Errors);
+	}
+
 	// MyChar's Win: the result shows the area's drop kept, a warning before the boss area, the background scrolls,
 	// MyChar moves on the progress, and the next area's enemies come
 	[Fact]
