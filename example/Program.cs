@@ -1,6 +1,6 @@
 // Launches Puzzle Journey as a phone would: the scene's objects, then the engine's frame loop, and a finger's steps.
 // The steps are the arguments, or with none the lines of standard input, each followed by a second of play:
-//   Start, OK, UICameraPos/UI/Tray/TrayButton   a tap on the object of that name or path (waited for a few seconds)
+//   Start, OK, UICameraPos/UI/Tray/TrayButton   a tap on the object of that name or path (waited for up to 3 seconds)
 //   Back                                        the phone's Back key
 //   tap                                         a tap where nothing is, as a talk window waits for
 //   map:x,y                                     a tap at a point of the map (world units)
@@ -51,7 +51,7 @@ public static class Program
 		else if (step.StartsWith("drag:")) Drag(int.Parse(arg[0]), int.Parse(arg[1]), arg[2]);
 		else {
 			string path = null;
-			Engine.RunUntil(() => (path = PathOf(step)) != null, 5);
+			Engine.RunUntil(() => (path = PathOf(step)) != null, 3);
 			if (path == null) {
 				Console.WriteLine("== nothing to tap named " + step);
 				return false;
@@ -160,13 +160,14 @@ public static class Program
 		}
 		foreach (string screen in new[] { "SetSkill", "AttackList", "Treasure", "WorldMap" }) if (On("UICameraPos/UI/" + screen)) Console.WriteLine("   screen: " + screen
 			+ "  items " + string.Join(" ", Root.FindChild("ITEM").Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.GetComponent<Item>()).Select(t => t.name)));
-		foreach (string n in new[] { "ReviewInfo", "WarningReset" }) if (On("UICameraPos/UI/" + n)) Console.WriteLine("   notice: " + Text("UICameraPos/UI/" + n + "/Text") + "  OK / Cancel");
+		foreach (string n in new[] { "ReviewInfo", "WarningReset" }) if (On("UICameraPos/UI/" + n)) Console.WriteLine("   notice: " + Text("UICameraPos/UI/" + n + "/Text") + "  "
+			+ string.Join(" / ", new[] { "OK", "Cancel" }.Where(b => On("UICameraPos/UI/" + n + "/" + b))));
 	}
 
 	static string Gate(GameObject g)
 	{
 		MapPath p = g.GetComponent<MapPath>();
-		return g.name + (p.isCleared ? " cleared" : g.transform.FindChild("Lock") && g.transform.FindChild("Lock").gameObject.activeSelf ? " locked" : "")
+		return g.name + (p.isCleared ? " cleared" : p.canEnterMission() ? " open" : " locked")
 			+ " (" + g.transform.position.x.ToString("0.00") + ", " + g.transform.position.y.ToString("0.00") + ")";
 	}
 }

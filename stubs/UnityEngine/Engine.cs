@@ -11,7 +11,7 @@ namespace UnityEngine
 		internal static readonly List<Object> doomed = new List<Object>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly HashSet<long> touching = new HashSet<long>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static int frameCount;
 
 		// Exceptions thrown by the game's callbacks and coroutines; Unity logs them and goes on.
@@ -180,7 +180,7 @@ namespace UnityEngine
 
 		internal static MethodInfo FindMethod(Type type, string name, int parameters)
 		{
-			string key = type.FullName + ":" + name + ":" + parameters;
+			var key = (type, name, parameters);
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType) {

@@ -76,7 +76,13 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy {
-			get { return active && !inAsset && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+			get {
+				for (Transform t = transform; !ReferenceEquals(t, null); t = t.parent) {
+					GameObject g = t.gameObject;
+					if (!g.active || g.inAsset || g.destroyed) return false;
+				}
+				return true;
+			}
 		}
 
 		public T GetComponent<T>() where T : Component
