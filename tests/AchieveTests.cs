@@ -26,18 +26,11 @@ public class AchieveTests
 		return File.Exists(f) ? File.ReadAllLines(f) : new string[0];
 	}
 
-	// Google ids as the scene gives them
-	static Action Ids = () => {
-		A("000").GoogleAchieveID = "CgkCoin";
-		A("410").GoogleAchieveID = "CgkMine";
-		A("411").GoogleAchieveID = "CgkGrow";
-	};
-
 	// job 1: a goal reached shows the notice, goes to Google and is packed for the save
 	[Fact]
 	public void ReachingAGoalShowsTheNoticeSendsToGoogleAndIsSaved()
 	{
-		GameObject root = Launch.Title("ann", Ids);
+		GameObject root = Launch.Title("ann");
 		main m = root.GetComponent<main>();
 		m.isTutorialDone = true;
 		m.TotalCoin = 1;
@@ -47,7 +40,7 @@ public class AchieveTests
 		Assert.True(A("000").isAchieve);
 		Assert.Equal(new[] { "AchieveInfo(Clone)@-2" }, Notices());
 		Assert.NotNull(T("UICameraPos/AchieveInfo/AchieveInfo(Clone)/Pict/Normal/NumGoal"));
-		Assert.Equal(new[] { "CgkCoin" }, SentToGoogle("ann"));
+		Assert.Equal(new[] { "CgkAchieve000" }, SentToGoogle("ann"));
 		Assert.Equal("1", Scene.Number("Menu/Achieve/Level"));
 		Assert.StartsWith("018", Achi.PackData());
 
@@ -221,13 +214,13 @@ public class AchieveTests
 	[Fact]
 	public void SigningInSendsEveryUnlockedAchievement()
 	{
-		Launch.Title(null, Ids);
+		Launch.Title();
 		A("410").Achieved();
 		Assert.Empty(SentToGoogle("ann"));
 		Environment.SetEnvironmentVariable("GOOGLE_PLAY_GAMES_PLAYER", "ann");
 		Scene.Tap("UICameraPos/UI/Tray/GoogleAchieve");
 		Engine.Run(1);
-		Assert.Equal(new[] { "CgkMine" }, SentToGoogle("ann"));
+		Assert.Equal(new[] { "CgkAchieve410" }, SentToGoogle("ann"));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -235,15 +228,15 @@ public class AchieveTests
 	[Fact]
 	public void ALaunchSignedInSendsTheSavedAchievements()
 	{
-		Launch.Title(null, Ids);
+		Launch.Title();
 		A("411").Achieved();
 		Scene.Root.GetComponent<save>().SaveData();
 		Environment.SetEnvironmentVariable("GOOGLE_PLAY_GAMES_PLAYER", "ann");
-		Scene.Build(Ids);
+		Scene.Build();
 		Engine.RunUntil(() => !Scene.Root.GetComponent<save>().isLoadingtrage, 10);
 		Engine.Run(1);
 		Assert.True(A("411").isAchieve);
-		Assert.Equal(new[] { "CgkGrow" }, SentToGoogle("ann"));
+		Assert.Equal(new[] { "CgkAchieve411" }, SentToGoogle("ann"));
 		Assert.Empty(Engine.Errors);
 	}
 }

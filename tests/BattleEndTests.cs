@@ -21,7 +21,7 @@ public class BattleEndTests
 
 	static void Hurt(int damage) { B.Me.SendMessage("ReceiveDamage", damage); }
 
-	// enemies all hit for more than their life: they fall (the test sends their Dead animation's event)
+	// enemies all hit for more than their life: they fall, and their Dead clips take them off
 	static void Defeat()
 	{
 		foreach (EnemyBase e in Enemies) e.SendMessage("ReceiveDamage", 99999);

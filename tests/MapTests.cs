@@ -111,8 +111,7 @@ public class MapTests
 		Assert.Equal("Goal", Launch.Get<Map>("Game/Map").NextMissionFocus);
 	}
 
-	// OK on a mission's dialog starts the game with that mission; the battle's objects are not built here,
-	// so Game.StartGame stops where it hands over to Battle
+	// OK on a mission's dialog starts the game with that mission: its battle and board
 	[Fact]
 	public void MissionDialogOkStartsTheGame()
 	{
@@ -122,7 +121,9 @@ public class MapTests
 		Scene.Tap(UI + "Dialog/OK");
 		Assert.Equal(SCENE_ID.PUZZLE, main.Scene);
 		Assert.False(On("Game/Map") || On("UICameraPos/UI/Map"));
-		Assert.All(Engine.Errors, e => Assert.StartsWith("   at Game.StartGame", e.StackTrace));
+		Assert.True(On("Game/Battle") && On("Game/Puzzle/Pieces/Piece29"));
+		Assert.Same(W("1").gameObject, Launch.Get<Battle>("Game/Battle").Mission);
+		Assert.Empty(Engine.Errors);
 	}
 
 	// a world's climate chooses its ground, its paths' colour and its parts

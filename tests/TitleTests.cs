@@ -8,9 +8,9 @@ public class TitleTests
 {
 	const string TRAY = "UICameraPos/UI/Tray/";
 
-	static void Up(Action more = null)
+	static void Up()
 	{
-		Launch.Title(null, more);
+		Launch.Title();
 	}
 
 	static main Main { get { return Scene.Root.GetComponent<main>(); } }
@@ -53,8 +53,8 @@ public class TitleTests
 		Engine.Run(1);
 		Assert.Equal(90, main.CurrentWorld);
 		Assert.Equal("BGTown0", Launch.Get<MapMission>("Game/Map/World/TutorialBattle").BattleBGName);
-		// the battle itself (Game.StartGame) is not in this scene: only the title's steps must run clean
-		Assert.All(Engine.Errors, e => Assert.DoesNotContain("at Title.", e.StackTrace.Split('\n')[0]));
+		Assert.Equal(SCENE_ID.PUZZLE, main.Scene);
+		Assert.Empty(Engine.Errors);
 
 		Up();
 		Main.isTutorialDone = true;
@@ -63,7 +63,7 @@ public class TitleTests
 		Assert.Equal(SCENE_ID.MAP, main.Scene);
 		Assert.False(At("Menu").gameObject.activeSelf);
 		Assert.False(At(TRAY.TrimEnd('/')).gameObject.activeSelf);
-		Assert.All(Engine.Errors, e => Assert.DoesNotContain("at Title.", e.StackTrace.Split('\n')[0]));
+		Assert.Empty(Engine.Errors);
 	}
 
 	// a bubble gives coin (or candy for a candy bubble) once, counts the break and unlocks 400

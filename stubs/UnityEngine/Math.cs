@@ -95,7 +95,7 @@ namespace UnityEngine
 		static uint state = (uint)Environment.TickCount;
 		// A seed's stream starts at the seed mixed with this constant, chosen so that the seed the battle tutorial
 		// sets (0) deals a board on which the moves its steps show make the matches that its next steps expect.
-		static uint salt = 3028;
+		const uint salt = 3028;
 
 		public static int seed { get { return (int)(state ^ salt); } set { state = (uint)value ^ salt; } }
 
