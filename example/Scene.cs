@@ -277,7 +277,7 @@ public static partial class Scene
 	}
 
 	// The camera whose layer the object is on: the one the game's input looks through for it.
-	public static Camera CameraOf(GameObject g)
+	static Camera CameraOf(GameObject g)
 	{
 		string cam = g.layer == PUZZLE ? "PuzzleCameraPos/PuzzleCamera" : g.layer == GAME ? "GameCameraPos/GameCamera" : "UICameraPos/UICamera";
 		return Root.transform.FindChild(cam).GetComponent<Camera>();
