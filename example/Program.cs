@@ -48,7 +48,10 @@ public static class Program
 		else if (step == "tap") Scene.TapNothing();
 		else if (step.StartsWith("wait:")) Engine.Run(float.Parse(arg[0]));
 		else if (step.StartsWith("map:")) Scene.TapWorld(new Vector3(float.Parse(arg[0]), float.Parse(arg[1]), 0));
-		else if (step.StartsWith("drag:")) Drag(int.Parse(arg[0]), int.Parse(arg[1]), arg[2]);
+		else if (step.StartsWith("drag:")) {
+			string to = arg[2];
+			Scene.Drag(int.Parse(arg[0]), int.Parse(arg[1]), to == "left" ? -1 : to == "right" ? 1 : 0, to == "up" ? 1 : to == "down" ? -1 : 0);
+		}
 		else {
 			string path = null;
 			Engine.RunUntil(() => (path = PathOf(step)) != null, 3);
@@ -60,21 +63,6 @@ public static class Program
 		}
 		Engine.Run(1);
 		return true;
-	}
-
-	// A finger presses the piece, moves to the neighbour's place and lets go.
-	static void Drag(int x, int y, string to)
-	{
-		Camera cam = Root.FindChild("PuzzleCameraPos/PuzzleCamera").GetComponent<Camera>();
-		Transform pieces = Root.FindChild("Game/Puzzle/Pieces");
-		Vector3 at = Root.FindChild("Game/Puzzle").GetComponent<Puzzle>().GetPiecePosition(x, y, pieces);
-		Vector3 by = new Vector3(to == "left" ? -1 : to == "right" ? 1 : 0, to == "up" ? 1 : to == "down" ? -1 : 0, 0);
-		Input.Press(cam.WorldToScreenPoint(at));
-		Engine.Frame();
-		Input.Move(cam.WorldToScreenPoint(at + by * 0.2f));
-		Engine.Run(0.3f);
-		Input.Release();
-		Engine.Frame();
 	}
 
 	// A path under Main as it is, or the first object so named that a finger can tap now.

@@ -307,6 +307,20 @@ public static partial class Scene
 	// A tap on the map at a point of the world, through the game's camera.
 	public static void TapWorld(Vector3 p) { Tap(CameraOf(Root.transform.FindChild("Game").gameObject).WorldToScreenPoint(p)); }
 
+	// A finger drags the puzzle piece at column x, row y one place over by (dx, dy) and lets go.
+	public static void Drag(int x, int y, int dx, int dy)
+	{
+		Camera cam = Root.transform.FindChild("PuzzleCameraPos/PuzzleCamera").GetComponent<Camera>();
+		Transform pieces = Root.transform.FindChild("Game/Puzzle/Pieces");
+		Vector3 at = Root.transform.FindChild("Game/Puzzle").GetComponent<Puzzle>().GetPiecePosition(x, y, pieces);
+		Input.Press(cam.WorldToScreenPoint(at));
+		Engine.Frame();
+		Input.Move(cam.WorldToScreenPoint(at + new Vector3(dx * 0.2f, dy * 0.2f, 0)));
+		Engine.Run(0.3f);
+		Input.Release();
+		Engine.Frame();
+	}
+
 	// The phone's Back key.
 	public static void Back()
 	{

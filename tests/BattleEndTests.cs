@@ -401,7 +401,7 @@ public class BattleEndTests
 		Assert.Equal(new[] { "Laptec2", "Laptec0", "Fantasy2" }, Enemies.Select(e => e.name));
 		Assert.Equal(new[] { "Piece13", "Piece14" }, B.Get<Transform>("Game/Puzzle/Pieces").Cast<Transform>().Where(p => p.GetComponent<BoxCollider2D>().enabled).Select(p => p.name));
 		Assert.NotNull(Find("Game/Battle/BG/BGTown05/Zukin"));
-		B.Swipe(1, 2, 1, 0);
+		Scene.Drag(1, 2, 1, 0);
 		Assert.True(Engine.RunUntil(() => Said == "Sweet!", 10));
 		Assert.True(Main.TotalPieces >= 3);
 		Assert.Equal(5, t.Step);

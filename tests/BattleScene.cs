@@ -1,5 +1,5 @@
 // A battle in the example's scene: a mission entered through Game.StartGame or the map's dialog, the next area,
-// a coroutine of the game run to its end, the board set, and a finger's swipe on it.
+// a coroutine of the game run to its end, and the board set.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -106,19 +106,6 @@ static class BattleScene
 			pieces.FindChild("Piece" + i).GetComponent<Piece>().SetupPiece(i % 6, i / 6, codes[i]);
 			Pzl.PieceList[i] = codes[i];
 		}
-	}
-
-	// A finger drags the piece at (x, y) one place over by (dx, dy) and lets go.
-	public static void Swipe(int x, int y, int dx, int dy)
-	{
-		Camera cam = Scene.Root.transform.FindChild("PuzzleCameraPos/PuzzleCamera").GetComponent<Camera>();
-		Vector3 at = Pzl.GetPiecePosition(x, y, Scene.Root.transform.FindChild("Game/Puzzle/Pieces"));
-		Input.Press(cam.WorldToScreenPoint(at));
-		Engine.Frame();
-		Input.Move(cam.WorldToScreenPoint(at + new Vector3(dx * 0.2f, dy * 0.2f, 0)));
-		Engine.Run(0.3f);
-		Input.Release();
-		Engine.Frame();
 	}
 
 	public static T Get<T>(string path) where T : Component { return Launch.Get<T>(path); }

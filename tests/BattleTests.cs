@@ -72,7 +72,7 @@ public class BattleTests
 		b[0] = 0; b[1] = 0; b[2] = 1; b[3] = 0;
 		B.Board(b);
 		int[] turns = Enemies.Select(e => e.Turn - 1).ToArray();
-		B.Swipe(3, 0, -1, 0);
+		Scene.Drag(3, 0, -1, 0);
 		Assert.True(Engine.RunUntil(() => Main.TotalPieces >= 3 && !B.Pzl.lockPieceMove, 20));
 		Assert.True(B.Pzl.Combo >= 1 && Main.MaxCombo == B.Pzl.Combo);
 		Assert.DoesNotContain(-1, B.Pzl.PieceList);
@@ -90,7 +90,7 @@ public class BattleTests
 		B.Start();
 		B.Me.HPGauge.Value = 100;
 		B.Board(0, 0, 0, 1, 1, 1, 4, 5, 4, 5, 4, 5, 2, 2, 2, 3, 3, 3, 0, 1, 0, 1, 0, 1, 4, 4, 4, 5, 5, 5);
-		B.Swipe(0, 3, 1, 0);
+		Scene.Drag(0, 3, 1, 0);
 		Assert.True(Engine.RunUntil(() => Main.TotalPieces >= 18, 10));
 		Engine.Run(3);
 		Assert.True(B.Pzl.Combo >= 6);
