@@ -5,6 +5,7 @@
 //   tap                                         a tap where nothing is, as a talk window waits for
 //   map:x,y                                     a tap at a point of the map (world units)
 //   drag:x,y,right                              a puzzle piece (column x, row y from the bottom) dragged to its neighbour
+//   swipe:Field,1,0.5                           a finger pressed on that object and moved so far in its camera's world units
 //   wait:5                                      the game runs for so many seconds
 //   dotnet run --project example -- TrayButton Twitter Back
 using System;
@@ -53,13 +54,14 @@ public static class Program
 			Scene.Drag(int.Parse(arg[0]), int.Parse(arg[1]), to == "left" ? -1 : to == "right" ? 1 : 0, to == "up" ? 1 : to == "down" ? -1 : 0);
 		}
 		else {
-			string path = null;
-			Engine.RunUntil(() => (path = PathOf(step)) != null, 3);
+			string name = step.StartsWith("swipe:") ? arg[0] : step, path = null;
+			Engine.RunUntil(() => (path = PathOf(name)) != null, 3);
 			if (path == null) {
-				Console.WriteLine("== nothing to tap named " + step);
+				Console.WriteLine("== nothing to tap named " + name);
 				return false;
 			}
-			Scene.Tap(path);
+			if (step.StartsWith("swipe:")) Scene.Swipe(path, float.Parse(arg[1]), float.Parse(arg[2]));
+			else Scene.Tap(path);
 		}
 		Engine.Run(1);
 		return true;
@@ -114,12 +116,15 @@ public static class Program
 		} else if (main.Scene == SCENE_ID.MAP) {
 			Transform me = Root.FindChild("Game/Map/MyChar");
 			MapMyChar scrMe = me.GetComponent<MapMyChar>();
-			Console.WriteLine("== map: world " + main.CurrentWorld + "  MyChar at (" + me.position.x.ToString("0.00") + ", " + me.position.y.ToString("0.00") + ")"
-				+ (scrMe.ArrivedTarget ? " at " + scrMe.ArrivedTarget.name : "") + "  next " + Root.FindChild("Game/Map").GetComponent<Map>().NextMissionFocus + "  " + wallet);
+			Transform cam = Root.FindChild("GameCameraPos");
+			Console.WriteLine("== map: world " + main.CurrentWorld + "  MyChar at " + At(me) + (scrMe.ArrivedTarget ? " at " + scrMe.ArrivedTarget.name : "")
+				+ "  next " + Root.FindChild("Game/Map").GetComponent<Map>().NextMissionFocus + "  camera at " + At(cam)
+				+ " zoom " + cam.FindChild("GameCamera").GetComponent<Camera>().orthographicSize.ToString("0.00") + "  " + wallet);
 			Transform world = Root.FindChild("Game/Map/World/" + main.CurrentWorld);
 			if (world) Console.WriteLine("   gates: " + string.Join("  ", world.GetComponent<WorldBase>().MissionObj.Where(g => g).Select(Gate)));
 			foreach (string n in new[] { "Mission", "NextWorld", "BackWorld" }) if (On("UICameraPos/UI/Map/Dialog/Notice/" + n)) Console.WriteLine("   dialog: " + n + "?  OK / Cancel");
-			if (On("UICameraPos/UI/Map/MenuList")) Console.WriteLine("   menu: SkillSet AttackList WorldMap Treasure Achieve ToTitle");
+			if (On("UICameraPos/UI/Map/MenuList/SkillSet")) Console.WriteLine("   menu: " + string.Join("  ", Root.FindChild("UICameraPos/UI/Map/MenuList").Cast<Transform>()
+				.Select(t => t.name + (t.GetComponent<Collider2D>().enabled ? "" : " locked"))));
 		} else {
 			Battle btl = Root.FindChild("Game/Battle").GetComponent<Battle>();
 			Puzzle pzl = Root.FindChild("Game/Puzzle").GetComponent<Puzzle>();
@@ -134,7 +139,8 @@ public static class Program
 			Console.WriteLine("     +------------  (columns 0-5)");
 			if (On(g + "PuzzleResult")) Console.WriteLine("   result: score " + Scene.Number(g + "PuzzleResult/TotalScore/Score")
 				+ (On(g + "PuzzleResult/Bonus") ? "  Bonus" : "") + (On(g + "PuzzleResult/Exit") ? "  Exit" : ""));
-			if (On(g + "Effect/GameOver/Dialog")) Console.WriteLine("   game over: continue for " + Scene.Number(g + "Effect/GameOver/Dialog/Notice/ConsumeNum") + " candy (have "
+			if (On(g + "Effect/GameOver/Dialog/Dialog2")) Console.WriteLine("   game over: " + Text(g + "Effect/GameOver/Dialog/Dialog2/Message") + "  OK(Dialog2) / Cancel(Dialog2)");
+			else if (On(g + "Effect/GameOver/Dialog")) Console.WriteLine("   game over: continue for " + Scene.Number(g + "Effect/GameOver/Dialog/Notice/ConsumeNum") + " candy (have "
 				+ Scene.Number(g + "Effect/GameOver/Dialog/Candy") + ")?  OK / Cancel / PurchaseCandy");
 			else if (On(g + "Effect/GameOver")) Console.WriteLine("   game over");
 		}
@@ -143,11 +149,21 @@ public static class Program
 		if (On("UICameraPos/UI/Shop")) {
 			Console.WriteLine("   shop: " + string.Join("  ", Root.FindChild("ITEM").Cast<Transform>().Where(t => t.gameObject.activeSelf && t.GetComponent<Item>())
 				.Select(t => t.name + " " + t.GetComponent<Item>().PurchaseType.ToString().ToLower() + " " + t.GetComponent<Item>().Price)) + "  | Exit");
-			if (On("UICameraPos/UI/Shop/PurchaseDialog")) Console.WriteLine("   purchase: " + string.Join(" ", new[] { "Success", "Failure", "OK", "Cancel" }.Where(n => On("UICameraPos/UI/Shop/PurchaseDialog/" + n))));
+			if (On("UICameraPos/UI/Shop/PurchaseDialog")) Console.WriteLine("   purchase: " + string.Join(" ", new[] { "Success", "Failure", "OK", "Cancel" }.Where(n => On("UICameraPos/UI/Shop/PurchaseDialog/" + n)))
+				+ (On("UICameraPos/UI/Shop/PurchaseDialog/Success") || On("UICameraPos/UI/Shop/PurchaseDialog/Failure") ? "  (tap)" : ""));
 			if (On("UICameraPos/UI/Shop/SetSkillDialog")) Console.WriteLine("   equip in slot: 0 1 2");
 		}
-		foreach (string screen in new[] { "SetSkill", "AttackList", "Treasure", "WorldMap" }) if (On("UICameraPos/UI/" + screen)) Console.WriteLine("   screen: " + screen
-			+ "  items " + string.Join(" ", Root.FindChild("ITEM").Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.GetComponent<Item>()).Select(t => t.name)));
+		foreach (string screen in new[] { "SetSkill", "AttackList", "Treasure" }) if (On("UICameraPos/UI/" + screen)) Console.WriteLine("   screen: " + screen
+			+ "  items " + string.Join(" ", Root.FindChild("ITEM").Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.GetComponent<Item>()).Select(t => t.name))
+			+ (On("UICameraPos/UI/" + screen + "/Back(" + screen + ")") ? "  | Back(" + screen + ")" : ""));
+		if (On("UICameraPos/UI/WorldMap")) {
+			Transform[] worlds = Root.FindChild("UICameraPos/UI/WorldMap/Map").Cast<Transform>()
+				.SelectMany(page => page.Cast<Transform>()).Where(w => w.GetComponent<WorldMapBase>()).ToArray();
+			Vector3 look = Root.FindChild("GameCameraPos").position;
+			Console.WriteLine("   screen: WorldMap  worlds " + string.Join(" ", worlds.Select(w => w.name + (int.Parse(w.name) > main.UnlockedWorld ? " locked" : "")))
+				+ (worlds.Length > 0 ? "  focus " + worlds.OrderBy(w => Vector2.Distance(w.position, look)).First().name : "")
+				+ "  | " + (On("UICameraPos/UI/WorldMap/Go") ? "Go  " : "") + "Back");
+		}
 		foreach (string n in new[] { "ReviewInfo", "WarningReset" }) if (On("UICameraPos/UI/" + n)) Console.WriteLine("   notice: " + Text("UICameraPos/UI/" + n + "/Text") + "  "
 			+ string.Join(" / ", new[] { "OK", "Cancel" }.Where(b => On("UICameraPos/UI/" + n + "/" + b))));
 	}
@@ -155,7 +171,8 @@ public static class Program
 	static string Gate(GameObject g)
 	{
 		MapPath p = g.GetComponent<MapPath>();
-		return g.name + (p.isCleared ? " cleared" : p.canEnterMission() ? " open" : " locked")
-			+ " (" + g.transform.position.x.ToString("0.00") + ", " + g.transform.position.y.ToString("0.00") + ")";
+		return g.name + (p.isCleared ? " cleared" : p.canEnterMission() ? " open" : " locked") + " " + At(g.transform);
 	}
+
+	static string At(Transform t) { return "(" + t.position.x.ToString("0.00") + ", " + t.position.y.ToString("0.00") + ")"; }
 }

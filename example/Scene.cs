@@ -321,6 +321,25 @@ public static partial class Scene
 		Engine.Frame();
 	}
 
+	// A finger pressed on the object at path (at the screen's centre if the object's own point is off the screen,
+	// as for a field that fills it), moved by (dx, dy) in that object's camera's world units, and let go.
+	public static void Swipe(string path, float dx, float dy)
+	{
+		Transform t = Root.transform.FindChild(path);
+		Camera cam = CameraOf(t.gameObject);
+		Vector3 from = cam.WorldToScreenPoint(t.position);
+		if (from.x < 0 || from.x > Screen.width || from.y < 0 || from.y > Screen.height) from = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+		Vector3 by = cam.WorldToScreenPoint(t.position + new Vector3(dx, dy, 0)) - cam.WorldToScreenPoint(t.position);
+		Input.Press(from);
+		Engine.Frame();
+		for (int i = 1; i <= 10; i++) {
+			Input.Move(from + by * (i / 10f));
+			Engine.Frame();
+		}
+		Input.Release();
+		Engine.Frame();
+	}
+
 	// The phone's Back key.
 	public static void Back()
 	{

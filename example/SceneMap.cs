@@ -81,7 +81,7 @@ public static partial class Scene
 		me.localPosition = Vector3.zero;
 		Add(M + "Zoom/BG/Top").transform.localPosition = new Vector3(0, 0.5f, 0);
 		Add(M + "Zoom/BG/Bottom").transform.localPosition = new Vector3(0, -0.5f, 0);
-		foreach (string off in new[] { M + "Dialog", "Game/Map/MyChar" }) Root.transform.FindChild(off).gameObject.SetActive(false);
+		foreach (string off in new[] { M + "Dialog", W + "Go", "Game/Map/MyChar" }) Root.transform.FindChild(off).gameObject.SetActive(false);
 		foreach (string win in new[] { "UICameraPos/TalkLeft", "UICameraPos/TalkCenter" }) {
 			foreach (string face in new[] { "ZukinNormal", "AliceNormal", "ZukinSurprised" }) Add(win + "/Face/" + face);
 			Add(win + "/Message", typeof(TextMesh));
