@@ -10,6 +10,7 @@
 //   dotnet run --project example -- TrayButton Twitter Back
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -20,6 +21,8 @@ public static class Program
 
 	public static void Main(string[] args)
 	{
+		// steps and what is printed read numbers alike on a phone of any language
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		string prefs = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 		Console.WriteLine("== Puzzle Journey: " + (File.Exists(prefs) ? "saved data at " : "first run, no save at ") + prefs);
 		Scene.Build();

@@ -190,6 +190,9 @@ public class BattleEndTests
 		Assert.All(Enumerable.Range(0, 50), i => Assert.Null(u.LotDropItem(i, 17, 1)));
 		foreach (string id in town) B.Get<TownItem>("ITEM/" + id).Belong = 59999;
 		Assert.DoesNotContain(Enumerable.Range(0, 100).Select(i => u.LotDropItem(i, 1, 1)), g => g && town.Contains(g.name));
+		// the last painting finished: no piece drops
+		foreach (GameObject piece in B.Get<PaintingItem>("ITEM/2100").Pieces) piece.GetComponent<TreasureItem>().Purchased = true;
+		Assert.Null(B.Get<ItemManager>("ITEM").ChooseDropPaintingPiece());
 	}
 
 	// each of the scribble pool's items drops: 2200, 2201 and 2202
@@ -278,7 +281,7 @@ public class BattleEndTests
 		Assert.True(Find(UI + "PuzzleResult/Treasure/0/Get").gameObject.activeSelf);
 		Assert.Equal(1, B.Get<TownItem>("ITEM/1500").Belong);
 		Assert.InRange(B.Get<SoomStoreMain>("System").GetCandyCurrency() - candy, 2, 4);
-		Assert.Equal(50, Main.Coin - coin);
+		Assert.Equal(55, Main.Coin - coin);
 		string saved = PlayerPrefs.GetString("data");
 		Scene.Tap(UI + "PuzzleResult/Exit");
 		Engine.Run(4);

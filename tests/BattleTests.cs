@@ -78,6 +78,14 @@ public class BattleTests
 		Assert.DoesNotContain(-1, B.Pzl.PieceList);
 		Assert.True(Largest(B.Pzl.PieceList) < 3);
 		Assert.Equal(turns, Enemies.Select(e => e.Turn));
+		// a combo of the next move, begun within two seconds of the last one's rating, stays counted
+		ComboCounter counter = B.Get<ComboCounter>("UICameraPos/UI/Game/Combo");
+		counter.DrawNum(2);
+		counter.StartRating(2);
+		Engine.Run(1);
+		counter.DrawNum(2);
+		Engine.Run(1.5f);
+		Assert.True(counter.gameObject.activeSelf);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -340,6 +348,12 @@ public class BattleTests
 		int help0 = 11 * help.Level + 5;
 		Assert.InRange(hp - B.Me.HPGauge.Value, (hit + help0) * 90 / 100 - 1, (hit + help0) * 110 / 100);
 		Assert.Equal(help.BaseTurn, help.Turn);
+		// a special first due at the 7th turn, every 3rd after: the 4th is a shot
+		boss.FirstAttack = 7;
+		hp = B.Me.HPGauge.Value;
+		boss.Turn = 1;
+		Assert.True(B.Run(B.Btl.Attack()));
+		Assert.True(B.Me.HPGauge.Value < hp);
 		Assert.Empty(Engine.Errors);
 	}
 

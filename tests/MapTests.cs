@@ -158,6 +158,7 @@ public class MapTests
 		Input.Release();
 		Engine.Run(1);
 		Assert.True(cam.position.x > before.x + 0.1f && cam.position.y > before.y + 0.1f);
+		Assert.Equal(Vector2.zero, input.SwipeDeltaPuzzleCam);
 
 		Scene.Tap(UI + "NextMissionFocus");
 		Engine.Run(4);

@@ -269,6 +269,12 @@ public class ShopTests
 		Assert.Equal(new[] { "0051", "", "" }, m.EquipSkill);
 		Assert.Null(Find("ITEM/0050/EquipIcon"));
 		Assert.Empty(Names(ss + "1"));
+		// the emptied slot drags no more, and a list item let go by the hidden Detach stays unequipped
+		Drag(ss + "1", ss + "2");
+		Drag("ITEM/0050", ss + "Detach");
+		Assert.Equal(new[] { "0051", "", "" }, m.EquipSkill);
+		Assert.Empty(Engine.Errors);
+		Scene.TapNothing();
 		Drag("ITEM/0050", ss + "0");
 		Assert.Equal(new[] { "0050", "", "" }, m.EquipSkill);
 		Assert.Null(Find("ITEM/0051/EquipIcon"));

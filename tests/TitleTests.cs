@@ -108,6 +108,10 @@ public class TitleTests
 		Assert.Equal(1, Main.InstalledApps);
 		Assert.Equal(1, Children("Menu/Title/ForYou/GiftItem2"));
 		Assert.NotEqual(saved, PlayerPrefs.GetString("data"));
+		// the ad popup that the tap asked for fails to load: the game goes on
+		Application.QuitCalled = false;
+		At("System").SendMessage("failGameFeatPopupData", "");
+		Assert.False(Application.QuitCalled);
 		// the app installed from the ad, then the title again
 		Environment.SetEnvironmentVariable("ANDROID_INSTALLED_PACKAGES", "com.android.chrome,com.example.sponsor");
 		Launch.Get<Title>("Menu/Title").StartTitle();
@@ -186,6 +190,10 @@ public class TitleTests
 		Scene.Back();
 		Assert.NotEqual(saved, PlayerPrefs.GetString("data"));
 		Assert.False(main.ReserveSave);
+		Application.QuitCalled = false;
+		At("System").SendMessage("failGameFeatPopupData", "");
+		Assert.True(Application.QuitCalled);
+		Application.QuitCalled = false;
 		At("System").SendMessage("didFinishGameFeatPopup", "");
 		Assert.True(Application.QuitCalled);
 

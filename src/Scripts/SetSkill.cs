@@ -302,6 +302,7 @@ public class SetSkill : MonoBehaviour
                             int no;
                             int.TryParse(SelectItem.name, out no);
                             DetachSkill(no);
+                            SelectItem = null;
                         }
                     }
                     DestCursor.SetActive(false);
@@ -331,9 +332,9 @@ public class SetSkill : MonoBehaviour
     void StartItemSnap(GameObject g)
     {
         Vector3 setPos = InitITEMListPos - g.transform.localPosition;
-        StartSnap(setPos);
-
         setPos.z = ItemList.position.z;
+
+        StartSnap(setPos);
     }
 
     /// <summary>
@@ -505,7 +506,7 @@ public class SetSkill : MonoBehaviour
     GameObject SelectNearestTarget()
     {
         GameObject result = Detach;
-        float dis = Vector2.Distance(SelectItem.transform.position, Detach.transform.position);
+        float dis = isSkillSlotItem >= 0 ? Vector2.Distance(SelectItem.transform.position, Detach.transform.position) : float.MaxValue;
         for (int i = 0; i < SkillSlot.Length; i++)
         {
             if (SelectItem.name != scrMain.EquipSkill[i] && isSkillSlotItem != i)

@@ -285,6 +285,8 @@ namespace UnityEngine
 			return co;
 		}
 
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+
 		internal bool Receive(string methodName, object value, bool hasValue)
 		{
 			MethodInfo m = Engine.FindMethod(GetType(), methodName, 1);

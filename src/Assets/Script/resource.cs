@@ -136,21 +136,21 @@ public class resource : MonoBehaviour {
 		int pos;
 		if(width >= 4){
 			if(align_right){
-				pos = x + width * 8 - 24;
+				pos = x + dstr.Length * 8 - 24;
 			} else {
 				pos = x + (width - 3) * 8;
 			}
 
-			drawTexture(116, 242, 4, 4, g, pos - 2, 1);
+			drawTexture(116, 242, 4, 4, g, pos - 2, y + 1);
 		}
 		if(width >= 7){
 			if(align_right){
-				pos = x + width * 8 - 48;
+				pos = x + dstr.Length * 8 - 48;
 			} else {
 				pos = x + (width - 6) * 8;
 			}
 
-			drawTexture(116, 242, 4, 4, g, pos - 2, 1);
+			drawTexture(116, 242, 4, 4, g, pos - 2, y + 1);
 		}
 	}
 

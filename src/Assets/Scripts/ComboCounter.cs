@@ -29,6 +29,7 @@ public class ComboCounter : MonoBehaviour {
 		if(!gameObject.activeSelf){
 			gameObject.SetActive(true);
 		}
+		StopAllCoroutines();
 		
 		Anim.SetTrigger("Add");
 		

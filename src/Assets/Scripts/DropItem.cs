@@ -22,13 +22,13 @@ public class DropItem : MonoBehaviour {
 		transform.parent.localPosition = p;
 		GoalPos = transform.root.FindChild("UICameraPos/UI/Game/DropItemPos").position;
 		FlyTime = GetComponent<Animation>()[AnimName].length;
-		MoveDelta = (GoalPos-transform.parent.position)/(FlyTime/Time.deltaTime);
+		MoveDelta = (GoalPos-transform.parent.position)/FlyTime;
 		GetComponent<Animation>().Play(AnimName);
 	}
 	
 	void Update () {
 		if(!isArrived){
-			transform.parent.position += MoveDelta;
+			transform.parent.position += MoveDelta * Time.deltaTime;
 		}
 	}
 	

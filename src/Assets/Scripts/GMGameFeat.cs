@@ -5,6 +5,7 @@ public class GMGameFeat : MonoBehaviour
 	AndroidJavaClass  unityPlayer;
 	AndroidJavaObject activity;
 	AndroidJavaClass  plugin;
+	bool isExitPopup;
 
 	void Start ()
 	{
@@ -26,6 +27,7 @@ public class GMGameFeat : MonoBehaviour
 	}
 
 	public void Popup() {
+		isExitPopup = false;
 #if UNITY_ANDROID
 		AndroidJavaClass plugin = new AndroidJavaClass("jp.basicinc.gamefeat.android.unity.GameFeatUnityPlugin");
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -37,6 +39,7 @@ public class GMGameFeat : MonoBehaviour
 	}
 
 	public void ExitPopup() {
+		isExitPopup = true;
 #if UNITY_ANDROID
 		// いかなる状況でもポップアップが必ず表示される。
 		AndroidJavaClass plugin = new AndroidJavaClass("jp.basicinc.gamefeat.android.unity.GameFeatUnityPlugin");
@@ -61,6 +64,7 @@ public class GMGameFeat : MonoBehaviour
 	}
 
 	void failGameFeatPopupData(string msg){
-		Application.Quit();
+		if(isExitPopup)
+			Application.Quit();
 	}
 }

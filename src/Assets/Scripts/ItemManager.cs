@@ -174,10 +174,10 @@ public class ItemManager : MonoBehaviour {
                 } else {
                     Debug.Log("painting " + p.name + " is finished!");
                     p = p.GetComponent<PaintingItem>().NextItem;
-                    Debug.Log(" so check next painting " + p.name);
+                    Debug.Log(" so check next painting " + (p ? p.name : "none"));
                 }
             }
-            Debug.Log("choose new painting piece : " + dropPiece.name);
+            Debug.Log("choose new painting piece : " + (dropPiece ? dropPiece.name : "none"));
         }
         return dropPiece;
     }

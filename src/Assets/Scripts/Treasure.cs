@@ -126,6 +126,7 @@ public class Treasure : MonoBehaviour
 						continue;
 					}
 				}
+				PressTime = 0;
 				SwipeList();
 				CheckMoveLimit();
 			}

@@ -153,6 +153,11 @@ public class input : MonoBehaviour
 		{
 			SwipeDeltaGameCam = Vector2.zero;
 		}
+		SwipeDeltaPuzzleCam *= 0.8f;
+		if (Vector2.Distance(SwipeDeltaPuzzleCam, Vector2.zero) < 0.0001f)
+		{
+			SwipeDeltaPuzzleCam = Vector2.zero;
+		}
 	}
 	
 	// Get the RaycastHit2D of the detected object with the input delta

@@ -299,7 +299,7 @@ public class GenerateWorldMap : WorldMap
 				while (objName == string.Empty) {
 						objName = list [RandomRange (0, list.Length)];
 						if (objName.Length >= 4)
-								if (objName.Substring (0, 4) == "Lake" || objName.Substring (0, 4) == "Swamp")
+								if (objName.Substring (0, 4) == "Lake" || objName.StartsWith ("Swamp"))
 										objName = string.Empty;
 				}
 				GameObject g = (GameObject)Instantiate (Resources.Load ("Game/Map/Parts/" + objName));

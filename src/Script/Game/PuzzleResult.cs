@@ -191,7 +191,7 @@ public class PuzzleResult : MonoBehaviour
 		Debug.Log("BONUS calorie:" + TotalScore + " bonus:" + coin + " amount:" + amount);
 		
 		for(int i = 0; i < 10; ++i){
-			CreateCoin(amount,transform.FindChild("TotalScore/CoinPos").position,"FlyingCoin");
+			CreateCoin(amount + (i == 9 ? coin % 10 : 0),transform.FindChild("TotalScore/CoinPos").position,"FlyingCoin");
 			yield return new WaitForSeconds(0.2f);
 		}
 		
@@ -222,7 +222,7 @@ public class PuzzleResult : MonoBehaviour
 		}
 		int amount = totalAmount/total;
 		for(int i = 0; i < total; ++i){
-			CreateCoin(amount,pos,ResName);
+			CreateCoin(amount + (i == total - 1 ? totalAmount % total : 0),pos,ResName);
 			yield return new WaitForSeconds(0.23f);
 		}
 	}

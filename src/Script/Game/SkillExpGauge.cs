@@ -52,7 +52,7 @@ public class SkillExpGauge : Gauge
 	
 	void CheckExpInactive()
 	{
-		if(Value >= MaxValue){
+		while(Value >= MaxValue && ParentItem.Level < 100){
 			StartActionFull();
 		}
 	}

@@ -123,7 +123,7 @@ public class CmdTrans : CmdContinuous
 		this.ItemObj.transform.FindChild("Name/EN0").GetComponent<UnityEngine.TextMesh>().text = this.ItemObj.transform.FindChild("Name/EN1").GetComponent<UnityEngine.TextMesh>().text;
 		this.JPNameX = this.JP1CenteringX;
 		this.ENNameX = this.EN1CenteringX;
-		this.StartCoroutine(this.DrawSkillName());
+		this.StartCoroutine(this.DrawSkillName(-1, this.ItemObj.transform.FindChild("Name/JP0").GetComponent<UnityEngine.TextMesh>().text, this.ItemObj.transform.FindChild("Name/EN0").GetComponent<UnityEngine.TextMesh>().text, this.JPNameX, this.ENNameX));
 		UnityEngine.GameObject g = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Game/Battle/MyChar/IceCreamEffect"));
 		g.transform.parent = this.dragon.transform.parent;
 		g.transform.localPosition = UnityEngine.Vector3.zero;

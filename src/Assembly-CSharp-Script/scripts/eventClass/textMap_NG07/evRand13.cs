@@ -14,6 +14,8 @@ public class evRand13 : evBase
 		                                                 Message[1],
 		                                                 null, true));
 		ZukinStopTalk ();
+		yield return StartCoroutine (scrUtil.TalkWindow ("AliceNormal", 
+		                                                 Message[2]));
 		EndEvent ();
 		
 	}

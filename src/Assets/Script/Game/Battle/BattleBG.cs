@@ -95,12 +95,12 @@ public class BattleBG : MonoBehaviour {
 					BG[i].transform.localPosition = localPos;
 				}
 				// 前景
-				localPos = FG.transform.position;
+				localPos = FG.transform.localPosition;
 				localPos.x -= Speed * 1.8f;
 				if( localPos.x < -1.35f ){
 					localPos.x = 1.35f;
 				}
-				FG.transform.position = localPos;
+				FG.transform.localPosition = localPos;
 
 				yield return null;
 			}

@@ -30,7 +30,7 @@ public class BossBase : EnemyBase {
 		isAttackProcess = true;
 		counter++;
 		if( SpecialCommand ){
-			if( counter == FirstAttack || ((counter - FirstAttack) % AttackCycle) == 0 ){
+			if( counter == FirstAttack || (counter > FirstAttack && ((counter - FirstAttack) % AttackCycle) == 0) ){
 				special = true;
 				if( ActivateEffectName != null ){
 					GameObject activateObj = (GameObject)Instantiate(Resources.Load("Game/Battle/MyChar/" + ActivateEffectName));

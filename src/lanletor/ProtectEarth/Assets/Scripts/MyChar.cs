@@ -98,6 +98,7 @@ public class MyChar : MonoBehaviour {
         Transform gauge = transform.root.FindChild("UICameraPos/UI/Game/GaugeSkill/Gauge" + slot.ToString());
 
         if(scrMain.EquipSkill[slot] == string.Empty){
+            Skill[slot] = null;
             gauge.GetComponent<SkillGauge>().SetupGauge();
             return;
         }
