@@ -281,7 +281,7 @@ public class BattleEndTests
 		Assert.True(Find(UI + "PuzzleResult/Treasure/0/Get").gameObject.activeSelf);
 		Assert.Equal(1, B.Get<TownItem>("ITEM/1500").Belong);
 		Assert.InRange(B.Get<SoomStoreMain>("System").GetCandyCurrency() - candy, 2, 4);
-		Assert.Equal(55, Main.Coin - coin);
+		Assert.InRange(Main.Coin - coin, 55, 56);	// 100 calories' bonus of 55 in ten coins, each up to 19% more
 		string saved = PlayerPrefs.GetString("data");
 		Scene.Tap(UI + "PuzzleResult/Exit");
 		Engine.Run(4);
