@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -185,6 +187,20 @@ public class MapTests
 		Engine.Run(1);
 		Assert.Equal(1.4f, Cam().orthographicSize, 2);
 		Assert.Empty(Engine.Errors);
+	}
+
+	// the start's swipe step moves the map's camera by "0.5" alike on a phone whose language writes "0,5"
+	[Fact]
+	public void StartSwipesTheMapInAnyLanguage()
+	{
+		MapScene.Start();
+		Scene.Root.GetComponent<save>().SaveData();
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		string printed = TitleTests.Printed(() => Program.Main(new[] { "Start", "swipe:Field,0.5,0" }));
+		MatchCollection cam = Regex.Matches(printed, @"camera at \((-?\d+)[.,](\d+)");
+		Assert.Equal(2, cam.Count);
+		Func<Match, float> x = m => float.Parse(m.Groups[1].Value + "." + m.Groups[2].Value, CultureInfo.InvariantCulture);
+		Assert.InRange(x(cam[0]) - x(cam[1]), 0.3f, 1.5f);
 	}
 
 	// the goal of a world first cleared unlocks the next world, saves, builds it and plays its first event

@@ -19,7 +19,7 @@ public class TitleTests
 	static int Children(string path) { int n = 0; foreach (Transform c in At(path)) n++; return n; }
 
 	// What the game prints while it runs.
-	static string Printed(Action run)
+	internal static string Printed(Action run)
 	{
 		TextWriter was = Console.Out;
 		var w = new StringWriter();
