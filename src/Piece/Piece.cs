@@ -177,7 +177,7 @@ public class Piece : MonoBehaviour
                     }
                     else
                     {
-                        pos = (Vector2)StartPos;
+                        pos = StartPos;
                         lockAxisX = false;
                         lockAxisY = false;
                     }
@@ -201,14 +201,14 @@ public class Piece : MonoBehaviour
                     }
                     else
                     {
-                        pos = (Vector2)StartPos;
+                        pos = StartPos;
                         lockAxisX = false;
                         lockAxisY = false;
                     }
                 }
                 else
                 {
-                    pos = (Vector2)StartPos;
+                    pos = StartPos;
                     lockAxisX = false;
                     lockAxisY = false;
                     ResetAroundPiece();

@@ -217,7 +217,7 @@ public class Battle : MonoBehaviour {
 		if(!this.scrMain.isTutorialDone){
 			return true;
 		}
-		if ((Mission).name == scrMap.GetMissionNum().ToString()) {
+		if (Mission.name == scrMap.GetMissionNum().ToString()) {
 			return true;
 		}
 		return false;

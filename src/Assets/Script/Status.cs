@@ -131,7 +131,7 @@ public class Status : MonoBehaviour {
 		if(exist && resName != "StatHeat"){
 			return;
 		}
-		GameObject g = (GameObject)Instantiate((Object)Resources.Load("Game/Battle/Status/"+resName));
+		GameObject g = (GameObject)Instantiate(Resources.Load("Game/Battle/Status/"+resName));
 		g.name = resName;
 		g.transform.parent = transform;
 		if(!coll){
@@ -311,7 +311,7 @@ public class Status : MonoBehaviour {
 	}
 
 	void Heal(string resName, Transform parent){
-		GameObject g = (GameObject)Instantiate((Object)Resources.Load("Game/Battle/Effect/"+resName));
+		GameObject g = (GameObject)Instantiate(Resources.Load("Game/Battle/Effect/"+resName));
 		Vector3 vec = g.transform.localPosition;
 		g.transform.parent = parent;
 		g.transform.localPosition = vec;

@@ -250,8 +250,6 @@ public class save : MonoBehaviour
 			int pos = 0;
 
 			string work = string.Empty;
-			work = string.Empty;
-			pos = 0;
 			while(code[pos] != '.'){
 				work += code[pos];
 				pos++;
@@ -344,8 +342,7 @@ public class save : MonoBehaviour
 		int len = dstr.Length;
 		string work = string.Empty;
 		if(keta > len){
-			int c = 0;
-			work = c.ToString("X" + (keta - len).ToString());
+			work = 0.ToString("X" + (keta - len).ToString());
 		}
 		dstr = work + dstr;
 		

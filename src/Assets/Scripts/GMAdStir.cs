@@ -20,8 +20,7 @@ public class GMAdStir : MonoBehaviour
 		if (view == null) {
 			return false;
 		}
-		bool result = view.Call<bool>("isSccessShowIconAd");
-		return result;
+		return view.Call<bool>("isSccessShowIconAd");
 #else
 		return false;
 #endif

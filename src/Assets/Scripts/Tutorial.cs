@@ -555,26 +555,26 @@ public class Tutorial : MonoBehaviour
     {
         GameObject g = (GameObject)Instantiate(Resources.Load("Game/Map/World/Mission"));
         g.name = "TutorialBattle";
-        g.transform.parent = base.transform.FindChild("Map/World");
+        g.transform.parent = transform.FindChild("Map/World");
         MapMission scrMission = g.GetComponent<MapMission>();
         scrMission.BattleBGName = "BGTown0";
         scrMission.BattleAreaNum = 4;
         main.CurrentWorld = 90;
-        base.GetComponent<Game>().StartGame(g);
-        this.stopUseSkill = true;
+        GetComponent<Game>().StartGame(g);
+        stopUseSkill = true;
     }
 
     public GameObject[] CreateEnemyPack(int battleArea)
     {
-        int l = this.TutorialEnemyTalbe[battleArea].Length;
+        int l = TutorialEnemyTalbe[battleArea].Length;
         GameObject[] pack = new GameObject[4];
         for (int i = 0; i < l; i++)
         {
-            string name = this.TutorialEnemyTalbe[battleArea][i];
+            string name = TutorialEnemyTalbe[battleArea][i];
             pack[i] = (GameObject) Instantiate(Resources.Load("Game/Battle/Enemy/" + name));
             pack[i].name = name;
-            pack[i].transform.parent = base.transform.root.FindChild("Game/Battle/Enemy");
-            pack[i].transform.position = base.transform.root.FindChild("Game/Battle/EnemyStand/" + l.ToString() + "/" + i.ToString()).position;
+            pack[i].transform.parent = transform.root.FindChild("Game/Battle/Enemy");
+            pack[i].transform.position = transform.root.FindChild("Game/Battle/EnemyStand/" + l.ToString() + "/" + i.ToString()).position;
             EnemyBase enemyBase = pack[i].GetComponent<EnemyBase>();
             int lv = main.CurrentWorld;
             if (l == 1)
@@ -593,7 +593,7 @@ public class Tutorial : MonoBehaviour
             {
                 enemyBase.Level = (lv * 70) / 100;
             }
-            enemyBase.Level = this.scrMain.Level + UnityEngine.Random.Range(5, 8);
+            enemyBase.Level = scrMain.Level + UnityEngine.Random.Range(5, 8);
             if (battleArea == 3)
             {
                 Debug.Log("CREATE boss area Enemy.");
@@ -607,7 +607,7 @@ public class Tutorial : MonoBehaviour
             string item = pack[j].GetComponent<EnemyBase>().FixedDropItemName;
             if ((item != null) && (item != string.Empty))
             {
-                GameObject itemObj = base.transform.root.FindChild("ITEM/" + item).gameObject;
+                GameObject itemObj = transform.root.FindChild("ITEM/" + item).gameObject;
                 if ((!itemObj.GetComponent<TreasureItem>() || !itemObj.GetComponent<TreasureItem>().Purchased) || !itemObj.GetComponent<TreasureItem>())
                 {
                     pack[j].GetComponent<EnemyBase>().DropItem = itemObj;
@@ -615,7 +615,7 @@ public class Tutorial : MonoBehaviour
                 }
             }
         }
-        pack = base.transform.root.FindChild("Game/Battle").GetComponent<BattleUtil>().SetBeginningTurn(pack);
+        pack = transform.root.FindChild("Game/Battle").GetComponent<BattleUtil>().SetBeginningTurn(pack);
         for (int k = 0; k < l; k++)
         {
             pack[k].SendMessage("StartEnemy", k);

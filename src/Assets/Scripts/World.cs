@@ -7,10 +7,6 @@ public class World : WorldBase {
 
 
 
-	public World() {
-
-	}
-
 	//World1のリソース
 	protected override void SetResourceByClimate(){
 		switch( Climate ){

@@ -345,7 +345,7 @@ public class WorldMap : MonoBehaviour {
 			}else{
 				g = transform.FindChild("Map/MyChar").gameObject;
 			}
-			string mapName = "Map/"+wp.ToString()+"/"+(main.CurrentWorld).ToString();
+			string mapName = "Map/"+wp.ToString()+"/"+main.CurrentWorld.ToString();
 			g.transform.position = new Vector3(0, 0.16f, -1.36f) + transform.FindChild(mapName).position;
 		}
 		

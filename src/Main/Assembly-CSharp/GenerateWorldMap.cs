@@ -305,8 +305,7 @@ public class GenerateWorldMap : WorldMap
 				GameObject g = (GameObject)Instantiate (Resources.Load ("Game/Map/Parts/" + objName));
 				g.name = objName;
 				g.transform.parent = parent;
-				Vector3 pos = g.transform.localPosition;
-				pos = Vector3.zero;
+				Vector3 pos = Vector3.zero;
 				pos.z = (parent.localPosition.y - parent.parent.localPosition.y) * 0.1f - 0.1f;
 				g.transform.localPosition = pos;
 				g.transform.localScale = Vector3.one * 0.2f;

@@ -8,13 +8,9 @@ public class ActivateEffect : UnityEngine.MonoBehaviour
 
 	private UnityEngine.GameObject[] effectObj = new UnityEngine.GameObject[8];
 
-	public ActivateEffect()
-	{
-	}
-
 	private void Start()
 	{
-		float ANGLE_WIDTH = 360f / (float)this.effectObj.Length;
+		float ANGLE_WIDTH = 360f / this.effectObj.Length;
 		float RADIUS = 0.16f;
 		for (int i = 0; i < this.effectObj.Length; i++)
 		{
@@ -23,11 +19,11 @@ public class ActivateEffect : UnityEngine.MonoBehaviour
 			this.effectObj[i].transform.parent = base.transform;
 			if (this.isForward)
 			{
-				this.effectObj[i].transform.localPosition = new UnityEngine.Vector3(RADIUS * UnityEngine.Mathf.Cos(ANGLE_WIDTH * (float)i * 0.017453292f), RADIUS * UnityEngine.Mathf.Sin(ANGLE_WIDTH * (float)i * 0.017453292f), z);
+				this.effectObj[i].transform.localPosition = new UnityEngine.Vector3(RADIUS * UnityEngine.Mathf.Cos(ANGLE_WIDTH * i * 0.017453292f), RADIUS * UnityEngine.Mathf.Sin(ANGLE_WIDTH * i * 0.017453292f), z);
 			}
 			else
 			{
-				this.effectObj[i].transform.localPosition = new UnityEngine.Vector3(RADIUS * UnityEngine.Mathf.Cos(ANGLE_WIDTH * (float)i * 0.017453292f), RADIUS * UnityEngine.Mathf.Sin(ANGLE_WIDTH * (float)i * 0.017453292f) * 0.3f, RADIUS * UnityEngine.Mathf.Sin(ANGLE_WIDTH * (float)i * 0.017453292f));
+				this.effectObj[i].transform.localPosition = new UnityEngine.Vector3(RADIUS * UnityEngine.Mathf.Cos(ANGLE_WIDTH * i * 0.017453292f), RADIUS * UnityEngine.Mathf.Sin(ANGLE_WIDTH * i * 0.017453292f) * 0.3f, RADIUS * UnityEngine.Mathf.Sin(ANGLE_WIDTH * i * 0.017453292f));
 			}
 			this.effectObj[i].SetActive(false);
 		}
@@ -44,7 +40,7 @@ public class ActivateEffect : UnityEngine.MonoBehaviour
 		int i = 0;
 		while (i < this.effectObj.Length)
 		{
-			this.effectObj[i].gameObject.SetActive(true);
+			this.effectObj[i].SetActive(true);
 			i++;
 		}
 		yield return new UnityEngine.WaitForSeconds(UnityEngine.Time.deltaTime);
@@ -100,7 +96,6 @@ public class ActivateEffect : UnityEngine.MonoBehaviour
 			yield return new UnityEngine.WaitForSeconds(0.5f);
 		}
 		this.DestroySelf();
-		yield break;
 	}
 
 	private void SetDisappear()

@@ -12,10 +12,6 @@ public class CmdHeal : CommandBase
 
 	public UnityEngine.Rect RandomGoalRange;
 
-	public CmdHeal()
-	{
-	}
-
 	protected override void FireShot(AttackWeaponData atkwpn)
 	{
 		this.StartCoroutine(this.FireShotProcess(atkwpn));
@@ -73,6 +69,5 @@ public class CmdHeal : CommandBase
 			i++;
 		}
 		this.scrMyChar.EndAttack();
-		yield break;
 	}
 }

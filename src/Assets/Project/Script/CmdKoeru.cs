@@ -1,9 +1,5 @@
 public class CmdKoeru : CommandBase
 {
-	public CmdKoeru()
-	{
-	}
-
 	protected override void FireShot(AttackWeaponData atkwpn)
 	{
 		this.StartCoroutine(this.KoeruProcess());
@@ -25,6 +21,5 @@ public class CmdKoeru : CommandBase
 		}
 		this.scrMyChar.EndAttack();
 		UnityEngine.Object.Destroy(g);
-		yield break;
 	}
 }

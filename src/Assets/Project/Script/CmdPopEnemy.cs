@@ -2,10 +2,6 @@ public class CmdPopEnemy : CommandBase
 {
 	public string[] PopEnemy;
 
-	public CmdPopEnemy()
-	{
-	}
-
 	protected override void FireShot(AttackWeaponData atkwpn)
 	{
 		this.StartCoroutine(this.PopEnemyProcess());
@@ -36,6 +32,5 @@ public class CmdPopEnemy : CommandBase
 		yield return new UnityEngine.WaitForSeconds(0.5f);
 		yield return base.StartCoroutine(this.DrawSkillName(-1, "援軍があらわれた！", "Enemy appeared!", 0f, 0f));
 		this.Parent.GetComponent<EnemyBase>().EndAttack();
-		yield break;
 	}
 }

@@ -4,10 +4,6 @@ public class CmdStackDamage : CommandBase
 
 	public int StackDamage = 20;
 
-	public CmdStackDamage()
-	{
-	}
-
 	public override void SetupForEnemy(UnityEngine.Transform pr)
 	{
 		base.SetupForEnemy(pr);

@@ -12,10 +12,6 @@ public class CmdTrans : CmdContinuous
 
 	private bool DragonPhase;
 
-	public CmdTrans()
-	{
-	}
-
 	public override void StartAttackAnim()
 	{
 		if (!this.DragonPhase)
@@ -110,7 +106,6 @@ public class CmdTrans : CmdContinuous
 		}
 		yield return new UnityEngine.WaitForSeconds(1f);
 		this.scrMyChar.EndAttack();
-		yield break;
 	}
 
 	private System.Collections.IEnumerator StartMegaFly()
@@ -134,7 +129,6 @@ public class CmdTrans : CmdContinuous
 		this.ENNameX = bkENX;
 		this.BaseDamage = this.BaseDamage * (100 + this.scrPzl.ComboPiece[6] * 2) / 100;
 		this.StartCoroutine(this.FireShotProcess(this.AtkWpn));
-		yield break;
 	}
 
 	public override void EndAttackAnim()
@@ -179,6 +173,5 @@ public class CmdTrans : CmdContinuous
 		}
 		yield return new UnityEngine.WaitForSeconds(1f);
 		this.DragonPhase = false;
-		yield break;
 	}
 }

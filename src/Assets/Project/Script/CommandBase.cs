@@ -42,10 +42,6 @@ public class CommandBase : UnityEngine.MonoBehaviour
 
 	protected bool isMyCharCommand = true;
 
-	public CommandBase()
-	{
-	}
-
 	private void Start()
 	{
 		this.scrMyChar = base.transform.root.FindChild("Game/Battle/MyChar").GetComponent<MyChar>();
@@ -177,19 +173,16 @@ public class CommandBase : UnityEngine.MonoBehaviour
 	public System.Collections.IEnumerator DrawSkillName()
 	{
 		yield return this.StartCoroutine(this.DrawSkillName(0, string.Empty, string.Empty, 0f, 0f));
-		yield break;
 	}
 
 	public System.Collections.IEnumerator DrawSkillName(int idx)
 	{
 		yield return this.StartCoroutine(this.DrawSkillName(idx, string.Empty, string.Empty, 0f, 0f));
-		yield break;
 	}
 
 	public System.Collections.IEnumerator DrawSkillName(int idx, string JPname, string ENname, float jpX, float enX)
 	{
 		yield return this.StartCoroutine(this.DrawSkillName(idx, JPname, ENname, jpX, enX, 1.5f));
-		yield break;
 	}
 
 	public System.Collections.IEnumerator DrawSkillName(int idx, string JPname, string ENname, float jpX, float enX, float waitTime)
@@ -239,6 +232,5 @@ public class CommandBase : UnityEngine.MonoBehaviour
 		yield return new UnityEngine.WaitForSeconds(waitTime);
 		message.localPosition = orgPos;
 		info.SetActive(false);
-		yield break;
 	}
 }

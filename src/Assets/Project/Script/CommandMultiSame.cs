@@ -1,9 +1,5 @@
 public class CommandMultiSame : CommandBase
 {
-	public CommandMultiSame()
-	{
-	}
-
 	protected override void FireShot(AttackWeaponData atkwpn)
 	{
 		bool firstFlg = false;

@@ -2,10 +2,6 @@ public class SimpleEffect : UnityEngine.MonoBehaviour
 {
 	public int SpriteNo = 7;
 
-	public SimpleEffect()
-	{
-	}
-
 	public void SetupEffect()
 	{
 		base.transform.root.GetComponent<resource>().SetParticleTexture(base.gameObject, this.SpriteNo);
@@ -16,6 +12,5 @@ public class SimpleEffect : UnityEngine.MonoBehaviour
 	{
 		yield return new UnityEngine.WaitForSeconds(2f);
 		UnityEngine.Object.Destroy(base.transform.parent.gameObject);
-		yield break;
 	}
 }

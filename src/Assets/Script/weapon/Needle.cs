@@ -77,7 +77,7 @@ public class Needle : ShotBase {
 		}
 
 		if(isKataki){
-			GameObject g = (GameObject)Instantiate( (Object)Resources.Load("Game/Battle/Effect/Slash"));
+			GameObject g = (GameObject)Instantiate( Resources.Load("Game/Battle/Effect/Slash"));
 			g.transform.parent = transform.root.FindChild("Game/Battle/Effect");
 			g.transform.position = transform.position;
 			pos = g.transform.localPosition;

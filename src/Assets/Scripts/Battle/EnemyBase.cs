@@ -71,7 +71,7 @@ public class EnemyBase : MonoBehaviour {
 			float depth = obj.transform.localPosition.z;
 			obj.transform.localPosition = new Vector3(0, -SpriteSize.y - 0.025f, depth);
 																			// set center bottom
-			HPGauge.MaxValue = transform.transform.root.GetComponent<GrowData>().EnemyMaxHP(Level) * BaseHP / 100;
+			HPGauge.MaxValue = transform.root.GetComponent<GrowData>().EnemyMaxHP(Level) * BaseHP / 100;
 			HPGauge.Value = HPGauge.MaxValue;								// apply HP
 			HPGauge.SetupGauge();											// gauge value to sprite position
 			HPratio = 1;
@@ -234,7 +234,7 @@ public class EnemyBase : MonoBehaviour {
 	// fire shot
 	public virtual void FireShot() {
 		Command.SendMessage("FireShot", new AttackWeaponData(			// init with data
-									this.transform.gameObject,
+									gameObject,
 									this.transform.root.FindChild("Game/Battle/MyChar").gameObject,
 									0,
 									Vector3.zero
@@ -270,9 +270,7 @@ public class EnemyBase : MonoBehaviour {
 		if(!HPGauge)
 			return;															// return immediately
 		// if you receive minus damage, gauge value increase.
-		HPGauge.Value += damage;
 		// reduce gauge
-		HPGauge.Value -= damage;
 		HPGauge.Value -= damage;
 		if(HPGauge.Value < 0)
 		{
@@ -293,7 +291,7 @@ public class EnemyBase : MonoBehaviour {
 		scrStat.SetStatus(arg.Stat, arg.Steps, arg.Amount, false);			// set
 	}
 
-	// when dads
+	// when dead
 	protected virtual void Dead() {
 		if(isDead) return;													// do not duplicate
 		isDead = true;

@@ -1,9 +1,5 @@
 public class TinyDragon : BossBase
 {
-	public TinyDragon()
-	{
-	}
-
 	protected override void Dead()
 	{
 		for (int i = 0; i < this.scrBtl.Enemy.Length; i++)

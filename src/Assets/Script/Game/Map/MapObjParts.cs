@@ -11,7 +11,7 @@ public class MapObjParts : MonoBehaviour
 			if(c.tag == "PathHitCheck"	// hit point 
 			&& (gameObject.name != "Path0")	// exclude
 			&& (gameObject.name != "Path3")	// exclude
-			&& (((GameObject)transform.parent.gameObject).GetInstanceID() != ((GameObject)c.transform.parent.gameObject).GetInstanceID())	// not same parts.
+			&& (transform.parent.gameObject.GetInstanceID() != c.transform.parent.gameObject.GetInstanceID())	// not same parts.
 			) {
 				float x = (transform.position.x + c.transform.position.x) * 0.5f;
 				float y = (transform.position.y + c.transform.position.y) * 0.5f;

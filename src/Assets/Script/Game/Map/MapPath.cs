@@ -46,7 +46,7 @@ public class MapPath : MonoBehaviour
 		}
 
 		// RandomSeed.
-		RandSeed = (int)Mathf.RoundToInt((transform.position.x + transform.position.y) * 1000f);
+		RandSeed = Mathf.RoundToInt((transform.position.x + transform.position.y) * 1000f);
 		Random.seed = RandSeed;
 	}
 
