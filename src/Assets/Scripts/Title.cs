@@ -21,7 +21,7 @@ public class Title : MonoBehaviour {
         if(!isAwaProcessing && transform.parent.gameObject.activeSelf) {
             StartAwa();
         }
-        if((int)main.Scene != 0) return;
+        if(main.Scene != SCENE_ID.TITLE) return;
         if(ReserveLoad) return;
         if(main.isDialog || processingGiftInfo) {
             return;

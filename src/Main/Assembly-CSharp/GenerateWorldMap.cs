@@ -105,8 +105,8 @@ public class GenerateWorldMap : WorldMap
 						GameObject o = (GameObject)Instantiate (Resources.Load ("Game/Map/WorldMapParts/WorldMapBase"));
 						o.name = currentNumAdd.ToString ();
 						o.transform.parent = g;
-						float wide = 1f * 0.25f;
-						o.transform.localPosition = new Vector2 (x * 1f + RandomRange (-wide, wide) - GridWidth * 0.5f * 1f + WorldPageOffset.x, y * 1f + RandomRange (-wide, wide) - GridHeight * 0.5f * 1f + WorldPageOffset.y); 
+						float wide = WorldMapSize * 0.25f;
+						o.transform.localPosition = new Vector2 (x * WorldMapSize + RandomRange (-wide, wide) - GridWidth * 0.5f * WorldMapSize + WorldPageOffset.x, y * WorldMapSize + RandomRange (-wide, wide) - GridHeight * 0.5f * WorldMapSize + WorldPageOffset.y); 
 						WorldMapBase w = o.GetComponent<WorldMapBase> ();
 						w.Climate = SelectColorByY (o.transform.localPosition.y);
 						if (main.CurrentWorld == currentNumAdd)

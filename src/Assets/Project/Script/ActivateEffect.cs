@@ -19,11 +19,11 @@ public class ActivateEffect : UnityEngine.MonoBehaviour
 			this.effectObj[i].transform.parent = base.transform;
 			if (this.isForward)
 			{
-				this.effectObj[i].transform.localPosition = new UnityEngine.Vector3(RADIUS * UnityEngine.Mathf.Cos(ANGLE_WIDTH * i * 0.017453292f), RADIUS * UnityEngine.Mathf.Sin(ANGLE_WIDTH * i * 0.017453292f), z);
+				this.effectObj[i].transform.localPosition = new UnityEngine.Vector3(RADIUS * UnityEngine.Mathf.Cos(ANGLE_WIDTH * i * UnityEngine.Mathf.Deg2Rad), RADIUS * UnityEngine.Mathf.Sin(ANGLE_WIDTH * i * UnityEngine.Mathf.Deg2Rad), z);
 			}
 			else
 			{
-				this.effectObj[i].transform.localPosition = new UnityEngine.Vector3(RADIUS * UnityEngine.Mathf.Cos(ANGLE_WIDTH * i * 0.017453292f), RADIUS * UnityEngine.Mathf.Sin(ANGLE_WIDTH * i * 0.017453292f) * 0.3f, RADIUS * UnityEngine.Mathf.Sin(ANGLE_WIDTH * i * 0.017453292f));
+				this.effectObj[i].transform.localPosition = new UnityEngine.Vector3(RADIUS * UnityEngine.Mathf.Cos(ANGLE_WIDTH * i * UnityEngine.Mathf.Deg2Rad), RADIUS * UnityEngine.Mathf.Sin(ANGLE_WIDTH * i * UnityEngine.Mathf.Deg2Rad) * 0.3f, RADIUS * UnityEngine.Mathf.Sin(ANGLE_WIDTH * i * UnityEngine.Mathf.Deg2Rad));
 			}
 			this.effectObj[i].SetActive(false);
 		}
