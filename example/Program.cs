@@ -26,7 +26,7 @@ public static class Program
 		string prefs = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 		Console.WriteLine("== Puzzle Journey: " + (File.Exists(prefs) ? "saved data at " : "first run, no save at ") + prefs);
 		Scene.Build();
-		Engine.RunUntil(() => !Scene.Root.GetComponent<save>().isLoadingtrage, 10);
+		Engine.RunUntil(() => !Scene.Root.GetComponent<save>().isLoadingStrage, 10);
 		Engine.Run(1);
 		Show();
 		IEnumerable<string> steps = args.Length > 0 ? args : Lines();

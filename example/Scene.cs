@@ -96,7 +96,7 @@ public static partial class Scene
 		new object[] { "Menu/AwaGenerator", typeof(AwaGenerator) },
 		new object[] { "Menu/Lemon", typeof(SpriteRenderer) },
 		new object[] { "Menu/Rime", typeof(SpriteRenderer) },
-		new object[] { "Menu/AchieveInfo", typeof(AcheiveInfo) },
+		new object[] { "Menu/AchieveInfo", typeof(AchieveInfo) },
 		new object[] { "Item/EquipIcon0" },
 		new object[] { "Item/EquipIcon1" },
 		new object[] { "Item/EquipIcon2" },

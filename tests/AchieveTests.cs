@@ -233,7 +233,7 @@ public class AchieveTests
 		Scene.Root.GetComponent<save>().SaveData();
 		Environment.SetEnvironmentVariable("GOOGLE_PLAY_GAMES_PLAYER", "ann");
 		Scene.Build();
-		Engine.RunUntil(() => !Scene.Root.GetComponent<save>().isLoadingtrage, 10);
+		Engine.RunUntil(() => !Scene.Root.GetComponent<save>().isLoadingStrage, 10);
 		Engine.Run(1);
 		Assert.True(A("411").isAchieve);
 		Assert.Equal(new[] { "CgkAchieve411" }, SentToGoogle("ann"));

@@ -21,7 +21,7 @@ static class Launch
 		Environment.SetEnvironmentVariable("ANDROID_INSTALLED_PACKAGES", apps);
 		FreshStatics();
 		Scene.Build(more);
-		Engine.RunUntil(() => !Scene.Root.GetComponent<save>().isLoadingtrage, 10);
+		Engine.RunUntil(() => !Scene.Root.GetComponent<save>().isLoadingStrage, 10);
 		Engine.Run(1);
 		return Scene.Root;
 	}

@@ -64,7 +64,7 @@ public class GoogleButton : MonoBehaviour
 	{
 		save scrSave			= transform.root.GetComponent<save>();
 		scrSave.LoadData( STRAGE_ACCESS_TYPE.CLOUD_ONLY );
-		while( scrSave.isLoadingtrage ) yield return null;
+		while( scrSave.isLoadingStrage ) yield return null;
 		scrSave.useGoogle		= true;
 		main.ReserveSave		= true;
 		Debug.Log( "- SignInProcess : useGoogle TRUE / reserve save" );

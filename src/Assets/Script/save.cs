@@ -4,7 +4,7 @@ using System.Collections;
 public class save : MonoBehaviour
 {
 	[HideInInspector] public bool isSavingStrage;
-	[HideInInspector] public bool isLoadingtrage;
+	[HideInInspector] public bool isLoadingStrage;
 	[HideInInspector] public bool useGoogle;
 
 	[HideInInspector] public int SaveNum;
@@ -96,7 +96,7 @@ public class save : MonoBehaviour
 	public void LoadData(STRAGE_ACCESS_TYPE strage){
 
 		//  ローカルとクラウドから読み込みを開始する
-		isLoadingtrage = true; 
+		isLoadingStrage = true; 
 
 		string LoadedData = string.Empty;
 
@@ -113,7 +113,7 @@ public class save : MonoBehaviour
 
 		// ローカルのみの場合はそのまま返して終了
 		if( strage == STRAGE_ACCESS_TYPE.LOCAL_ONLY ){
-			isLoadingtrage = false;
+			isLoadingStrage = false;
 			return;
 		}
 		
@@ -121,7 +121,7 @@ public class save : MonoBehaviour
 		if( useGoogle || strage == STRAGE_ACCESS_TYPE.CLOUD_ONLY || strage == STRAGE_ACCESS_TYPE.APP_LAUNCH){
 			StartCoroutine(LoadCloud());
 		} else{
-			isLoadingtrage = false;
+			isLoadingStrage = false;
 		}
 	}
 
@@ -135,7 +135,7 @@ public class save : MonoBehaviour
 
 		// エラー停止
 		if(scrPGS.SignInState == SIGN_IN_STATE.SIGN_IN_FAILURE){
-			isLoadingtrage = false; 
+			isLoadingStrage = false; 
 			yield break;
 		}
 
@@ -156,11 +156,11 @@ public class save : MonoBehaviour
 				break; 
 			} else if( cloud.CloudState == CLOUD_DATA_STATE.LOAD_FAILURE){
 				useGoogle = false; 
-				isLoadingtrage = false; 
+				isLoadingStrage = false; 
 				yield break;
 			} else if( cloud.CloudState == CLOUD_DATA_STATE.LOAD_SUCCESS_BUT_NULL){
 				useGoogle = true;
-				isLoadingtrage = false;
+				isLoadingStrage = false;
 				yield break;
 			}
 			yield return null;
@@ -168,10 +168,10 @@ public class save : MonoBehaviour
 
 		UnpackAllData(LoadedData); // クラウドから読みこんだデータで元に戻す
 		if(copyCandy){
-			scrMain.CopyCandyCloudToSoomle();
+			scrMain.CopyCandyCloudToSoomla();
 		}
 
-		isLoadingtrage = false; 
+		isLoadingStrage = false; 
 		Debug.Log("------------ Load CLOUD finished  user:" + scrPGS.GoogleUserName);
 	}
 

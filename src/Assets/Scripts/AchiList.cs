@@ -130,7 +130,7 @@ public class AchiList : MonoBehaviour {
 		GameObject go = (GameObject)Instantiate( Resources.Load( "Menu/AchieveInfo" ) );
 		go.transform.parent = transform.root.FindChild( "UICameraPos/AchieveInfo" );
 		go.transform.localPosition = new Vector3( -2.0f, 0.0f, 0.0f );
-		go.GetComponent<AcheiveInfo>().SetAchieveIcon( gameObject );
+		go.GetComponent<AchieveInfo>().SetAchieveIcon( gameObject );
 
 		SendAchieveToGoogle();
 		Redraw();

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
 
-public class AcheiveInfo : MonoBehaviour {
+public class AchieveInfo : MonoBehaviour {
 
-	int TorophyScore;
+	int TorophyID;
 
 	void Start () {
 
@@ -32,7 +32,7 @@ public class AcheiveInfo : MonoBehaviour {
 		if( go.transform.FindChild( "NumGoal" ).gameObject.activeSelf ){
 			go.transform.FindChild( "NumGoal" ).GetComponent<DrawNumber>().DrawNumSprite( parent.GetComponent<AchiList>().Goal );
 		}
-		TorophyScore = (int)parent.GetComponent<AchiList>().Torophy;
+		TorophyID = (int)parent.GetComponent<AchiList>().Torophy;
 
 	}
 
@@ -75,7 +75,7 @@ public class AcheiveInfo : MonoBehaviour {
 		transform.FindChild( "Pict/Torophy" ).GetComponent<Animator>().SetBool( "ButtonOn", true );
 
 		yield return new WaitForSeconds( Time.deltaTime );
-		transform.FindChild( "Pict/Torophy" ).GetComponent<Animator>().SetInteger( "TorophyID", TorophyScore );
+		transform.FindChild( "Pict/Torophy" ).GetComponent<Animator>().SetInteger( "TorophyID", TorophyID );
 
 		yield return new WaitForSeconds( 2.0f );
 

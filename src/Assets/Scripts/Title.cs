@@ -122,7 +122,7 @@ public class Title : MonoBehaviour {
     IEnumerator WaitForInitialize() {
         save scrSave = transform.root.GetComponent<save>();
         // wait for loading. in call this func, load is processed.
-        while(scrSave.isLoadingtrage) {
+        while(scrSave.isLoadingStrage) {
             yield return null;
         }
         // Refresh google name

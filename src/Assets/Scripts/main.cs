@@ -149,7 +149,7 @@ public class main : MonoBehaviour {
 	}
 
 	// the store's candy becomes what the save from the cloud carries
-	public void CopyCandyCloudToSoomle() {
+	public void CopyCandyCloudToSoomla() {
 		SoomStoreMain scrSoom = transform.FindChild("System").GetComponent<SoomStoreMain>();
 		int now = scrSoom.GetCandyCurrency();
 		if(Candy > now) {
