@@ -72,9 +72,9 @@ public class SkillItem : Item {
 		base.FormatShopInfo();
 
 		//popup NeedLevel
-		Transform root = transform.FindChild("NeedLevel");
-		root.gameObject.SetActive(true);
-		root.GetComponent<DrawNumber>().DrawNumSprite(NeedLevel);
+		Transform needLevelLabel = transform.FindChild("NeedLevel");
+		needLevelLabel.gameObject.SetActive(true);
+		needLevelLabel.GetComponent<DrawNumber>().DrawNumSprite(NeedLevel);
 
 		//only the NeedLevel label of the current language visible
 		if(scrMain.Japanese) {

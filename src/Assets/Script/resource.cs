@@ -205,8 +205,8 @@ public class resource : MonoBehaviour {
 			}
 
 			float nums = num % 1f;
-			int sec = Mathf.FloorToInt(nums * 100);
-			drawNumber(g, work, y, sec, 2, true, isZero);
+			int centisec = Mathf.FloorToInt(nums * 100);
+			drawNumber(g, work, y, centisec, 2, true, isZero);
 		}
 	}
 	

@@ -6,17 +6,17 @@ public class FlyingCoin : FlyingPiece {
 	
 	protected override void AddAmount(){
 		main Main = transform.root.GetComponent<main>();
-		int baseBouns;
+		int baseBonus;
 		GrowData scrGrowData = transform.root.GetComponent<GrowData>();		
 		if(Fdata.EnemyBonus > 0){
-			baseBouns = Fdata.EnemyBonus;
+			baseBonus = Fdata.EnemyBonus;
 		}else{
-			baseBouns = scrGrowData.PieceCoin(main.CurrentWorld) * (10+Fdata.Combo) / 10;
+			baseBonus = scrGrowData.PieceCoin(main.CurrentWorld) * (10+Fdata.Combo) / 10;
 		}
-		baseBouns = baseBouns * transform.root.FindChild("Game/Battle/Status").GetComponent<Status>().BoostCoinRatio() / 100;
-		baseBouns = baseBouns * UnityEngine.Random.Range(100, 120)/100; 
-		Main.Coin += baseBouns;
-		Main.TotalCoin += baseBouns;
+		baseBonus = baseBonus * transform.root.FindChild("Game/Battle/Status").GetComponent<Status>().BoostCoinRatio() / 100;
+		baseBonus = baseBonus * UnityEngine.Random.Range(100, 120)/100; 
+		Main.Coin += baseBonus;
+		Main.TotalCoin += baseBonus;
 		if(Fdata.EnemyBonus > 0){
 			transform.root.FindChild("Menu/Achieve").GetComponent<Achieve>().CheckAchieveTotalCoin();
 		}

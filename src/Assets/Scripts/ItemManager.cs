@@ -92,10 +92,10 @@ public class ItemManager : MonoBehaviour {
         }
     }
     void PutZukin(int msg, int idx) {
-        float sminusa = 0.4f;
+        float offset = 0.4f;
         GameObject zukin = (GameObject)Instantiate(Resources.Load("Item/BuyShop"));
         zukin.transform.parent = transform.root.FindChild("ITEM/Zukin");
-        zukin.transform.localPosition = new Vector3(idx * ItemWidth * 2 + sminusa, -sminusa, 0);
+        zukin.transform.localPosition = new Vector3(idx * ItemWidth * 2 + offset, -offset, 0);
         TextMesh tex = zukin.transform.FindChild("Message/Message").GetComponent<TextMesh>();
         if(msg == 0) {
             if(scrMain.Japanese)

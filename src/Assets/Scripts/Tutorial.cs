@@ -86,7 +86,7 @@ public class Tutorial : MonoBehaviour
 		new string[]{ string.Empty, string.Empty },
 		new string[]{ string.Empty, string.Empty }
 	};
-	private string[][] TutorialEnemyTalbe =
+	private string[][] TutorialEnemyTable =
 	{
 		new string[]{ "Laptec2", "Laptec0", "Fantasy2" },
 		new string[]{ "Maruko1", "TutorialMeikyu0", "Castle0", "Nuts1" },
@@ -566,13 +566,13 @@ public class Tutorial : MonoBehaviour
 
     public GameObject[] CreateEnemyPack(int battleArea)
     {
-        int l = TutorialEnemyTalbe[battleArea].Length;
+        int l = TutorialEnemyTable[battleArea].Length;
         GameObject[] pack = new GameObject[4];
         for (int i = 0; i < l; i++)
         {
-            string name = TutorialEnemyTalbe[battleArea][i];
-            pack[i] = (GameObject) Instantiate(Resources.Load("Game/Battle/Enemy/" + name));
-            pack[i].name = name;
+            string enemyName = TutorialEnemyTable[battleArea][i];
+            pack[i] = (GameObject) Instantiate(Resources.Load("Game/Battle/Enemy/" + enemyName));
+            pack[i].name = enemyName;
             pack[i].transform.parent = transform.root.FindChild("Game/Battle/Enemy");
             pack[i].transform.position = transform.root.FindChild("Game/Battle/EnemyStand/" + l.ToString() + "/" + i.ToString()).position;
             EnemyBase enemyBase = pack[i].GetComponent<EnemyBase>();

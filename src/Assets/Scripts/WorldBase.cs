@@ -80,8 +80,8 @@ public abstract class WorldBase : MonoBehaviour {
 		//マップオブジェクトを生成, ランダムシード変更
 		RandSeed = main.CurrentWorld * 11;
 		Transform mapObj = transform.FindChild("MapObj");
-		Vector3 oride = mapObj.position;
-		float childZpos = oride.z;
+		Vector3 pos = mapObj.position;
+		float childZpos = pos.z;
 		mapObj.position = new Vector3( fld.position.x, fld.position.y, childZpos );
 
 		//水を描く
@@ -90,11 +90,11 @@ public abstract class WorldBase : MonoBehaviour {
 		}
 		//各象限に１ずつ, 木を最初に設置
 		int num = MapObjTotalNum / 4;
-		Vector2 quaterSize = FieldSize * 0.25f;
-		GeneratePreProcess( fld.position.x-quaterSize.x, fld.position.y-quaterSize.y, num );
-		GeneratePreProcess( fld.position.x+quaterSize.x, fld.position.y-quaterSize.y, num );
-		GeneratePreProcess( fld.position.x-quaterSize.x, fld.position.y+quaterSize.y, num );
-		GeneratePreProcess( fld.position.x+quaterSize.x, fld.position.y+quaterSize.y, num );
+		Vector2 quarterSize = FieldSize * 0.25f;
+		GeneratePreProcess( fld.position.x-quarterSize.x, fld.position.y-quarterSize.y, num );
+		GeneratePreProcess( fld.position.x+quarterSize.x, fld.position.y-quarterSize.y, num );
+		GeneratePreProcess( fld.position.x-quarterSize.x, fld.position.y+quarterSize.y, num );
+		GeneratePreProcess( fld.position.x+quarterSize.x, fld.position.y+quarterSize.y, num );
 
 
 		int tempSeed = UnityEngine.Random.seed;
@@ -154,16 +154,16 @@ public abstract class WorldBase : MonoBehaviour {
 		mapParts.name = partsName;
 		float tempZ = mapParts.transform.localPosition.z;
 		mapParts.transform.parent = WorldParent;
-		Vector3 oride = mapParts.transform.position;
+		Vector3 pos = mapParts.transform.position;
 		float rsx = RandomRange( 0, 1.0f );
 		float px = RandomRange(-width*rsx, width*rsx );
 		rsx = 1.0f - rsx;
 		float py = RandomRange(-height*rsx, height*rsx );
-		oride.x = px + x;
-		oride.y = py + y;
-		oride.z = (oride.y / 10) + tempZ;
+		pos.x = px + x;
+		pos.y = py + y;
+		pos.z = (pos.y / 10) + tempZ;
 
-		mapParts.transform.position = oride;
+		mapParts.transform.position = pos;
 	}
 
 

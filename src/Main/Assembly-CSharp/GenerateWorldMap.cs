@@ -139,13 +139,13 @@ public class GenerateWorldMap : WorldMap
 				return i;
 		}
 
-		void DrawWorldInfo (GameObject g, int currentNum)
+		void DrawWorldInfo (GameObject g, int world)
 		{
-				if (currentNum < main.UnlockedWorld) {
+				if (world < main.UnlockedWorld) {
 						//クリア済
 						g.transform.FindChild ("Icon/Icon").GetComponent<Animator> ().SetBool ("Clear", true);
 						g.transform.FindChild ("Icon/Icon").GetComponent<Animator> ().SetBool ("Unlock", false);
-				} else if (currentNum == main.UnlockedWorld) {
+				} else if (world == main.UnlockedWorld) {
 						//未クリアだが解放済
 						g.transform.FindChild ("Icon/Icon").GetComponent<Animator> ().SetBool ("Clear", false);
 						g.transform.FindChild ("Icon/Icon").GetComponent<Animator> ().SetBool ("Unlock", true);
@@ -155,7 +155,7 @@ public class GenerateWorldMap : WorldMap
 						g.transform.FindChild ("Icon/Icon").GetComponent<Animator> ().SetBool ("Unlock", false);
 				}					
 		
-				g.transform.FindChild ("Num").GetComponent<DrawNumber> ().DrawNumSprite (currentNum);
+				g.transform.FindChild ("Num").GetComponent<DrawNumber> ().DrawNumSprite (world);
 		}
 
 		//乱数決めます

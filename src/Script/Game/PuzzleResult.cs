@@ -48,19 +48,19 @@ public class PuzzleResult : MonoBehaviour
 		
 		//--DropItem--//
 		Battle scrBtl = transform.root.FindChild("Game/Battle").GetComponent<Battle>();
-		bool exitDrop = true;
+		bool noDrop = true;
 		for(int i = 0; i < scrBtl.DropItemBattleArea.Length; ++i){
 			if(scrBtl.DropItemBattleArea[i]){
 				Debug.Log("exist item " + i + ":" + scrBtl.DropItemBattleArea[i].name);
 				Transform slot = transform.FindChild("Treasure/" + i);
 				slot.gameObject.SetActive(true);
 				DrawDropItem(scrBtl.DropItemBattleArea[i],slot,false);
-				exitDrop = false;
+				noDrop = false;
 			}else{
 				transform.FindChild("Treasure/" + i).gameObject.SetActive(false);
 			}
 		}
-		if(exitDrop){
+		if(noDrop){
 			Utility scrUtil = transform.root.GetComponent<Utility>();
 			scrUtil.SetActiveInChildren(transform.FindChild("Treasure"),new string[]{"Nothing"},false);
 		}else{

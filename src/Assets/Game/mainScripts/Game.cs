@@ -175,37 +175,37 @@ public class Game : MonoBehaviour {
 	}
 
 	public string[] FixedEnemyNames(MapMission scr) {
-		string[] retNAmes = null;
+		string[] retNames = null;
 
-		string EnmyName = "Fix" + main.CurrentWorld.ToString() + "_" + scrBtl.GetCurrentMissionNum().ToString();
+		string enemyName = "Fix" + main.CurrentWorld.ToString() + "_" + scrBtl.GetCurrentMissionNum().ToString();
 		// ミッションごとのボス
 
-		if (scr.isFinalBattleArea() && Resources.Load("Game/Battle/Enemy/" + EnmyName) != null) {
-			Debug.Log("Fix enemy Auto pop : " + EnmyName);
-			retNAmes = new string[1] {EnmyName};
+		if (scr.isFinalBattleArea() && Resources.Load("Game/Battle/Enemy/" + enemyName) != null) {
+			Debug.Log("Fix enemy Auto pop : " + enemyName);
+			retNames = new string[1] {enemyName};
 		}
 
 		if (scrBtl.isFinalMission() && scr.isFinalBattleArea()) {
-			retNAmes = GetBossNameList();
-			EnmyName = "Fix" + main.CurrentWorld.ToString() + "_final";
-			if (Resources.Load("Game/Battle/Enemy/" + EnmyName) != null) {
-				Debug.Log("Fix enemy Auto pop final : " + EnmyName);
-				retNAmes = new string[1] {EnmyName};
+			retNames = GetBossNameList();
+			enemyName = "Fix" + main.CurrentWorld.ToString() + "_final";
+			if (Resources.Load("Game/Battle/Enemy/" + enemyName) != null) {
+				Debug.Log("Fix enemy Auto pop final : " + enemyName);
+				retNames = new string[1] {enemyName};
 			}
 		}
 		else if (main.CurrentWorld == 2 && scrBtl.GetCurrentMissionNum() == 3 && scrBtl.BattleArea == 2)
 		{
 			Debug.Log("check Fixed enemy@" + main.CurrentWorld + "-" + scrBtl.GetCurrentMissionNum() + "-" + (scrBtl.BattleArea + 1));
 			// 固定的エネミー
-			retNAmes = new string[3] {"Maruko0", "Maruko1", "FixUVDoll" };
+			retNames = new string[3] {"Maruko0", "Maruko1", "FixUVDoll" };
 		}
 
-		if (retNAmes != null) {
-			for (int i = 0; i < retNAmes.Length; i++) {
-				Debug.Log("Fixed enemy " + i + " : " + retNAmes[i]);
+		if (retNames != null) {
+			for (int i = 0; i < retNames.Length; i++) {
+				Debug.Log("Fixed enemy " + i + " : " + retNames[i]);
 			}
 		}
-		return retNAmes;
+		return retNames;
 	}
 
 	public bool isExistBoss() {

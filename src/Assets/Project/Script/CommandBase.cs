@@ -191,42 +191,42 @@ public class CommandBase : UnityEngine.MonoBehaviour
 		info.SetActive(true);
 		info.transform.FindChild("Icon").gameObject.SetActive(false);
 		UnityEngine.Transform message = info.transform.FindChild("Message");
-		UnityEngine.Vector3 pos1 = message.localPosition;
-		UnityEngine.Vector3 orgPos = pos1;
+		UnityEngine.Vector3 messagePos = message.localPosition;
+		UnityEngine.Vector3 orgPos = messagePos;
 		string comName = string.Empty;
-		string pos1_2 = string.Empty;
+		string skillName = string.Empty;
 		UnityEngine.Transform child;
 		if (base.transform.root.GetComponent<main>().Japanese)
 		{
 			if (idx >= 0)
 			{
 				child = this.ItemObj.transform.FindChild("Name/JP" + idx.ToString());
-				pos1_2 = child.GetComponent<UnityEngine.TextMesh>().text;
-				pos1.x = child.localPosition.x;
+				skillName = child.GetComponent<UnityEngine.TextMesh>().text;
+				messagePos.x = child.localPosition.x;
 			}
 			else
 			{
-				pos1_2 = JPname;
-				pos1.x = jpX;
+				skillName = JPname;
+				messagePos.x = jpX;
 			}
-			comName += pos1_2;
+			comName += skillName;
 		}
 		else
 		{
 			if (idx >= 0)
 			{
 				child = this.ItemObj.transform.FindChild("Name/EN" + idx.ToString());
-				pos1_2 = child.GetComponent<UnityEngine.TextMesh>().text;
-				pos1.x = child.localPosition.x;
+				skillName = child.GetComponent<UnityEngine.TextMesh>().text;
+				messagePos.x = child.localPosition.x;
 			}
 			else
 			{
-				pos1_2 = ENname;
-				pos1.x = enX;
+				skillName = ENname;
+				messagePos.x = enX;
 			}
-			comName += pos1_2;
+			comName += skillName;
 		}
-		message.localPosition = pos1;
+		message.localPosition = messagePos;
 		message.GetComponent<UnityEngine.TextMesh>().text = comName;
 		info.transform.FindChild("MessageRed").gameObject.SetActive(false);
 		yield return new UnityEngine.WaitForSeconds(waitTime);

@@ -17,7 +17,7 @@ public class AreaProgress : MonoBehaviour {
 	public void SetupAreaProgress(GameObject Mission) {
 		MapMission ms = Mission.GetComponent<MapMission>();
 		Vector3 pos;
-		float harfWidth = ms.BattleAreaNum*ProgWidth*0.5f;
+		float halfWidth = ms.BattleAreaNum*ProgWidth*0.5f;
 		Progress = new GameObject[ms.BattleAreaNum];
 		for(int i=0;i<ms.BattleAreaNum;i++) {
 			Progress[i] = (GameObject)Instantiate(Resources.Load("Game/Battle/Effect/AreaProgress"));
@@ -29,12 +29,12 @@ public class AreaProgress : MonoBehaviour {
 				Progress[i].GetComponent<Animator>().SetBool("isBoss", true);
 			}
 			pos = Progress[i].transform.position;
-			pos.x = (i*ProgWidth)-harfWidth;
+			pos.x = (i*ProgWidth)-halfWidth;
 			Progress[i].transform.position = pos;
 		}
 		DefeatArea = 0;
 		pos = Me.position;
-		pos.x = -harfWidth - MeOffset;
+		pos.x = -halfWidth - MeOffset;
 		Me.position = pos;
 	}
 	public void DefeatCurrentProgress(int area) {

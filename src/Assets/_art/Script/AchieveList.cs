@@ -101,8 +101,8 @@ public class AchieveList : MonoBehaviour {
 	
 	public void SwipeAchieveList () {
 		Vector3 Limit = transform.position;
-		float XBorder = UICam.ScreenToWorldPoint(input.StartPos).y;
-		if(input.SwipeDelta.y != 0 && XBorder > SwipeAreaBottom && XBorder < SwipeAreaTop){
+		float startY = UICam.ScreenToWorldPoint(input.StartPos).y;
+		if(input.SwipeDelta.y != 0 && startY > SwipeAreaBottom && startY < SwipeAreaTop){
 			Limit.y += input.SwipeDelta.y;
 			SnapDelta = input.SwipeDelta.y;
 			if(input.SwipeDelta.y > 0){

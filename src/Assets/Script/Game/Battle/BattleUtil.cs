@@ -80,11 +80,11 @@ public class BattleUtil : MonoBehaviour {
 		int num = LotItemFromTable(rnd, table);
 		if( num == -1 ){
 			// らくがきプール
-			int piyo = Random.Range(0, 100);
-			if( piyo < 40 ){
+			int roll = Random.Range(0, 100);
+			if( roll < 40 ){
 				DropObj = transform.root.FindChild("ITEM/2200").gameObject;
 			}
-			else if( piyo < 70 ){
+			else if( roll < 70 ){
 				DropObj = transform.root.FindChild("ITEM/2201").gameObject;
 			}
 			else {

@@ -88,13 +88,13 @@ public class CharAnim : MonoBehaviour {
 	/// hit ground effect 
 	/// </summary>
 	IEnumerator HitGround(){
-		GameObject echtAnge = (GameObject)Instantiate(Resources.Load("Game/Battle/Effect/KiraSplash"));
-		Vector3 effectPos = echtAnge.transform.localPosition;
-		echtAnge.transform.parent = transform;
-		echtAnge.transform.localPosition = effectPos;
-		transform.root.GetComponent<resource>().SetParticleTexture(echtAnge, 5);
+		GameObject splash = (GameObject)Instantiate(Resources.Load("Game/Battle/Effect/KiraSplash"));
+		Vector3 effectPos = splash.transform.localPosition;
+		splash.transform.parent = transform;
+		splash.transform.localPosition = effectPos;
+		transform.root.GetComponent<resource>().SetParticleTexture(splash, 5);
 		yield return new WaitForSeconds(2.0f);
-		Destroy(echtAnge);
+		Destroy(splash);
 	}
 
 	void GenerateAbsorb(){

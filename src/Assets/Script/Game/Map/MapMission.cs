@@ -148,37 +148,37 @@ public class MapMission : MapPath
 	}
 	
 	private void CreateMissionData(int idx, Transform worldParent){
-		GameObject iconPrefab = null;
+		GameObject icon = null;
 		UnityEngine.Random.seed = main.CurrentWorld + idx * 2;
 		StageType = (MISSION_STAGE)UnityEngine.Random.Range(0, worldParent.GetComponent<World>().MissionIconPatternNum);
 		switch(StageType){
 		case MISSION_STAGE.FORTRESS:
-			iconPrefab = (GameObject)Instantiate(Resources.Load("Game/Map/Path/MissionToride"));
+			icon = (GameObject)Instantiate(Resources.Load("Game/Map/Path/MissionToride"));
 			BattleBGName = "BGCastle0";
 			break;
 		case MISSION_STAGE.CAVE:
-			iconPrefab = (GameObject)Instantiate(Resources.Load("Game/Map/Path/MissionCave"));
+			icon = (GameObject)Instantiate(Resources.Load("Game/Map/Path/MissionCave"));
 			BattleBGName = "BGCave0";
 			break;
 		case MISSION_STAGE.REDBERRY:
-			iconPrefab = (GameObject)Instantiate(Resources.Load("Game/Map/Path/MissionField"));
+			icon = (GameObject)Instantiate(Resources.Load("Game/Map/Path/MissionField"));
 			BattleBGName = "BGField0";
 			break;
 		case MISSION_STAGE.TOWER:
-			iconPrefab = (GameObject)Instantiate(Resources.Load("Game/Map/Path/MissionTower"));
+			icon = (GameObject)Instantiate(Resources.Load("Game/Map/Path/MissionTower"));
 			BattleBGName = "BGTower0";
 			break;
 		case MISSION_STAGE.MOUNTAIN:
 		default:
-			iconPrefab = (GameObject)Instantiate(Resources.Load("Game/Map/Path/MissionMountain"));
+			icon = (GameObject)Instantiate(Resources.Load("Game/Map/Path/MissionMountain"));
 			BattleBGName = "BGMountain0";
 			break;
 		}
-		if(iconPrefab){
-			iconPrefab.name = "Icon";
-			float z = iconPrefab.transform.localPosition.z;
-			iconPrefab.transform.parent = transform;
-			iconPrefab.transform.localPosition = new Vector3(0, 0, z);
+		if(icon){
+			icon.name = "Icon";
+			float z = icon.transform.localPosition.z;
+			icon.transform.parent = transform;
+			icon.transform.localPosition = new Vector3(0, 0, z);
 		}
 	}
 }

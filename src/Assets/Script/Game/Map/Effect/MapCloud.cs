@@ -52,9 +52,9 @@ public class MapCloud : MonoBehaviour
 		pos.x += Speed;
 
 		if(scrCam.isCameraMove) {
-			Vector3 camPos = Cloud.position;
-			camPos -= (Vector3)scrCam.MoveDelta * transform.localScale.x * camMoveRatio;
-			Cloud.position = camPos;
+			Vector3 cloudPos = Cloud.position;
+			cloudPos -= (Vector3)scrCam.MoveDelta * transform.localScale.x * camMoveRatio;
+			Cloud.position = cloudPos;
 		}
 
 		if(pos.x > LimitRight) {
