@@ -19,8 +19,8 @@ public class DialogShop : dialog
 		transform.FindChild("Notice").gameObject.SetActive( true );
 		transform.FindChild("OK").gameObject.SetActive( true );
 		transform.FindChild("Cancel").gameObject.SetActive( true );
-		transform.FindChild("Notice/BG1/0").GetComponent<Animation>().animation["CommonShakeLoop"].time = 0.3f;
-		transform.FindChild("Notice/BG2/0").GetComponent<Animation>().animation["CommonShakeLoop"].time = 0.6f;
+		transform.FindChild("Notice/BG1/0").GetComponent<Animation>()["CommonShakeLoop"].time = 0.3f;
+		transform.FindChild("Notice/BG2/0").GetComponent<Animation>()["CommonShakeLoop"].time = 0.6f;
 		
 		transform.root.FindChild("UICameraPos/UI/PurchasePos").gameObject.SetActive( true );
 		

@@ -76,8 +76,8 @@ public class MapPath : MonoBehaviour
 		diag.StartDialog();
 
 		// 立て看板
-		t.FindChild("Notice/BG1/0").GetComponent<Animation>().animation["CommonShakeLoop"].time = 0.3f;		// ちょっとズラして右肩にアニメーションの梯子を掛ける（地味）
-		t.FindChild("Notice/BG2/0").GetComponent<Animation>().animation["CommonShakeLoop"].time = 0.6f;
+		t.FindChild("Notice/BG1/0").GetComponent<Animation>()["CommonShakeLoop"].time = 0.3f;		// ちょっとズラして右肩にアニメーションの梯子を掛ける（地味）
+		t.FindChild("Notice/BG2/0").GetComponent<Animation>()["CommonShakeLoop"].time = 0.6f;
 
 		t.FindChild("Notice/Mission").gameObject.SetActive(false);
 		t.FindChild("Notice/NextWorld").gameObject.SetActive(false);

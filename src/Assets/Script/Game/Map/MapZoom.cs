@@ -17,8 +17,8 @@ public class MapZoom : MonoBehaviour {
 	
 	private void SetupZoom(){
 		scrCam = transform.root.FindChild("GameCameraPos").GetComponent<GameCameraMap>();
-		cam = transform.root.FindChild("GameCameraPos/GameCamera").GetComponent<Camera>().camera;
-		UIcam = transform.root.FindChild("UICameraPos/UICamera").GetComponent<Camera>().camera;
+		cam = transform.root.FindChild("GameCameraPos/GameCamera").GetComponent<Camera>();
+		UIcam = transform.root.FindChild("UICameraPos/UICamera").GetComponent<Camera>();
 		Button = transform.parent.FindChild("Zoom");
 		LimitTop = transform.FindChild("Top").position.y;
 		LimitBottom = transform.FindChild("Bottom").position.y;
